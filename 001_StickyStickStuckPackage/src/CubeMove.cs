@@ -1,0 +1,28 @@
+using UnityEngine;
+
+/// <summary>
+/// Moves this object to the mouse's world point while dragged; nothing else reacts.
+/// </summary>
+public class CubeMove : MonoBehaviour {
+	
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+	void OnMouseDown() {
+		
+	}
+	void OnMouseDrag() {
+	    Vector3 pz = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+		Debug.Log("Cube Position: "+transform.position);
+		Debug.Log("MouseWorld Position: "+pz);
+		Debug.Log("Mouse Position: "+Input.mousePosition);
+		
+		transform.position = pz;
+	}
+}

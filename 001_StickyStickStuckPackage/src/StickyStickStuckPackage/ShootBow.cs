@@ -1,0 +1,44 @@
+using UnityEngine;
+
+namespace StickyStickStuckPackage
+{
+    public class ShootBow : MonoBehaviour
+    {
+        public GameObject arrow;
+        public string inputControl = "Jump";
+        public float bulletPower = 1000;
+        public float arrowLife = 30;
+
+        private void Start()
+        {
+        }
+
+        private void Update()
+        {
+        }
+
+        private void FixedUpdate()
+        {
+            if (Input.GetButtonDown(inputControl))
+            {
+                // The parent must carry an Animation component.
+                Animation anim = transform.parent.GetComponent<Animation>();
+                // A press is ignored while the animation plays, so one arrow fires per animation
+                // cycle.
+                if (!anim.isPlaying)
+                {
+                    anim.Play();
+                    GameObject arrowClone = Instantiate(arrow, transform.position, transform.rotation) as GameObject;
+                    Rigidbody[] child = arrowClone.GetComponentsInChildren<Rigidbody>();
+                    // Each rigidbody in the clone gets the same push along the bow's forward axis.
+                    foreach (Rigidbody rigi in child)
+                    {
+                        rigi.GetComponent<Rigidbody>().AddForce(transform.forward * bulletPower);
+                    }
+                    // The clone is removed after arrowLife seconds, 30 by default.
+                    Destroy(arrowClone, arrowLife);
+                }
+            }
+        }
+    }
+}
