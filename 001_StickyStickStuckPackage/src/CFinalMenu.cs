@@ -78,13 +78,13 @@ public class CFinalMenu : MonoBehaviour
 					ReplayBtn__Navigation.mode = Navigation.Mode.Explicit;
 					ReplayBtn__Navigation.selectOnLeft = BackButton.GetComponent<Selectable>();
 					ReplayBtn__Navigation.selectOnRight = BackButton.GetComponent<Selectable>();
-					ReplayButton.GetComponent<Button>().navigation = ReplayBtn__Navigation;
+					ReplayButton.GetComponent<UnityEngine.UI.Button>().navigation = ReplayBtn__Navigation;
 
 					Navigation Back__Navigation = new Navigation();
 					Back__Navigation.mode = Navigation.Mode.Explicit;
 					Back__Navigation.selectOnLeft = ReplayButton.GetComponent<Selectable>();
 					Back__Navigation.selectOnRight = ReplayButton.GetComponent<Selectable>();
-					BackButton.GetComponent<Button>().navigation = Back__Navigation;
+					BackButton.GetComponent<UnityEngine.UI.Button>().navigation = Back__Navigation;
 
 					// Places the two remaining buttons side by side, 80 units apart, at the same
 					// height.

@@ -342,7 +342,7 @@ public class CGadgets : MonoBehaviour {
 			SpriteState st = new SpriteState();
 			st.highlightedSprite = spriteExplode_On_Highlighted;
 			st.pressedSprite = spriteExplode_On_Pressed;
-			ButtonExplode.GetComponent<Button>().spriteState = st;
+			ButtonExplode.GetComponent<UnityEngine.UI.Button>().spriteState = st;
 			
 			if(HeadLamp_Flag)
 			{
@@ -383,7 +383,7 @@ public class CGadgets : MonoBehaviour {
 			SpriteState st = new SpriteState();
 			st.highlightedSprite = spriteExplode_Off_Highlighted;
 			st.pressedSprite = spriteExplode_Off_Pressed;
-			ButtonExplode.GetComponent<Button>().spriteState = st;
+			ButtonExplode.GetComponent<UnityEngine.UI.Button>().spriteState = st;
 			
 			ImageHeadLamp.SetActive(false);
 			ButtonHeadLamp.SetActive(false);
@@ -402,7 +402,7 @@ public class CGadgets : MonoBehaviour {
 			SpriteState st = new SpriteState();
 			st.highlightedSprite = spriteHeadLamp_On_Highlighted;
 			st.pressedSprite = spriteHeadLamp_On_Pressed;
-			ButtonHeadLamp.GetComponent<Button>().spriteState = st;
+			ButtonHeadLamp.GetComponent<UnityEngine.UI.Button>().spriteState = st;
 		}
 		else
 		{
@@ -410,7 +410,7 @@ public class CGadgets : MonoBehaviour {
 			SpriteState st = new SpriteState();
 			st.highlightedSprite = spriteHeadLamp_Off_Highlighted;
 			st.pressedSprite = spriteHeadLamp_Off_Pressed;
-			ButtonHeadLamp.GetComponent<Button>().spriteState = st;
+			ButtonHeadLamp.GetComponent<UnityEngine.UI.Button>().spriteState = st;
 		}
 		
 	}
@@ -422,7 +422,7 @@ public class CGadgets : MonoBehaviour {
 			SpriteState st = new SpriteState();
 			st.highlightedSprite = spriteEagleEye_On_Highlighted;
 			st.pressedSprite = spriteEagleEye_On_Pressed;
-			ButtonEagleEye.GetComponent<Button>().spriteState = st;
+			ButtonEagleEye.GetComponent<UnityEngine.UI.Button>().spriteState = st;
 		}
 		else
 		{
@@ -430,7 +430,7 @@ public class CGadgets : MonoBehaviour {
 			SpriteState st = new SpriteState();
 			st.highlightedSprite = spriteEagleEye_Off_Highlighted;
 			st.pressedSprite = spriteEagleEye_Off_Pressed;
-			ButtonEagleEye.GetComponent<Button>().spriteState = st;
+			ButtonEagleEye.GetComponent<UnityEngine.UI.Button>().spriteState = st;
 		}
 		
 	}
@@ -442,7 +442,7 @@ public class CGadgets : MonoBehaviour {
 			SpriteState st = new SpriteState();
 			st.highlightedSprite = spriteGrab_On_Highlighted;
 			st.pressedSprite = spriteGrab_On_Pressed;
-			ButtonGrab.GetComponent<Button>().spriteState = st;
+			ButtonGrab.GetComponent<UnityEngine.UI.Button>().spriteState = st;
 		}
 		else
 		{
@@ -450,7 +450,7 @@ public class CGadgets : MonoBehaviour {
 			SpriteState st = new SpriteState();
 			st.highlightedSprite = spriteGrab_Off_Highlighted;
 			st.pressedSprite = spriteGrab_Off_Pressed;
-			ButtonGrab.GetComponent<Button>().spriteState = st;
+			ButtonGrab.GetComponent<UnityEngine.UI.Button>().spriteState = st;
 		}
 	}
 	

@@ -14,7 +14,7 @@ public class CSubLevels : MonoBehaviour {
 	public Image[] Buttons_Stars;
 	public Sprite Stars0, Stars1, Stars2, Stars3;
 	
-	public Button button1;
+	public UnityEngine.UI.Button button1;
 	
 	public GameObject NextPageButton;
 	public Text NextPageText;

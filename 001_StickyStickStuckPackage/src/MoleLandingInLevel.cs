@@ -17,7 +17,7 @@ public class MoleLandingInLevel : MonoBehaviour {
 
 
 	bool flying;
-	public Button button1;
+	public UnityEngine.UI.Button button1;
 
 	void Awake () {
 

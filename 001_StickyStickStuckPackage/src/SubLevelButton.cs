@@ -7,7 +7,7 @@ public class SubLevelButton : MonoBehaviour
 {
     public LevelDiamond lvlDiamond;
     public int level;
-    public Button btn;
+    public UnityEngine.UI.Button btn;
     public Text txtNumber;
     public Text txtScore;
     public Image imgStars;

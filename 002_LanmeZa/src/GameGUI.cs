@@ -1959,7 +1959,7 @@ public class GameGUI : MonoBehaviour
 	public void awardAchievement(int achievement)
 	{
 		Debug.Log("Unlock Achievement: " + achievement);
-		if (GamePlay.otherversion == OtherVersion.steam)
+		if (GamePlay.otherversion == OtherVersion.Steam)
 		{
 			achievement--;
 			string text = "ACH_" + achievement.ToString("000");

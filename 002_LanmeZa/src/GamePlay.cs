@@ -7,7 +7,12 @@ public enum AndroidVersion
 
 public enum OtherVersion
 {
-    normal, magazine
+    normal, magazine, Steam
+};
+
+public enum Version
+{
+    full, Free, Demo, HdAll
 };
 
 /// <summary>

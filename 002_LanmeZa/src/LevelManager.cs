@@ -75,7 +75,7 @@ public class LevelManager : MonoBehaviour
 			levelsScreenOn = 0;
 		}
 		// The free build has four chapters of 7 levels.
-		if (GamePlay.version == Version.free) {
+		if (GamePlay.version == Version.Free) {
 			maxSubLevels = new int[] { 7, 7, 7, 7 };
 		}
 		

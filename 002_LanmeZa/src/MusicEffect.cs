@@ -1,6 +1,11 @@
 using UnityEngine;
 using System.Collections;
 
+public enum Music
+{
+	menumusic, gamemusic, Game, Courses, ChooseLevel, MAIN_THEME, MENU_CHOOSE_LEVEL, To_The_Attack
+}
+
 /// <summary>
 /// A single music player, created on demand and kept across scene loads.
 /// </summary>

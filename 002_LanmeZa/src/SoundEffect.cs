@@ -3,6 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public enum Sound
+{
+	Click, dirtslide, winning, heweeee, weeeee, yippee, whoops, youlose, oohoo, wherewegoing, digthis,
+	Tap, Claps, Back, Menu, MenuBack, whoosh, Close, Restart, Restart1, Exit,
+	UI_WARNING, UI_BUTTON_CLICK, MOLE_CRY, HUNDRED_POINT_COIN_SCORE
+}
+
 /// <summary>
 /// Single persistent player: each Play stops the current sound and loads the named clip from
 /// Resources/Audio.
@@ -58,7 +65,7 @@ public class SoundEffect : MonoBehaviour
 		}
 		switch (soundName)
 		{
-		case Sound.click:
+		case Sound.Click:
 			Instance.StartCoroutine(Instance.Click());
 			break;
 		case Sound.dirtslide:

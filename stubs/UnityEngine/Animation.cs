@@ -1,0 +1,42 @@
+// Stand-in of the Unity engine: Animation and Animator remember what plays and the values set.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Default = 0, Once = 1, Clamp = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+
+	public class AnimationState
+	{
+		public float speed = 1f;
+	}
+
+	public class Animation : Behaviour
+	{
+		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
+		string playing;
+		public WrapMode wrapMode;
+
+		// No clips are loaded, so a state is made for any name asked.
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (!states.TryGetValue(name, out AnimationState s)) states[name] = s = new AnimationState();
+				return s;
+			}
+		}
+		public bool isPlaying => playing != null;
+		public bool IsPlaying(string name) => playing == name;
+		public bool Play() => Play("");
+		public bool Play(string animation) { playing = animation; return true; }
+		public void CrossFade(string animation) => playing = animation;
+		public void Stop() => playing = null;
+	}
+
+	public class Animator : Behaviour
+	{
+		readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+		public void SetBool(string name, bool value) => bools[name] = value;
+		public bool GetBool(string name) => bools.TryGetValue(name, out bool v) && v;
+	}
+}
