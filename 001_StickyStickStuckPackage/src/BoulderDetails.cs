@@ -40,14 +40,29 @@ public class BoulderDetails : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Held when a solid collider other than its own touches its underside.
+	/// Held when a solid collider other than its own touches its underside. A sculpture's mesh
+	/// collider spans the whole level, so for it a surface vertex must lie right under the boulder.
 	/// </summary>
 	bool IsHeld()
 	{
 		Bounds bounds = GetComponent<Collider>().bounds;
-		foreach (Collider other in Physics.OverlapSphere(new Vector3(bounds.center.x, bounds.min.y, bounds.center.z), 0.05f))
+		Vector3 under = new Vector3(bounds.center.x, bounds.min.y, bounds.center.z);
+		foreach (Collider other in Physics.OverlapSphere(under, 0.05f))
 		{
-			if (!other.isTrigger && other.gameObject != gameObject)
+			if (!other.isTrigger && other.gameObject != gameObject && (!(other is MeshCollider) || HasSurfaceAt(other, under)))
+			{
+				return true;
+			}
+		}
+		return false;
+	}
+
+	static bool HasSurfaceAt(Collider sculpture, Vector3 under)
+	{
+		foreach (Vector3 v in ((MeshCollider)sculpture).sharedMesh.vertices)
+		{
+			Vector3 d = sculpture.transform.TransformPoint(v) - under;
+			if (Mathf.Abs(d.x) < 0.25f && Mathf.Abs(d.z) < 0.5f && d.y > -0.3f && d.y < 0.5f)
 			{
 				return true;
 			}

@@ -63,9 +63,9 @@ public class CSubLevels : MonoBehaviour {
 		int tempNumber = PlayerPrefs.GetInt("LastPlayedWorld" + GameGUI.globalChapter, 0);
 		lastPlayedWorld = tempNumber;
 		
-		// Values above 19 select page two. For example, 25 becomes 6 on page two.
+		// Values above 19 select page two. For example, 25 becomes 5 on page two.
 		if (PlayerPrefs.GetInt("LastPlayedWorld" + GameGUI.globalChapter, 0) > 19) {
-			lastPlayedWorld = lastPlayedWorld - 19;
+			lastPlayedWorld = lastPlayedWorld - 20;
 			activePage = (int)ActivePage.Two;
 		}
 		else {

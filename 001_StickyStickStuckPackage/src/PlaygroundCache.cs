@@ -61,6 +61,8 @@ public class PlaygroundCache {
 		c.rebirth = rebirth.Clone() as bool[];
 		c.lifetimeOffset = lifetimeOffset.Clone() as float[];
 		c.velocity = velocity.Clone() as Vector3[];
+		c.initialVelocity = initialVelocity.Clone() as Vector3[];
+		c.initialLocalVelocity = initialLocalVelocity.Clone() as Vector3[];
 		c.targetPosition = targetPosition.Clone() as Vector3[];
 		c.previousTargetPosition = previousTargetPosition.Clone() as Vector3[];
 		c.previousParticlePosition = previousParticlePosition.Clone() as Vector3[];		

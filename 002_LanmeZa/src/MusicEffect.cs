@@ -1,9 +1,11 @@
 using UnityEngine;
 using System.Collections;
 
+// The callers' names are the two tracks' other names: Game is gamemusic, the menu names are menumusic.
 public enum Music
 {
-	menumusic, gamemusic, Game, Courses, ChooseLevel, MAIN_THEME, MENU_CHOOSE_LEVEL, To_The_Attack
+	menumusic, gamemusic, Game = gamemusic, Courses = menumusic, ChooseLevel = menumusic, MAIN_THEME = menumusic,
+	MENU_CHOOSE_LEVEL = menumusic, To_The_Attack = menumusic
 }
 
 /// <summary>

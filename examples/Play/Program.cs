@@ -112,6 +112,19 @@ public static class Host
 			for (Type t = m.GetType(); t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 					Console.WriteLine("  " + m.GetType().Name + "." + f.Name + " = " + Fmt(f.GetValue(m)));
+		// What the engine shows of it: scale, rotation, a light, a line's points, the clips playing, the texture, an Image's sprite, a Graphic's colour, the material, the mesh's size, an Animator's bools.
+		Console.WriteLine("  scale " + Fmt(go.transform.localScale));
+		Console.WriteLine("  rotation " + Fmt(go.transform.eulerAngles));
+		foreach (Component c in go.GetComponents<Component>())
+			if (c is Light li) Console.WriteLine("  Light " + (li.enabled ? "on " : "off ") + li.color);
+			else if (c is LineRenderer lr) Console.WriteLine("  LineRenderer " + (lr.enabled ? "on " : "off ") + Fmt(Enumerable.Range(0, lr.positionCount).Select(lr.GetPosition)));
+			else if (c is AudioSource s) Console.WriteLine("  AudioSource clip " + Fmt(s.clip) + ", playing " + s.isPlaying);
+			else if (c is Animation a) Console.WriteLine("  Animation plays " + Fmt(typeof(Animation).GetField("playing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(a)));
+			else if (c is Renderer r && r.sharedMaterial && r.sharedMaterial.mainTexture) Console.WriteLine("  Renderer texture " + Fmt(r.sharedMaterial.mainTexture));
+			else if (c is UnityEngine.UI.Graphic g) Console.WriteLine("  " + c.GetType().Name + " enabled " + g.enabled + (g is UnityEngine.UI.Image i ? ", sprite " + Fmt(i.sprite) : "") + ", color " + g.color);
+			else if (c is Renderer rm && rm.sharedMaterial) Console.WriteLine("  Renderer material " + Fmt(rm.sharedMaterial));
+			else if (c is MeshFilter mf && mf.sharedMesh) Console.WriteLine("  MeshFilter " + mf.sharedMesh.vertexCount + " vertices");
+			else if (c is Animator an) Console.WriteLine("  Animator " + Fmt(typeof(Animator).GetField("bools", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(an)));
 	}
 
 	static void Static(string arg)

@@ -1,5 +1,6 @@
 // Stand-in of the Unity engine: immediate-mode GUI that records what each frame draws and takes the host's clicks.
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -32,7 +33,7 @@ namespace UnityEngine
 		static Rect lastTextureRect;
 		static string lastTexture;
 
-		// What OnGUI drew in the last frame: "label: text", "button: name", "texture: name", "scrollbar: value", "slider: value".
+		// What OnGUI drew in the last frame: "label: text", "button: name", "texture: name", "scrollbar: value, size size", "slider: value".
 		public static readonly List<string> Drawn = new List<string>();
 		// Host: the GUI.Button / GUILayout.Button named so returns true in the next frame. A button
 		// without text is named by the texture drawn on its rect just before, else by its style.
@@ -70,7 +71,7 @@ namespace UnityEngine
 		}
 		public static float HorizontalScrollbar(Rect position, float value, float size, float leftValue, float rightValue)
 		{
-			Drawn.Add("scrollbar: " + value);
+			Drawn.Add("scrollbar: " + value.ToString("0.###", CultureInfo.InvariantCulture) + ", size " + size.ToString("0.###", CultureInfo.InvariantCulture));
 			return value;
 		}
 		public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)

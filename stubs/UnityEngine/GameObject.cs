@@ -54,12 +54,24 @@ namespace UnityEngine
 			if (inScene && was != activeInHierarchy) Engine.ActiveChanged(this, !was);
 		}
 
+		const System.Reflection.BindingFlags Ctor = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic;
+		static object Bare(Type type)
+		{
+			object o = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			Type b = type.BaseType;
+			while (b.GetConstructor(Ctor, null, Type.EmptyTypes, null) == null) b = b.BaseType;
+			b.GetConstructor(Ctor, null, Type.EmptyTypes, null).Invoke(o, null);
+			return o;
+		}
+
 		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
 				if (GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
-			var c = (Component)Activator.CreateInstance(type, true);
+			// As Unity: a script with no parameterless constructor is made without running its own
+			// constructor (nor its field initializers); its base classes' constructors still run.
+			var c = (Component)(type.GetConstructor(Ctor, null, Type.EmptyTypes, null) != null ? Activator.CreateInstance(type, true) : Bare(type));
 			c.go = this;
 			if (c is Transform t)
 			{

@@ -11,6 +11,7 @@ namespace UnityEngine
 		Vector3[] verts = new Vector3[0], norms = new Vector3[0];
 		Vector2[] uvs = new Vector2[0], uvs2 = new Vector2[0];
 		Color[] cols = new Color[0];
+		Vector4[] tans = new Vector4[0];
 		List<int[]> subs = new List<int[]> { new int[0] };
 
 		static T[] Copy<T>(T[] a) => a == null ? new T[0] : (T[])a.Clone();
@@ -21,6 +22,7 @@ namespace UnityEngine
 		public Vector2[] uv { get => Copy(uvs); set => uvs = Copy(value); }
 		public Vector2[] uv2 { get => Copy(uvs2); set => uvs2 = Copy(value); }
 		public Color[] colors { get => Copy(cols); set => cols = Copy(value); }
+		public Vector4[] tangents { get => Copy(tans); set => tans = Copy(value); }
 		public Color32[] colors32 { get => cols.Select(c => (Color32)c).ToArray(); set => cols = (value ?? new Color32[0]).Select(c => (Color)c).ToArray(); }
 		public int[] triangles { get => subs.SelectMany(t => t).ToArray(); set { subs = new List<int[]> { Copy(value) }; } }
 		public int vertexCount => verts.Length;
@@ -36,7 +38,7 @@ namespace UnityEngine
 
 		public void Clear()
 		{
-			verts = new Vector3[0]; norms = new Vector3[0]; uvs = new Vector2[0]; uvs2 = new Vector2[0]; cols = new Color[0];
+			verts = new Vector3[0]; norms = new Vector3[0]; uvs = new Vector2[0]; uvs2 = new Vector2[0]; cols = new Color[0]; tans = new Vector4[0];
 			subs = new List<int[]> { new int[0] };
 		}
 

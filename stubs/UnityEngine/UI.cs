@@ -76,7 +76,15 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current => FindObjectOfType<EventSystem>();
 		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject selected) => currentSelectedGameObject = selected;
+		// A change of selection sends OnDeselect to the old object and OnSelect to the new one.
+		public void SetSelectedGameObject(GameObject selected)
+		{
+			GameObject old = currentSelectedGameObject;
+			if (selected == old) return;
+			currentSelectedGameObject = selected;
+			if (old) old.SendMessage("OnDeselect", SendMessageOptions.DontRequireReceiver);
+			if (selected) selected.SendMessage("OnSelect", SendMessageOptions.DontRequireReceiver);
+		}
 	}
 
 	public class StandaloneInputModule : MonoBehaviour { }

@@ -1,4 +1,4 @@
-// Stand-in of the Unity engine: Vector2, Vector3.
+// Stand-in of the Unity engine: Vector2, Vector3, Vector4.
 using System;
 using System.Globalization;
 
@@ -74,5 +74,11 @@ namespace UnityEngine
 			string s = v.ToString(format, CultureInfo.InvariantCulture);
 			return s[0] == '-' && s.Trim('-', '0', '.') == "" ? s.Substring(1) : s;
 		}
+	}
+
+	public struct Vector4
+	{
+		public float x, y, z, w;
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	}
 }

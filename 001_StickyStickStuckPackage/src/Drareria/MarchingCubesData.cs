@@ -43,7 +43,7 @@ namespace Drareria
         }
 
         /// <summary>
-        /// Copies a flat map, indexed x * y * z + y * z + z, into densityField and empties the output lists. With
+        /// Copies a flat map, indexed x * Y * Z + y * Z + z for sizes (X, Y, Z), into densityField and empties the output lists. With
         /// growArrays the grids are first made large enough for the dimensions.
         /// </summary>
         public void SetDensityMap(float[] map, Triplet dimensions, bool growArrays)

@@ -12,9 +12,10 @@ namespace StickyStickStuckPackage
 
         private void OnCollisionEnter(Collision collision)
         {
-            // Collision messages reach a disabled script too; a disabled one doesn't stick.
+            // Collision messages reach a disabled script too, and it sticks all the same: PlayerMove
+            // disables it on a drop and its next grab doesn't enable it again.
             Rigidbody other = collision.rigidbody;
-            if (!enabled || other == null || joints.Exists(j => j.connectedBody == other))
+            if (other == null || joints.Exists(j => j.connectedBody == other))
             {
                 return;
             }

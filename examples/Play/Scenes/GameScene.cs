@@ -71,6 +71,7 @@ public static partial class Scenes
 		Make("Quality", typeof(SetWindows7Quality));
 		Make("MobileOnly", typeof(RemoveOnMostSystems));
 		LevelPrefabs(gui);
+		TriggerPrefabs(gui);
 		return gui;
 	}
 
@@ -137,7 +138,7 @@ public static partial class Scenes
 		hud.progressPlane = Child(hud.starProgressBar, "ProgressPlane", typeof(MeshRenderer));
 		hud.starPlane = Child(hud.starProgressBar, "StarPlane", typeof(MeshRenderer));
 		hud.starTextures = Many(4, i => (Texture)Tex("Stars" + i));
-		hud.scoreEffect = Prefab("ScorePopup", typeof(ScorePopupItem));
+		hud.scoreEffect = Prefab("ScorePopup", typeof(RectTransform), typeof(Text), typeof(ScorePopupItem));
 		hud.countdownSfx = hud.sirenSfx = Clip("heweeee");
 		hud.scoreSfx = Clip("click");
 		hud.finalSfx = Clip("oohoo");

@@ -1,16 +1,18 @@
 // The menu scenes: title (startGame, MainMenu), intro, chapter and level select, loading, achievements.
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static partial class Scenes
 {
-	static void Title()
+	// main: the title again (MainMenu), which sends a game not started through startGame there.
+	static void Title(bool main)
 	{
 		GameObject cam = Cam("Main Camera", true);
 		Vibration vibration = cam.AddComponent<Vibration>();
+		if (main) Make("GotoStartScene", typeof(GotoStartScene));
 		Make("StartMusic", typeof(StartMusic));
-		Make("GotoStartScene", typeof(GotoStartScene));
 		GameObject titleCamera = Cam("TitleCamera", false);
 		RotateHoleImage hole = Make<RotateHoleImage>("HoleImage", typeof(MeshRenderer));
 		hole.textures = Many(4, i => (Texture)Tex("Hole" + i));
@@ -44,7 +46,7 @@ public static partial class Scenes
 		Cam("Main Camera", true).At(0, 0, -10);
 		Camera menuCamera = Cam("MenuCamera", false).At(0, 0, -10).GetComponent<Camera>();
 		Make("EventSystem", typeof(EventSystem));
-		EffectManager title = Make<EffectManager>("LevelTitle", typeof(TextMesh));
+		EffectManager title = Make<EffectManager>("LevelTitle", typeof(RectTransform), typeof(Text));
 		SetWorldName world = Make<SetWorldName>("WorldName");
 		world.effectManager = title;
 		world.worldNumber = chapter;
@@ -76,6 +78,9 @@ public static partial class Scenes
 			s.txtScore = UiText("Score (" + (i + 1) + ")", b);
 			s.imgStars = Child(b, "Stars (" + (i + 1) + ")", typeof(RectTransform), typeof(Image)).GetComponent<Image>();
 			s.lvlDiamond = Make<LevelDiamond>("Diamond (" + (i + 1) + ")", typeof(MeshRenderer));
+			SelectEvents events = b.AddComponent<SelectEvents>();
+			events.select = s.ButtonSelected;
+			events.deselect = s.ButtonDeselected;
 			return s;
 		});
 		sub.Buttons_Numbers = Many(20, i => levels[i].txtNumber);
@@ -104,6 +109,21 @@ public static partial class Scenes
 	static void LoadingScene()
 	{
 		Make("Loading", typeof(Loading));
+	}
+
+	// A press-any-key screen before the loading screen.
+	static void PressAnyKey()
+	{
+		Cam("Main Camera", true);
+		Make("LoadLevel", typeof(LoadLevel));
+	}
+
+	// The editor's event trigger on a level button: the EventSystem's selection calls its handlers.
+	class SelectEvents : MonoBehaviour
+	{
+		internal UnityAction select, deselect;
+		void OnSelect() => select();
+		void OnDeselect() => deselect();
 	}
 
 	static void Achievements()

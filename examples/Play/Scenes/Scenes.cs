@@ -12,10 +12,10 @@ public static partial class Scenes
 	// Scene name -> builder. Other names load an empty scene.
 	public static readonly Dictionary<string, Action> Builders = new Dictionary<string, Action>
 	{
-		["startGame"] = Title, ["MainMenu"] = Title, ["IntroScene"] = Intro, ["GameScene"] = Game,
+		["startGame"] = () => Title(false), ["MainMenu"] = () => Title(true), ["IntroScene"] = Intro, ["GameScene"] = Game,
 		["ChooseLevel1"] = () => ChooseLevel(0), ["ChooseLevel2"] = () => ChooseLevel(1), ["ChooseLevel3"] = () => ChooseLevel(2),
 		["ChooseLevel4"] = () => ChooseLevel(3), ["ChooseLevel5"] = () => ChooseLevel(4), ["ChooseLevel6"] = () => ChooseLevel(5),
-		["Loading"] = LoadingScene, ["Achievements"] = Achievements,
+		["Loading"] = LoadingScene, ["LoadLevel"] = PressAnyKey, ["Achievements"] = Achievements,
 		["Planet"] = Planet, ["DCWorld"] = DCWorldScene, ["Terrain"] = Terrain, ["TerrainGenerator"] = TerrainGenerator,
 		["StickyStick"] = StickyStick, ["MeshParticles"] = MeshParticlesScene,
 	};

@@ -1,0 +1,108 @@
+// The terrain part of the voxel library: the demo scenes Terrain (J23) and TerrainGenerator (J24)
+// through examples/Play, the Perlin stand-in, and the seeded value noise.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Drareria;
+using LibNoise.Unity;
+using LibNoise.Unity.Generator;
+using UnityEngine;
+using Xunit;
+
+public class TerrainTests
+{
+	// What each Meshes print (ended by a `static`) said, block name -> its line: "N vertices, sum (..), colours C, alpha A".
+	static List<Dictionary<string, string>> Prints(string o) =>
+		o.Split("UnityEngine.Time.time").SkipLast(1).Select(p => Regex.Matches(p, @"mesh (.+?): (.+)").ToDictionary(m => m.Groups[1].Value, m => m.Groups[2].Value)).ToList();
+
+	static int Vertices(string line) => int.Parse(line.Substring(0, line.IndexOf(' ')));
+
+	const string Print = "tap Meshes\nstatic UnityEngine.Time.time\n";
+	const string Hit = "(0.0, 0.0, -40.0)";
+
+	// J23: the terrain's blocks mesh the noise; a dig, a paint and a smooth each change the hit block's
+	// mesh; saved to .vox files and loaded back by the scene again, the blocks mesh as before the save.
+	[Fact]
+	public void TerrainSculptPaintSmoothSaveLoad()
+	{
+		string o = Play.Run("Terrain", "frames 200\n" + Print + "mouse 640 360\ntap Mouse0\nframes 60\n" + Print +
+			"tap Paint\nframes 20\n" + Print + "tap Smooth\nframes 20\n" + Print + "tap Save\nframes 5\nscene Terrain\nframes 200\n" + Print);
+		var p = Prints(o);
+		Assert.DoesNotContain("Exception", o);
+		Assert.Contains("dig at (20, 11.82, -21.82)", o);
+		Assert.Equal(27, p[0].Count);
+		Assert.True(p[0].Values.Sum(Vertices) > 1000, o);
+		string[] hit = p.Select(d => d[Hit]).ToArray();
+		Assert.NotEqual(Vertices(hit[0]), Vertices(hit[1]));
+		Assert.Equal(hit[1].Split(", colours")[0], hit[2].Split(", colours")[0]);
+		Assert.NotEqual(hit[1], hit[2]);
+		Assert.NotEqual(hit[2].Split(", colours")[0], hit[3].Split(", colours")[0]);
+		foreach (var block in p[4]) Assert.Equal(p[3][block.Key], block.Value);
+	}
+
+	// J23: a block the camera has moved far from shows its coarser LOD mesh.
+	[Fact]
+	public void TerrainLod()
+	{
+		var p = Prints(Play.Run("Terrain", "frames 200\n" + Print + "axis Vertical -1\nframes 240\naxis Vertical 0\nframes 300\n" + Print));
+		string block = "(0.0, -40.0, 0.0)";
+		Assert.True(Vertices(p[1][block]) > 0 && Vertices(p[1][block]) < Vertices(p[0][block]) / 4, p[0][block] + " / " + p[1][block]);
+	}
+
+	// J23 with the Perlin option: the blocks mesh Perlin noise, not the value noise.
+	[Fact]
+	public void TerrainPerlin()
+	{
+		var perlin = Prints(Play.Run("Terrain", "frames 200\n" + Print, prefs: "UsePerlin\t1\n"))[0];
+		var noise = Prints(Play.Run("Terrain", "frames 200\n" + Print))[0];
+		Assert.True(perlin.Values.Sum(Vertices) > 1000);
+		Assert.NotEqual(noise[Hit], perlin[Hit]);
+	}
+
+	// J24: the generator marches every block of its noise field, with ambient occlusion in the alpha.
+	[Fact]
+	public void TerrainGenerator()
+	{
+		string o = Play.Run("TerrainGenerator", "frames 30\n" + Print);
+		Assert.Contains("Time to march cubes: ", o);
+		var lines = Regex.Matches(o, @"mesh Plane: (\d+) vertices.*alpha ([\d.]+)").Select(m => (v: int.Parse(m.Groups[1].Value), a: float.Parse(m.Groups[2].Value, System.Globalization.CultureInfo.InvariantCulture))).ToArray();
+		Assert.Equal(8, lines.Length);
+		Assert.True(lines.Count(l => l.v > 0) >= 6);
+		Assert.All(lines.Where(l => l.v > 0), l => Assert.True(l.a > 0 && l.a < l.v));
+	}
+
+	// Issue 5: the Perlin stand-in varies with position and seed and stays within [-1, 1].
+	[Fact]
+	public void PerlinVariesAndStaysInRange()
+	{
+		Perlin a = new Perlin(0.03125, 2, 0.5, 9, 1, QualityMode.Medium), b = new Perlin(0.03125, 2, 0.5, 9, 2, QualityMode.Medium);
+		double[] va = Enumerable.Range(0, 500).Select(i => a.GetValue(i * 3.7, i * 1.3 - 200, i * 0.9)).ToArray();
+		double[] vb = Enumerable.Range(0, 500).Select(i => b.GetValue(i * 3.7, i * 1.3 - 200, i * 0.9)).ToArray();
+		Assert.All(va.Concat(vb), v => Assert.InRange(v, -1, 1));
+		Assert.True(va.Max() - va.Min() > 0.5);
+		Assert.True(va.Zip(vb).Count(x => x.First != x.Second) > 490);
+		Assert.Equal(va[7], new Perlin(0.03125, 2, 0.5, 9, 1, QualityMode.Medium).GetValue(7 * 3.7, 7 * 1.3 - 200, 7 * 0.9));
+	}
+
+	// The value noise: a seed gives the same lattices again after clear; between lattice points the
+	// sample blends them, and past the lattice's end it wraps around.
+	[Fact]
+	public void Noise3DSeededTrilinearAndWrapping()
+	{
+		Noise3D.NoiseSize = Triplet.one * 4;
+		Noise3D.RandomSeed = 5;
+		Noise3D.clear();
+		Noise3D n = Noise3D.NewNoise3D(), n2 = Noise3D.NewNoise3D();
+		Noise3D.clear();
+		Noise3D again = Noise3D.NewNoise3D();
+		Assert.Equal(n.SampleNoise(1, 2, 3), again.SampleNoise(1, 2, 3));
+		Assert.NotEqual(n.SampleNoise(1, 2, 3), n2.SampleNoise(1, 2, 3));
+		Assert.Equal(n.SampleNoise(1, 2, 3), n.TrilinearSample(new Vector3(1, 2, 3)));
+		Assert.Equal((n.SampleNoise(1, 2, 3) + n.SampleNoise(2, 2, 3)) / 2, n.TrilinearSample(new Vector3(1.5f, 2, 3)), 5);
+		Assert.Equal((n.SampleNoise(3, 0, 0) + n.SampleNoise(0, 0, 0)) / 2, n.TrilinearSample(new Vector3(3.5f, 4, -4)), 5);
+		Assert.Equal(n.SampleNoise(-1, 5, 0), n.SampleNoise(3, 1, 0));
+		Noise3D.NoiseSize = Triplet.one * 32;
+		Noise3D.RandomSeed = 0;
+	}
+}
