@@ -112,7 +112,7 @@ public static class Host
 			for (Type t = m.GetType(); t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 					Console.WriteLine("  " + m.GetType().Name + "." + f.Name + " = " + Fmt(f.GetValue(m)));
-		// What the engine shows of it: scale, rotation, a light, a line's points, the clips playing, the texture, an Image's sprite, a Graphic's colour, the material, the mesh's size, an Animator's bools.
+		// What the engine shows of it: scale, rotation, a light, a line's points, the clips playing, the texture, an Image's sprite, a Graphic's colour, the material, the mesh's size, an Animator's bools, a UI element's anchors.
 		Console.WriteLine("  scale " + Fmt(go.transform.localScale));
 		Console.WriteLine("  rotation " + Fmt(go.transform.eulerAngles));
 		foreach (Component c in go.GetComponents<Component>())
@@ -125,6 +125,7 @@ public static class Host
 			else if (c is Renderer rm && rm.sharedMaterial) Console.WriteLine("  Renderer material " + Fmt(rm.sharedMaterial));
 			else if (c is MeshFilter mf && mf.sharedMesh) Console.WriteLine("  MeshFilter " + mf.sharedMesh.vertexCount + " vertices");
 			else if (c is Animator an) Console.WriteLine("  Animator " + Fmt(typeof(Animator).GetField("bools", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(an)));
+			else if (c is RectTransform rt) Console.WriteLine("  anchors " + Fmt(rt.anchorMin) + " to " + Fmt(rt.anchorMax));
 	}
 
 	static void Static(string arg)

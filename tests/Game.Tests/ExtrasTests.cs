@@ -1,7 +1,6 @@
 // Localization, music and sound, achievements, mesh particles, the sticky-stick demo and
 // LanmeZa.Hashtable (J18-J20, J25-J27).
 using System;
-using System.Collections;
 using System.IO;
 using System.Linq;
 using StickyStickStuckPackage;

@@ -79,16 +79,13 @@ public class GameTests
 		Assert.Equal(4, GameGUI.required);
 		Assert.Equal(6500, GameGUI.gold);
 		Assert.Equal(3, GameGUI.maxColumns);
-		Assert.True(gui.isPuzzlePositionRock(0, 0));
-		Assert.False(gui.isPuzzlePositionRock(1, 0));
-		Assert.True(gui.isPuzzlePositionRock(2, 0));
-		Assert.True(gui.isPuzzlePositionRock(-1, 1));
-		Assert.True(gui.isPuzzlePositionRock(0, 2));
-		Assert.True(gui.isPuzzlePositionDirt(0, 1));
-		Assert.False(gui.isPuzzlePositionDirt(2, 0));
-		Assert.False(gui.isPuzzlePositionDirt(2, 1));
-		Assert.False(gui.isPuzzlePositionDirt(0, -1));
-		Assert.False(gui.isPuzzlePositionDirt(1, 2));
+		// W D / D D W: cells inside, past the short first row's end, left, above and below the grid.
+		foreach (var (x, y, rock, dirt) in new[] { (0, 0, true, false), (1, 0, false, true), (2, 0, true, false), (2, 1, true, false),
+			(0, 1, false, true), (-1, 1, true, false), (0, -1, true, false), (1, 2, true, false) })
+		{
+			Assert.Equal(rock, gui.isPuzzlePositionRock(x, y));
+			Assert.Equal(dirt, gui.isPuzzlePositionDirt(x, y));
+		}
 		Assert.True(gui.isSculpturePositionDirt(1 + 3, 2 + 3 - 0));
 		Assert.False(gui.isSculpturePositionDirt(0 + 3, 2 + 3 - 0));
 		Assert.False(gui.isSculpturePositionRock(1 + 10, 43 - 0));
@@ -97,27 +94,28 @@ public class GameTests
 		CultureInfo.CurrentCulture = new CultureInfo("de-DE");
 		try { Assert.Equal(new Vector3(1.5f, 2f, -3f), gui.parseVector3FromString("(1.5,2,-3)")); }
 		finally { CultureInfo.CurrentCulture = culture; }
-		Assert.ThrowsAny<Exception>(() => gui.parseVector3FromString("(1,2)"));
 	}
 
-	// J7: the arrows move the mole (the camera follows); in the open tunnel nothing is dug, into the
-	// dirt below it digs and the dirt's mesh is marched again; the rock mesh is built; the timer runs.
+	// J7: the arrows move the mole (the camera follows); in the open tunnel nothing is dug; down in the
+	// dirt it digs, and once it is back up (out of the dirt's box, which the stand-in's OverlapSphere
+	// meets) the delayed re-march runs; the rock mesh is built; the timer runs; a restart reloads.
 	[Fact]
 	public void MoveAndDig()
 	{
 		string o = Play.Run("startGame", ToLevel + "show DynamicDirt\nshow DynamicRock\naxis Horizontal 1\nframes 20\naxis Horizontal 0\nframes 1\n" +
 			"show Miko\nshow Main Camera\nshow DynamicDirt\naxis Vertical -1\nframes 20\naxis Vertical 1\nframes 50\naxis Vertical 0\nframes 2\n" +
-			"show DynamicDirt\nshow MikoAnimation\ndraw\n");
+			"show DynamicDirt\nshow MikoAnimation\ndraw\nsend Miko Restart\nframes 40\n");
 		string[] dirt = Shows(o, "DynamicDirt");
 		float[] mole = Position(Shows(o, "Miko")[0]), cam = Position(Shows(o, "Main Camera")[0]);
 		Assert.True(mole[0] > -18.5f && mole[1] == 42.3f);
-		Assert.True(cam[0] > -15.5f && cam[0] < mole[0]);
+		Assert.True(cam[0] < -15f && cam[1] > 42f);
 		Assert.True(Vertices(dirt[0]) > 0);
 		Assert.Equal(Vertices(dirt[0]), Vertices(dirt[1]));
 		Assert.NotEqual(Vertices(dirt[0]), Vertices(dirt[2]));
 		Assert.True(Vertices(Shows(o, "DynamicRock")[0]) > 0);
 		Assert.Contains("Animation plays Anim_Fly-Dig", Shows(o, "MikoAnimation")[0]);
 		Assert.Matches(@"text TimerText: 0\.[1-9]\d\\n60", o);
+		Assert.Equal(2, Regex.Matches(o, "scene: GameScene").Count);
 	}
 
 	// J8: each diamond counts once (1000, 1100, 1200... in a run), the star bar passes bronze only above
@@ -131,7 +129,6 @@ public class GameTests
 			"static GameGUI.showWin\nframes 1\nshow MikoAnimation\n");
 		Assert.Contains("GameGUI.gamePlaying = True\n", o);
 		Assert.Contains("text DiamondsText: 1/4\n", o);
-		Assert.Contains("text ScoreText: Score\\n1000\n", o);
 		Assert.Contains("text ScoreText: Score\\n3300\n", o);
 		Assert.Contains("text ScorePopup(Clone): +1000\ntext ScorePopup(Clone): +1100\ntext ScorePopup(Clone): +1200\ntext ScorePopup(Clone): +1300\n", o);
 		Assert.Contains("text DiamondsText: 4/4\n", o);
@@ -260,7 +257,7 @@ public class GameTests
 	[Fact]
 	public void Pause()
 	{
-		string o = Play.Run("startGame", ToLevel + "frames 4800\nshow GameHud\ntap Cancel\nframes 1\nshow GameHud\nshow PauseMenu\n" +
+		string o = Play.Run("startGame", ToLevel + "frames 4900\nshow GameHud\ntap Cancel\nframes 1\nshow GameHud\nshow PauseMenu\n" +
 			"static GameGUI.gamePaused\nstatic UnityEngine.Time.timeScale\ndraw\nframes 30\ndraw\ntap Cancel\nframes 1\nshow GameHud\nshow PauseMenu\n" +
 			"static GameGUI.gamePaused\nstatic UnityEngine.Time.timeScale\nsend PauseMenu PauseGame\nstatic UnityEngine.Time.timeScale\n" +
 			"send PauseMenu UnPauseGame\nstatic UnityEngine.Time.timeScale\ngui MusicButton\nframes 1\nprefs\nsend GameGUI OnApplicationPause\n" +

@@ -46,6 +46,9 @@ public class TriggerTests
 			"CameraFollow.targetOffset = (0, 2, -6)", "CameraFollow.followSpeed = 3",
 			"Miko: active True, position (-12, 40, 20.306)",
 			"Directional Light: active False", "Light on RGBA(0.000, 0.000, 0.000");
+		o = Play.Run("startGame", "frames 2\nscene IntroScene\nframes 2\nsend ShowInstructions(Clone) OnTriggerEnter Miko\nframes 190\ndraw\nframes 5\ndraw\n");
+		Seen(o, "label: Welcome, little mole!", "text EpicWin");
+		Assert.DoesNotContain("label: Welcome", o.Substring(o.IndexOf("text EpicWin")));
 	}
 
 	[Fact]
@@ -62,10 +65,10 @@ public class TriggerTests
 	[Fact]
 	public void J17DressingTurnsFollowsAndTintsPerChapter()
 	{
-		string o = Course(4, "show MobileOnly\nstatic UnityEngine.Screen.width\nshow Key1(Clone)\nframes 60\nshow Key1(Clone)\n"
+		string o = Course(4, "show Signage(Clone)\nshow MobileOnly\nstatic UnityEngine.Screen.width\nshow Key1(Clone)\nframes 60\nshow Key1(Clone)\n"
 			+ "show Gun\nclick Gun\nshow Gun\nshow LaserGun\nshow ScaledTexture\nshow Particle\n"
 			+ "mouse 640 360\nframes 1\nshow CursorLight\nsend Cube OnMouseDrag\nshow Cube\nmouse -5000 9000\nframes 1\nshow CursorLight\n");
-		Seen(o, "Aspect Ratio Type Current Device : NAN", "no object MobileOnly", "Screen.width = 1920",
+		Seen(o, "Aspect Ratio Type Current Device : NAN", "texture Sign2", "no object MobileOnly", "Screen.width = 1920",
 			"Key1(Clone):", "Key1(Clone):", "Gun:", "rotation (0, 45, 0)", "Gun:", "rotation (0, 90, 0)",
 			"LaserGun:", "rotation (0, 57, 0)", "ScaledTexture:", "scale (1, 1, 1)", "Particle: active True, position (10, 30, 20)",
 			"CursorLight:", "Light on", "Cube Position: (4.0, 30.0, 20.0)", "MouseWorld Position: (-19.0, 42.8, 16.2)", "Cube: active True, position (-19, 42.8, 16.2)",
@@ -405,16 +408,16 @@ public class TriggerTests
 		Frames(20);
 		Assert.True(line.enabled);
 		Assert.Equal(4.5f, line.GetPosition(1).x, 3);
-		emitter.SetActive(false);
+		emitter.GetComponent<RayEmitter>().enabled = false;
 		Assert.False(line.enabled);
 		Frames(60);
 		Assert.Equal((0, 0), Slots());
 		Assert.False(check.light.activeSelf);
-		emitter.SetActive(true);
+		emitter.GetComponent<RayEmitter>().enabled = true;
 		Frames(95);
 		Assert.Equal((1, 0), Slots());
 		Assert.True(check.light.activeSelf);
-		emitter.SetActive(false);
+		emitter.GetComponent<RayEmitter>().enabled = false;
 		Frames(1);
 		Assert.Equal((1, 2), Slots());
 		Assert.False(check.light.activeSelf);

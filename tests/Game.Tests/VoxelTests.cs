@@ -20,7 +20,7 @@ public class VoxelTests
 	[Fact]
 	public void Planet()
 	{
-		string o = Play.Run("Planet", "frames 120\nshow Planet\nmouse 707 427\n" + Dig + "show Planet\n" + Grow + "show Planet\n" +
+		string o = Play.Run("Planet", "frames 300\nshow Planet\nmouse 707 427\n" + Dig + "show Planet\n" + Grow + "show Planet\n" +
 			"type 16\ngui Rebuild the planet!\nframes 60\nshow Planet\n");
 		int[] v = Counts(o, "vertices"), cells = Counts(o, "cells");
 		Assert.Contains("dig at (", o);

@@ -50,7 +50,7 @@ namespace Drareria
                 }
                 catch (Exception e)
                 {
-                    QueueOnMainThread(() => Debug.LogError(e.ToString()));
+                    QueueOnMainThread(() => Debug.LogException(e));
                 }
             }
         }
@@ -120,11 +120,24 @@ namespace Drareria
             }
             foreach (Action a in now)
             {
-                a();
+                Run(a);
             }
             if (low != null)
             {
-                low();
+                Run(low);
+            }
+        }
+
+        // One failing action is logged and does not stop the others.
+        static void Run(Action a)
+        {
+            try
+            {
+                a();
+            }
+            catch (Exception e)
+            {
+                Debug.LogException(e);
             }
         }
     }

@@ -43,7 +43,7 @@ namespace Drareria
         protected Vector2[] uvs = new Vector2[0];
         protected int[] triangles = new int[0];
         // Ambient occlusion, one colour per vertex of the vertices it was made for.
-        protected Color[] colors;
+        Color[] colors;
         Vector3[] colorsFor;
         float lastThreshold;
 

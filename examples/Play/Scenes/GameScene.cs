@@ -72,6 +72,7 @@ public static partial class Scenes
 		Make("MobileOnly", typeof(RemoveOnMostSystems));
 		LevelPrefabs(gui);
 		TriggerPrefabs(gui);
+		HazardPrefabs(gui);
 		return gui;
 	}
 
@@ -103,7 +104,7 @@ public static partial class Scenes
 		p.rightFin = Child(miko, "RightFin", typeof(MeshRenderer));
 		p.leftFin = Child(miko, "LeftFin", typeof(MeshRenderer));
 		Child(miko, "MikoHead", typeof(SphereCollider), typeof(PlayerHeadCollider)).Tag("Player2").GetComponent<PlayerHeadCollider>().playerMove = p;
-		BladeCollider blade = Child(miko, "MikoBlade", typeof(SphereCollider), typeof(BladeCollider)).Tag("Player2").GetComponent<BladeCollider>();
+		BladeCollider blade = Child(miko, "MikoBlade", typeof(SphereCollider), typeof(AudioSource), typeof(BladeCollider)).Tag("Player2").GetComponent<BladeCollider>();
 		blade.playerMove = p;
 		blade.bladeHitSfx = new[] { Clip("click") };
 		p.target = Make("Target", typeof(MeshRenderer), typeof(RotateTarget));
@@ -149,7 +150,15 @@ public static partial class Scenes
 	static void Gadgets(ToolManager tools)
 	{
 		CGadgets g = Make<CGadgets>("Gadgets", typeof(RectTransform));
-		GameObject Slot(string name) => Child(g.gameObject, name, typeof(RectTransform));
+		// Slot n is the nth place down the right edge.
+		GameObject Slot(string name)
+		{
+			RectTransform slot = Child(g.gameObject, name, typeof(RectTransform)).GetComponent<RectTransform>();
+			float top = 1f - 0.15f * (name[name.Length - 1] - '0');
+			slot.anchorMin = new Vector2(0.9f, top);
+			slot.anchorMax = new Vector2(1f, top + 0.15f);
+			return slot.gameObject;
+		}
 		GameObject Img(string name) => Child(g.gameObject, name, typeof(RectTransform), typeof(Image));
 		GameObject Btn(string name, UnityAction click) => Child(g.gameObject, name, typeof(RectTransform), typeof(Image), typeof(UnityEngine.UI.Button)).Wire(click);
 		g.ImageHeadLamp = Img("ImageHeadLamp");
@@ -168,6 +177,9 @@ public static partial class Scenes
 		g.Slot_Button_03 = Slot("Slot_Button_03");
 		g.Slot_Image_04 = Slot("Slot_Image_04");
 		g.Slot_Button_04 = Slot("Slot_Button_04");
+		// Each state's sprite, named as its field without "sprite".
+		foreach (var f in typeof(CGadgets).GetFields())
+			if (f.FieldType == typeof(Sprite)) f.SetValue(g, Spr(f.Name.Substring(6)));
 	}
 
 	static GameObject BoulderExplode()
@@ -195,17 +207,20 @@ public static partial class Scenes
 	// An enemy: motor, AI with sight and attack bounds, its details script D and head collider H.
 	static GameObject Enemy<D, H>(string name) where D : MonoBehaviour where H : MonoBehaviour
 	{
-		GameObject go = Prefab(name, typeof(Rigidbody), typeof(CapsuleCollider), typeof(AudioSource), typeof(Animation), typeof(CharacterMotor), typeof(D), typeof(EnemyAI)).Tag("Enemy");
+		GameObject go = Prefab(name, typeof(Rigidbody), typeof(CapsuleCollider), typeof(AudioSource), typeof(Animation), typeof(Animator), typeof(CharacterMotor), typeof(D), typeof(EnemyAI)).Tag("Enemy");
+		// No gravity: the stand-in solves no collisions, so nothing would hold an enemy on its floor.
+		go.GetComponent<Rigidbody>().useGravity = false;
 		D details = go.GetComponent<D>();
 		EnemyAI ai = go.GetComponent<EnemyAI>();
-		ai.sightBounds = Child(go, "SightBounds", typeof(SphereCollider), typeof(TriggerParent));
-		ai.attackBounds = Child(go, "AttackBounds", typeof(SphereCollider), typeof(TriggerParent));
+		ai.animatorController = go.GetComponent<Animator>();
+		ai.sightBounds = Child(go, name + "Sight", typeof(SphereCollider), typeof(TriggerParent));
+		ai.attackBounds = Child(go, name + "Attack", typeof(SphereCollider), typeof(TriggerParent));
 		ai.sirenSfx = Clip("heweeee");
 		Fill(ai, details);
 		Fill(Child(go, name + "Head", typeof(SphereCollider), typeof(H)).GetComponent<H>(), details);
 		foreach (var f in typeof(D).GetFields())
 			if (f.FieldType == typeof(GameObject) && f.GetValue(details) == null)
-				f.SetValue(details, f.Name.EndsWith("Eye") ? Child(go, f.Name, typeof(MeshRenderer)) : Prefab(name + "_" + f.Name, typeof(ParticleSystem)));
+				f.SetValue(details, f.Name.EndsWith("Eye") || f.Name == "atomBall" ? Child(go, f.Name, typeof(MeshRenderer)) : Prefab(name + "_" + f.Name, typeof(ParticleSystem)));
 		return go;
 	}
 
