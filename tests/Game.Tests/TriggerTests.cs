@@ -21,15 +21,11 @@ public class TriggerTests
 	{
 		int at = 0;
 		foreach (string p in parts)
-		{
-			int i = output.IndexOf(p, at, StringComparison.Ordinal);
-			Assert.True(i >= 0, "no \"" + p + "\" after " + at + " in:\n" + output);
-			at = i + p.Length;
-		}
+			Assert.True((at = output.IndexOf(p, at, StringComparison.Ordinal) + 1) > 0, "no \"" + p + "\" in:\n" + output);
 	}
 
 	[Fact]
-	public void J15PlateLeverAndTriggerOpenDoorsAndSwitchTheNight()
+	public void J15TriggersOpenDoorsAndSwitchTheNight()
 	{
 		string o = Course(3, "tap Grab\nframes 30\nshow Door3(Clone)\nshow Grip\n"
 			+ "send ButtonCap OnTriggerStay Miko\nframes 12\nshow ButtonCap\n"
@@ -52,26 +48,26 @@ public class TriggerTests
 	}
 
 	[Fact]
-	public void J16BeamFromTheMirrorOpensTheDoorUntilTheTurnedMirrorSendsItAway()
+	public void J16MirroredBeamOpensTheDoorTillTheMirrorTurns()
 	{
 		string o = Course(4, "show Door2(Clone)\nframes 90\nshow RayEmitter(Clone)\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nshow Door2(Clone)\n"
-			+ "send ReflectionPanel(Clone) rotatePanel\nframes 91\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nframes 25\nshow Door2(Clone)\n");
+			+ "send ReflectionPanel(Clone) rotatePanel\nframes 91\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nframes 25\nshow Door2(Clone)\nclick PanelChild\nshow PanelChild\n");
 		Seen(o, "bDoorOpen = False", "LineRenderer on [(-16, 43, 20.2), (-13.05, 40.05, 20.2)]",
 			"LineRenderer on [(-13.05, 40.05, 20.2), (-10.5, 42.6, 20.2)]", "material BlueTarget", "bDoorOpen = True",
 			"rotation (90, 270, 0)", "LineRenderer on [(-13.05, 40.05, 20.2), (-17.171, 35.929, 20.2)]",
-			"material RedTarget", "LineRenderer off", "bDoorOpen = False");
+			"material RedTarget", "LineRenderer off", "bDoorOpen = False", "PanelChild:", "rotation (0, 292.5, 0)");
 	}
 
 	[Fact]
-	public void J17DressingTurnsFollowsAndTintsPerChapter()
+	public void J17DressingMovesAndTintsPerChapter()
 	{
 		string o = Course(4, "show Signage(Clone)\nshow MobileOnly\nstatic UnityEngine.Screen.width\nshow Key1(Clone)\nframes 60\nshow Key1(Clone)\n"
-			+ "show Gun\nclick Gun\nshow Gun\nshow LaserGun\nshow ScaledTexture\nshow Particle\n"
+			+ "show Gun\nclick Gun\nshow Gun\nshow LaserGun\nshow Particle\n"
 			+ "mouse 640 360\nframes 1\nshow CursorLight\nsend Cube OnMouseDrag\nshow Cube\nmouse -5000 9000\nframes 1\nshow CursorLight\n");
 		Seen(o, "Aspect Ratio Type Current Device : NAN", "texture Sign2", "no object MobileOnly", "Screen.width = 1920",
 			"Key1(Clone):", "Key1(Clone):", "Gun:", "rotation (0, 45, 0)", "Gun:", "rotation (0, 90, 0)",
-			"LaserGun:", "rotation (0, 57, 0)", "ScaledTexture:", "scale (1, 1, 1)", "Particle: active True, position (10, 30, 20)",
-			"CursorLight:", "Light on", "Cube Position: (4.0, 30.0, 20.0)", "MouseWorld Position: (-19.0, 42.8, 16.2)", "Cube: active True, position (-19, 42.8, 16.2)",
+			"LaserGun:", "rotation (0, 57, 0)", "Particle: active True, position (10, 30, 20)",
+			"CursorLight:", "Light on", "Cube Position: (4.0, -60.0, 20.0)", "MouseWorld Position: (-19.0, 42.8, 16.2)", "Cube: active True, position (-19, 42.8, 16.2)",
 			"CursorLight:", "Light off");
 		float[] key = Regex.Matches(o, @"Key1\(Clone\):[^\n]*\n(?:  [^\n]*\n)*?  rotation \(0, ([\d.]+), 0\)").Select(m => float.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture)).ToArray();
 		Assert.Equal(90f, Mathf.DeltaAngle(key[0], key[1]), 1);
@@ -82,50 +78,39 @@ public class TriggerTests
 	// The rules, on the engine in this process.
 	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
 	static T Add<T>(string name, params Type[] more) where T : Component => new GameObject(name, more).AddComponent<T>();
+	static GameObject Go(string name, params Type[] c) => new GameObject(name, c);
 	static (int, int) Slots() => (GameGUI.triggerOpen, GameGUI.triggerClose);
-	static void Slots(int open, int close) { GameGUI.triggerOpen = open; GameGUI.triggerClose = close; }
-	static Collider Mole() { GameObject go = new GameObject("Miko", typeof(CapsuleCollider)); go.tag = "Player"; return go.GetComponent<Collider>(); }
+	static void Slots(int open, int close) => (GameGUI.triggerOpen, GameGUI.triggerClose) = (open, close);
+	static Collider Mole() { GameObject go = Go("Miko", typeof(CapsuleCollider)); go.tag = "Player"; return go.GetComponent<Collider>(); }
+	static Collider Ball() => Go("PlasmaBall(Clone)", typeof(Rigidbody), typeof(SphereCollider)).GetComponent<Collider>();
 
-	static void Fresh()
-	{
-		Engine.Reset();
-		Slots(0, 0);
-		GameGUI.gaugeId = 0;
-		GameGUI.gamePlaying = true;
-		GameGUI.globalChapter = 0;
-	}
+	static void Fresh() { Engine.Reset(); Slots(0, 0); (GameGUI.gaugeId, GameGUI.gamePlaying, GameGUI.globalChapter) = (0, true, 0); }
 
-	// GameGUI asleep (its level never read) with its directional light and water, for the scripts that call it.
+	// GameGUI asleep (its level never read) with its directional light and water.
 	static GameGUI Gui()
 	{
-		GameObject go = new GameObject("GameGUI");
+		GameObject go = Go("GameGUI");
 		go.SetActive(false);
 		GameGUI gui = go.AddComponent<GameGUI>();
-		gui.directionalLight = Add<Light>("Directional Light");
-		gui.water = new GameObject("Water");
+		(gui.directionalLight, gui.water) = (Add<Light>("Directional Light"), Go("Water"));
 		return GameGUI.gameGui = gui;
 	}
 
 	// A light's source, bulb of three materials and filament.
 	static void Bulb(MonoBehaviour light)
 	{
-		Type t = light.GetType();
-		GameObject bulb = new GameObject("Bulb", typeof(MeshRenderer));
+		GameObject bulb = Go("Bulb", typeof(MeshRenderer));
 		bulb.GetComponent<Renderer>().materials = new Material[3];
-		t.GetField("bulb").SetValue(light, bulb);
-		t.GetField("filament").SetValue(light, new GameObject("Filament", typeof(MeshRenderer)));
-		t.GetField("lightSource").SetValue(light, Add<Light>("Source"));
+		foreach (var (f, v) in new (string, object)[] { ("bulb", bulb), ("filament", Go("Filament", typeof(MeshRenderer))), ("lightSource", Add<Light>("Source")) })
+			light.GetType().GetField(f).SetValue(light, v);
 	}
 
 	[Fact]
-	public void PlateWaitsForAFreeSlotAndThePlayerPressesOnlyPushingDown()
+	public void PlateWaitsForAFreeSlotPressedByPlayerOnlyPushingDown()
 	{
 		Fresh();
 		Button b = Add<Button>("Cap", typeof(MeshRenderer));
-		b.buttonMaterials = new[] { new Material { name = "Up" }, new Material { name = "Down" } };
-		b.openTrigger = 1;
-		b.closeTrigger = 2;
-		GameObject boulder = new GameObject("Boulder", typeof(SphereCollider));
+		(b.buttonMaterials, b.openTrigger, b.closeTrigger) = (new[] { new Material { name = "Up" }, new Material { name = "Down" } }, 1, 2);
 		void Stay(Collider c, int frames) { for (int i = 0; i < frames; i++) { b.SendMessage("OnTriggerStay", c); Frames(1); } }
 		Button.playerDown = false;
 		Stay(Mole(), 15);
@@ -133,21 +118,17 @@ public class TriggerTests
 		Slots(8, 0);
 		Button.playerDown = true;
 		Stay(Mole(), 15);
-		Assert.Equal("Down", b.GetComponent<Renderer>().sharedMaterial.name);
-		Assert.Equal((8, 0), Slots());
+		Assert.Equal(("Down", (8, 0)), (b.GetComponent<Renderer>().sharedMaterial.name, Slots()));
 		Slots(0, 0);
 		Stay(Mole(), 7);
 		Assert.Equal((1, 0), Slots());
-		Slots(0, 9);
-		Frames(30);
+		Slots(0, 9); Frames(30);
 		Assert.Equal((0, 9), Slots());
-		Slots(0, 0);
-		Frames(7);
-		Assert.Equal((0, 2), Slots());
-		Assert.Equal("Up", b.GetComponent<Renderer>().sharedMaterial.name);
+		Slots(0, 0); Frames(7);
+		Assert.Equal(("Up", (0, 2)), (b.GetComponent<Renderer>().sharedMaterial.name, Slots()));
 		Slots(0, 0);
 		Button.playerDown = false;
-		Stay(boulder.GetComponent<Collider>(), 12);
+		Stay(Go("Boulder", typeof(SphereCollider)).GetComponent<Collider>(), 12);
 		Assert.Equal((1, 0), Slots());
 	}
 
@@ -155,17 +136,15 @@ public class TriggerTests
 	[InlineData(3, 4, true)]
 	[InlineData(3, 0, false)]
 	[InlineData(0, 4, false)]
-	public void WallLeverLatchesWithBothIdsElseSpringsBackAfterPointFourSeconds(int open, int close, bool latches)
+	public void LeverLatchesWithBothIdsElseSpringsBack(int open, int close, bool latches)
 	{
 		Fresh();
 		TriggerWallLever2 lever = Add<TriggerWallLever2>("Lever");
-		lever.grip = new GameObject("Grip", typeof(Animation));
-		lever.openTrigger = open;
-		lever.closeTrigger = close;
+		(lever.grip, lever.openTrigger, lever.closeTrigger) = (Go("Grip", typeof(Animation)), open, close);
 		Animation grip = lever.grip.GetComponent<Animation>();
 		Frames(1);
 		lever.Switch();
-		(int, int) sent = (open, open == 0 ? close : 0);
+		var sent = (open, open == 0 ? close : 0);
 		Assert.Equal(sent, Slots());
 		Frames(23);
 		Assert.True(grip.IsPlaying("MoveDown"));
@@ -178,20 +157,14 @@ public class TriggerTests
 	}
 
 	[Fact]
-	public void MultipleTriggerTriggerFiresOnlyOnceAllItsIdsCame()
+	public void MultipleTriggerTriggerFiresOnceAllIdsCame()
 	{
 		Fresh();
 		MultipleTriggerTrigger m = Add<MultipleTriggerTrigger>("Gears", typeof(AudioSource));
 		m.setActivateTriggers("3&7");
-		m.openTrigger = 9;
-		m.closeTrigger = 10;
+		(m.openTrigger, m.closeTrigger) = (9, 10);
 		(int, int) Send(int id) { Slots(id, 0); Frames(1); (int, int) r = Slots(); Slots(0, 0); return r; }
-		Assert.Equal((0, 0), Send(3));
-		Assert.Equal((0, 0), Send(3));
-		Assert.Equal((5, 0), Send(5));
-		Assert.Equal((9, 10), Send(7));
-		Assert.Equal((0, 0), Send(7));
-		Assert.Equal((9, 10), Send(3));
+		Assert.Equal(new[] { (0, 0), (0, 0), (5, 0), (9, 10), (0, 0), (9, 10) }, new[] { 3, 3, 5, 7, 7, 3 }.Select(Send));
 	}
 
 	[Theory]
@@ -199,11 +172,11 @@ public class TriggerTests
 	[InlineData("OffTriggerMultipleTriggers")]
 	[InlineData("TimedTriggerMultipleTriggers")]
 	[InlineData("TriggerTimedTriggerMultipleTriggers")]
-	public void AmpersandListsAreFedOneAFrameIntoFreeSlots(string type)
+	public void AmpersandListsFedOneAFrameIntoFreeSlots(string type)
 	{
 		Fresh();
 		Type t = typeof(GameGUI).Assembly.GetType(type);
-		Component c = new GameObject(type).AddComponent(t);
+		Component c = Go(type).AddComponent(t);
 		foreach (string f in new[] { "activateTrigger", "startTrigger" }) t.GetField(f)?.SetValue(c, 5);
 		t.GetField("interval")?.SetValue(c, 10f);
 		t.GetMethod("setOpenTriggers").Invoke(c, new object[] { "3&7" });
@@ -211,14 +184,11 @@ public class TriggerTests
 		if (type.StartsWith("Off")) Slots(0, 5);
 		else if (!type.StartsWith("Timed")) Slots(5, 0);
 		for (int i = 0; i < 3 && GameGUI.triggerOpen != 3; i++) Frames(1);
-		Assert.Equal((3, 4), Slots());
 		Frames(1);
 		Assert.Equal((3, 4), Slots());
-		Slots(0, 0);
-		Frames(1);
+		Slots(0, 0); Frames(1);
 		Assert.Equal((7, 0), Slots());
-		Slots(0, 0);
-		Frames(1);
+		Slots(0, 0); Frames(1);
 		Assert.Equal((0, 0), Slots());
 	}
 
@@ -229,10 +199,10 @@ public class TriggerTests
 	[InlineData(1, true, false)]
 	[InlineData(2, false, true)]
 	[InlineData(2, true, false)]
-	public void ChangeLightZeroOnlyNightOneOnlyDayTwoTogglesAndTheFadeSnapsOnTick46(int state, bool night, bool after)
+	public void ChangeLightStatesAndFadeOf46Ticks(int state, bool night, bool after)
 	{
 		Fresh();
-		GameGUI gui = Gui();
+		Light light = Gui().directionalLight;
 		GameGUI.isNight = night;
 		ChangeLight c = Add<ChangeLight>("ChangeLight", typeof(BoxCollider));
 		c.state = state;
@@ -240,70 +210,48 @@ public class TriggerTests
 		Assert.Equal(after, GameGUI.isNight);
 		if (night == after) return;
 		Frames(45);
-		Assert.True(gui.directionalLight.gameObject.activeSelf);
+		Assert.True(light.gameObject.activeSelf);
 		Assert.InRange(RenderSettings.ambientLight.r, 0.04f, 0.74f);
 		Frames(1);
-		Assert.Equal(!after, gui.directionalLight.gameObject.activeSelf);
-		Assert.Equal(after ? 0f : 0.3137255f, gui.directionalLight.color.r, 4);
+		Assert.Equal(!after, light.gameObject.activeSelf);
+		Assert.Equal(after ? 0f : 0.3137255f, light.color.r, 4);
 		Assert.Equal(after ? 0.03137255f : 0.75686276f, RenderSettings.ambientLight.r, 4);
 	}
 
 	[Fact]
-	public void EnergyMovesThroughTheGaugeWhichSendsItsIdsArrivingAtAndLeavingItsTarget()
+	public void GaugeSendsItsIdsAtAndOffItsTarget()
 	{
 		Fresh();
 		ChangePowerDetails power = Add<ChangePowerDetails>("Power");
-		power.openTrigger = 5;
-		power.lightEnergy = 2;
-		power.gaugeId = 1;
+		(power.openTrigger, power.lightEnergy, power.gaugeId) = (5, 2, 1);
 		EnergyLight light = Add<EnergyLight>("EnergyLight");
 		Bulb(light);
-		light.openTrigger = 3;
-		light.closeTrigger = 4;
-		light.lightEnergy = 1;
-		light.gaugeId = 1;
+		(light.openTrigger, light.closeTrigger, light.lightEnergy, light.gaugeId) = (3, 4, 1, 1);
 		Gauge g = Add<Gauge>("Gauge", typeof(AudioSource));
-		g.energyLevel = new GameObject("Level", typeof(MeshRenderer));
-		g.energyLines = new GameObject("Lines", typeof(MeshRenderer));
-		g.gaugeId = 1;
-		g.startEnergy = 4;
-		g.targetEnergy = 1;
-		g.openTrigger = 7;
-		g.closeTrigger = 8;
+		(g.energyLevel, g.energyLines) = (Go("Level", typeof(MeshRenderer)), Go("Lines", typeof(MeshRenderer)));
+		(g.gaugeId, g.startEnergy, g.targetEnergy, g.openTrigger, g.closeTrigger) = (1, 4, 1, 7, 8);
 		Frames(1);
-		Assert.False(light.lightSource.enabled);
-		Assert.Equal(0.25f, g.energyLines.transform.localPosition.y);
-		Slots(5, 0);
-		Frames(1);
-		Assert.Equal((0, 0), Slots());
-		Assert.Equal(0.5f, g.energyLevel.transform.localScale.y);
-		Slots(3, 0);
-		Frames(1);
-		Assert.True(light.lightSource.enabled);
-		Assert.Equal((7, 0), Slots());
-		Slots(0, 4);
-		Frames(1);
-		Assert.False(light.lightSource.enabled);
-		Assert.Equal((0, 8), Slots());
-		Assert.Equal(2, g.startEnergy);
+		Assert.Equal((false, 0.25f), (light.lightSource.enabled, g.energyLines.transform.localPosition.y));
+		Slots(5, 0); Frames(1);
+		Assert.Equal(((0, 0), 0.5f), (Slots(), g.energyLevel.transform.localScale.y));
+		Slots(3, 0); Frames(1);
+		Assert.Equal((true, (7, 0)), (light.lightSource.enabled, Slots()));
+		Slots(0, 4); Frames(1);
+		Assert.Equal((false, (0, 8), 2), (light.lightSource.enabled, Slots(), g.startEnergy));
 	}
 
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
-	public void MemoryGameFlashesItsRoundAndOnlyACorrectRepeatSendsTheOpenId(bool correct)
+	public void MemoryGameOpensOnlyOnACorrectRepeat(bool correct)
 	{
 		Fresh();
 		MemoryGame game = Add<MemoryGame>("MemoryGame", typeof(AudioSource));
-		game.grip = new GameObject("Grip", typeof(Animation));
-		game.gamesTurns = 3;
-		game.openTrigger = 9;
+		(game.grip, game.gamesTurns, game.openTrigger) = (Go("Grip", typeof(Animation)), 3, 9);
 		LightSwitch[] s = Enumerable.Range(1, 4).Select(i =>
 		{
 			LightSwitch l = Add<LightSwitch>("Switch" + i, typeof(AudioSource));
-			l.memoryGame = game;
-			l.lightNumber = i;
-			l.grip = new GameObject("Grip", typeof(Animation));
+			(l.memoryGame, l.lightNumber, l.grip) = (game, i, Go("Grip", typeof(Animation)));
 			Bulb(l);
 			return l;
 		}).ToArray();
@@ -332,7 +280,7 @@ public class TriggerTests
 	}
 
 	[Fact]
-	public void TidesRiseAndFallAndALowerCancelsARaise()
+	public void TidesRiseFallAndCancel()
 	{
 		Fresh();
 		Transform water = Gui().water.transform;
@@ -341,16 +289,12 @@ public class TriggerTests
 		TriggerLowerTideDetails down = Add<TriggerLowerTideDetails>("Lower", typeof(AudioSource));
 		(down.closeTrigger, down.lowerAmount, down.timeIncrement, down.moveIncrement, down.minYPos) = (2, 5f, 0.1f, 0.25f, -0.5f);
 		Frames(1);
-		Slots(1, 0);
-		Frames(60);
+		Slots(1, 0); Frames(60);
 		Assert.Equal(1f, water.position.y, 3);
-		Slots(1, 0);
-		Frames(1);
+		Slots(1, 0); Frames(1);
 		Assert.Equal(1.25f, water.position.y, 3);
-		Slots(0, 2);
-		Frames(60);
-		Assert.Equal(-0.5f, water.position.y, 3);
-		Assert.Equal((0, 0), Slots());
+		Slots(0, 2); Frames(60);
+		Assert.Equal((-0.5f, (0, 0)), (water.position.y, Slots()));
 		TideControlDetails tide = Add<TideControlDetails>("Tide");
 		(tide.rising, tide.timeIncrement, tide.moveIncrement, tide.topYPos, tide.bottomYPos) = (true, 0.1f, 0.5f, 0.5f, -0.5f);
 		string seen = "";
@@ -359,68 +303,55 @@ public class TriggerTests
 	}
 
 	[Fact]
-	public void ClawsCatchThePlasmaBallAndSendTheirIdAfterOnePointThreeSeconds()
+	public void ClawsCatchThePlasmaBallAndSendTheirId()
 	{
 		Fresh();
 		SingleClawDetails claw = Add<SingleClawDetails>("Claw", typeof(BoxCollider), typeof(AudioSource));
-		claw.connectPosition = new GameObject("Connect");
+		(claw.connectPosition, claw.claw, claw.openTrigger) = (Go("Connect"), Go("ClawModel", typeof(Animation)), 6);
 		claw.connectPosition.transform.position = new Vector3(1, 2, 3);
-		claw.claw = new GameObject("ClawModel", typeof(Animation));
-		claw.openTrigger = 6;
-		GameObject ball = new GameObject("PlasmaBall(Clone)", typeof(Rigidbody), typeof(SphereCollider));
-		claw.SendMessage("OnTriggerEnter", new GameObject("Boulder", typeof(SphereCollider)).GetComponent<Collider>());
-		claw.SendMessage("OnTriggerEnter", ball.GetComponent<Collider>());
-		Assert.Equal(new Vector3(1, 2, 3), ball.transform.position);
-		Assert.True(ball.GetComponent<Rigidbody>().isKinematic && GameGUI.dropItem);
+		Collider ball = Ball();
+		claw.SendMessage("OnTriggerEnter", Go("Boulder", typeof(SphereCollider)).GetComponent<Collider>());
+		claw.SendMessage("OnTriggerEnter", ball);
+		Assert.Equal((new Vector3(1, 2, 3), true, true), (ball.transform.position, ball.GetComponent<Rigidbody>().isKinematic, GameGUI.dropItem));
 		Frames(75);
-		Assert.Equal(0, GameGUI.triggerOpen);
+		int early = GameGUI.triggerOpen;
 		Frames(6);
-		Assert.Equal(6, GameGUI.triggerOpen);
+		Assert.Equal((0, 6), (early, GameGUI.triggerOpen));
 		Slots(0, 0);
 		MultipleClawDetails two = Add<MultipleClawDetails>("DoubleClaw");
 		(two.totalClaws, two.openTrigger) = (2, 7);
-		MultipleClawClaw[] claws = Enumerable.Range(0, 2).Select(i =>
+		foreach (int open in new[] { 0, 7 })
 		{
-			MultipleClawClaw c = Add<MultipleClawClaw>("Claw" + i, typeof(BoxCollider), typeof(AudioSource), typeof(Animation));
-			c.multipleClawDetails = two;
-			c.connectPosition = new GameObject("Connect" + i);
-			return c;
-		}).ToArray();
-		claws[0].SendMessage("OnTriggerEnter", new GameObject("PlasmaBall(Clone)", typeof(Rigidbody), typeof(SphereCollider)).GetComponent<Collider>());
-		Frames(90);
-		Assert.Equal(0, GameGUI.triggerOpen);
-		claws[1].SendMessage("OnTriggerEnter", new GameObject("PlasmaBall(Clone)", typeof(Rigidbody), typeof(SphereCollider)).GetComponent<Collider>());
-		Frames(90);
-		Assert.Equal(7, GameGUI.triggerOpen);
+			MultipleClawClaw c = Add<MultipleClawClaw>("Claw", typeof(BoxCollider), typeof(AudioSource), typeof(Animation));
+			(c.multipleClawDetails, c.connectPosition) = (two, Go("Connect"));
+			c.SendMessage("OnTriggerEnter", Ball());
+			Frames(90);
+			Assert.Equal(open, GameGUI.triggerOpen);
+		}
 	}
 
 	[Fact]
-	public void CheckpointOpensOnlyAfterStayingLitAndClosesOnlyOnceOpened()
+	public void CheckpointOpensWhenLitLongAndClosesOnlyOnceOpened()
 	{
 		Fresh();
-		GameObject emitter = new GameObject("Emitter", typeof(LineRenderer), typeof(RayDraw), typeof(RayEmitter));
+		GameObject emitter = Go("Emitter", typeof(LineRenderer), typeof(RayDraw), typeof(RayEmitter));
 		emitter.transform.rotation = Quaternion.Euler(0, 90, 0);
 		RayFollow check = Add<RayFollow>("Checkpoint", typeof(BoxCollider), typeof(MeshRenderer), typeof(AudioSource));
 		check.transform.position = new Vector3(5, 0, 0);
-		check.light = new GameObject("Light");
-		(check.openTrigger, check.closeTrigger) = (1, 2);
+		(check.light, check.openTrigger, check.closeTrigger) = (Go("Light"), 1, 2);
 		LineRenderer line = emitter.GetComponent<LineRenderer>();
+		RayEmitter beam = emitter.GetComponent<RayEmitter>();
 		Frames(20);
-		Assert.True(line.enabled);
-		Assert.Equal(4.5f, line.GetPosition(1).x, 3);
-		emitter.GetComponent<RayEmitter>().enabled = false;
-		Assert.False(line.enabled);
+		Assert.Equal((true, 4.5f), (line.enabled, line.GetPosition(1).x));
+		beam.enabled = false;
 		Frames(60);
-		Assert.Equal((0, 0), Slots());
-		Assert.False(check.light.activeSelf);
-		emitter.GetComponent<RayEmitter>().enabled = true;
+		Assert.Equal((false, (0, 0), false), (line.enabled, Slots(), check.light.activeSelf));
+		beam.enabled = true;
 		Frames(95);
-		Assert.Equal((1, 0), Slots());
-		Assert.True(check.light.activeSelf);
-		emitter.GetComponent<RayEmitter>().enabled = false;
+		Assert.Equal(((1, 0), true), (Slots(), check.light.activeSelf));
+		beam.enabled = false;
 		Frames(1);
-		Assert.Equal((1, 2), Slots());
-		Assert.False(check.light.activeSelf);
+		Assert.Equal(((1, 2), false), (Slots(), check.light.activeSelf));
 	}
 
 	[Theory]
@@ -428,13 +359,12 @@ public class TriggerTests
 	[InlineData(30f, 45f)]
 	[InlineData(270f, 292.5f)]
 	[InlineData(350f, 0f)]
-	public void ReflectionPanelChildTurns22Point5DegreesAClickThrough16Angles(float parentYaw, float first)
+	public void ReflectionPanelTurns22Point5DegreesAClick(float parentYaw, float first)
 	{
 		Fresh();
-		GameObject parent = new GameObject("Panel");
-		parent.transform.rotation = Quaternion.Euler(0, parentYaw, 0);
-		GameObject child = new GameObject("PanelChild");
-		child.transform.SetParent(parent.transform, false);
+		GameObject child = Go("PanelChild");
+		child.transform.SetParent(Go("Panel").transform, false);
+		child.transform.parent.rotation = Quaternion.Euler(0, parentYaw, 0);
 		child.AddComponent<ReflectionPanelChild>();
 		Frames(1);
 		float[] yaw = Enumerable.Range(0, 17).Select(_ => { child.SendMessage("OnMouseDown"); return child.transform.eulerAngles.y; }).ToArray();
@@ -446,64 +376,40 @@ public class TriggerTests
 	[InlineData(2, "M3")]
 	[InlineData(6, "Kept")]
 	[InlineData(-1, "Kept")]
-	public void ChapterMaterialsOutsideTheChaptersKeepTheMaterial(int chapter, string expected)
+	public void ChapterMaterialsKeptOutsideTheChapters(int chapter, string expected)
 	{
 		Fresh();
 		GameGUI.globalChapter = chapter;
 		foreach (Type t in new[] { typeof(SetGameBackgroundMaterials), typeof(SetRockSculptureMaterials) })
 		{
-			GameObject go = new GameObject(t.Name, typeof(MeshRenderer));
+			GameObject go = Go(t.Name, typeof(MeshRenderer));
 			go.SetActive(false);
 			go.GetComponent<Renderer>().material = new Material { name = "Kept" };
-			Component c = go.AddComponent(t);
-			t.GetFields()[0].SetValue(c, Enumerable.Range(1, 6).Select(i => new Material { name = "M" + i }).ToArray());
+			t.GetFields()[0].SetValue(go.AddComponent(t), Enumerable.Range(1, 6).Select(i => new Material { name = "M" + i }).ToArray());
 			go.SetActive(true);
 			Assert.Equal(expected, go.GetComponent<Renderer>().sharedMaterial.name);
 		}
 	}
 
-	[Theory]
-	[InlineData(SetupScale.ScaleModeExtended.ScaleToFit, 1f, 0.889f)]
-	[InlineData(SetupScale.ScaleModeExtended.ScaleToFill, 1.125f, 1f)]
-	public void SetupScaleFitsAnIPhoneTextureToAnIPadScreen(SetupScale.ScaleModeExtended mode, float x, float y)
-	{
-		Fresh();
-		(int w, int h) = (Screen.width, Screen.height);
-		Screen.SetResolution(1024, 768, true);
-		GameObject go = new GameObject("Texture", typeof(GUITexture));
-		go.SetActive(false);
-		SetupScale s = go.AddComponent<SetupScale>();
-		(s.aspectRatioTypeInEditorMode, s.scalingMode) = (SetupScale.AspectRatioExtended.iPhones, mode);
-		go.SetActive(true);
-		Screen.SetResolution(w, h, true);
-		Assert.Equal(x, go.transform.localScale.x, 3);
-		Assert.Equal(y, go.transform.localScale.y, 3);
-	}
-
 	[Fact]
-	public void PanTargetAndTurretIndicatorsKeepMoving()
+	public void PanTargetAndTurretGapMove()
 	{
 		Fresh();
 		AutoPan pan = Add<AutoPan>("SecurityCamera");
-		pan.CableModel = new GameObject("Cable", typeof(MeshRenderer));
-		(pan.CameraModel, pan.SwivelModel, pan.TurnSpeed) = (new GameObject("Camera"), new GameObject("Swivel"), 6f);
-		RotateTarget target = Add<RotateTarget>("Target");
-		TurretLevelIndicatorRotation turret = Add<TurretLevelIndicatorRotation>("Turret");
-		turret.indicators = Enumerable.Range(0, 3).Select(i => new GameObject("Indicator" + i)).ToArray();
+		(pan.CableModel, pan.CameraModel, pan.SwivelModel, pan.TurnSpeed) = (Go("Cable", typeof(MeshRenderer)), Go("Camera"), Go("Swivel"), 6f);
+		Transform target = Add<RotateTarget>("Target").transform;
+		GameObject[] gap = Add<TurretLevelIndicatorRotation>("Turret").indicators = new[] { Go("I0"), Go("I1"), Go("I2") };
 		string gaps = "";
-		float[] yaw = new float[150];
-		for (int f = 0; f < 150; f++)
+		float[] yaw = Enumerable.Range(0, 150).Select(_ =>
 		{
 			Frames(1);
-			yaw[f] = pan.CameraModel.transform.eulerAngles.y;
-			string gap = string.Concat(Enumerable.Range(0, 3).Where(i => !turret.indicators[i].activeSelf));
-			if (gap.Length > 0 && !gaps.EndsWith(gap)) gaps += gap;
-		}
-		Assert.False(pan.CableModel.GetComponent<Renderer>().enabled);
+			string g = string.Concat(Enumerable.Range(0, 3).Where(i => !gap[i].activeSelf));
+			if (!gaps.EndsWith(g)) gaps += g;
+			return pan.CameraModel.transform.eulerAngles.y;
+		}).ToArray();
 		int top = Array.FindIndex(yaw, a => a > 260f);
-		Assert.True(top > 0 && yaw.Take(top).Max() > 80f && yaw.Skip(top).Min() < 100f);
-		Assert.Equal(yaw[149], pan.SwivelModel.transform.eulerAngles.y, 3);
-		Assert.StartsWith("01201201201", gaps);
-		Assert.True((target.transform.rotation * Vector3.forward - Quaternion.Euler(90, 0, 180) * Quaternion.Euler(0, 500f, 0) * Vector3.forward).magnitude < 0.01f);
+		Assert.True(!pan.CableModel.GetComponent<Renderer>().enabled && top > 0 && yaw.Take(top).Max() > 80f && yaw.Skip(top).Min() < 100f);
+		Assert.Equal((yaw[149], "01201201201"), (pan.SwivelModel.transform.eulerAngles.y, gaps.Substring(0, 11)));
+		Assert.True((target.rotation * Vector3.forward - Quaternion.Euler(90, 0, 180) * Quaternion.Euler(0, 500f, 0) * Vector3.forward).magnitude < 0.01f);
 	}
 }

@@ -250,7 +250,8 @@ public static partial class Scenes
 		door.openedSfx = Clip("oohoo");
 		gui.exitPrefab = exit;
 		gui.dirtPrefab = Prefab("Dirt", typeof(BoxCollider), typeof(MeshRenderer), typeof(DirtDetails)).Tag("Dirt");
-		gui.ratEnemyPrefab = Enemy<RatEnemyDetails, RatHeadCollider>("Rat");
+		// Rats turn at each other by this name.
+		gui.ratEnemyPrefab = Enemy<RatEnemyDetails, RatHeadCollider>("RatEnemy");
 		gui.batEnemyPrefab = Enemy<BatEnemyDetails, BatHeadCollider>("Bat");
 		gui.ghostBatEnemyPrefab = Enemy<BatEnemyDetails, BatHeadCollider>("GhostBat");
 		gui.skunkEnemyPrefab = Enemy<SkunkEnemyDetails, SkunkHeadCollider>("Skunk");

@@ -1,5 +1,5 @@
 // The game scene's hazards (the templates GameGUI's object lines place: moving laser, machine gun,
-// press, noise detector, enemy teleporter) and what the enemies, mines and bubbles hold.
+// press, noise detector, enemy teleporter) and what enemies, mines, bubbles and burst boulders hold.
 using UnityEngine;
 
 public static partial class Scenes
@@ -20,6 +20,8 @@ public static partial class Scenes
 		MineTimes(gui.tinyMinePrefab, 0.5f, 1f);
 		gui.tinyBubblePrefab.GetComponent<AirBubble>().subtractTime = 2f;
 		gui.bigBubblePrefab.GetComponent<AirBubble>().subtractTime = 5f;
+		// Nothing would hold a plasma ball on its floor (the stand-in solves no collisions).
+		gui.plasmaBallPrefab.GetComponent<Rigidbody>().useGravity = false;
 		gui.enemyTeleporterPrefab = Prefab("EnemyTeleporter", typeof(BoxCollider), typeof(EnemyTeleporterDetails));
 		gui.enemyTeleporterPrefab.GetComponent<Collider>().isTrigger = gui.enemyColliderPrefab.GetComponent<Collider>().isTrigger = true;
 		// A burst boulder leaves a chunk that drops at once and passes the mole and the enemies.
@@ -28,6 +30,7 @@ public static partial class Scenes
 		// The laser's emitter slides between two points of its root; its beam leaves along -z.
 		GameObject laser = Prefab("MovingLaser");
 		MovingLaser emitter = Child(laser, "LaserEmitter", typeof(LineRenderer), typeof(AudioSource), typeof(MovingLaser)).GetComponent<MovingLaser>();
+		emitter.GetComponent<LineRenderer>().SetVertexCount(2);
 		emitter.laserShootPoint = Child(emitter.gameObject, "LaserShootPoint");
 		emitter.dummyStartPos = Child(laser, "LaserStart").transform;
 		emitter.dummyEndPos = Child(laser, "LaserEnd").transform;

@@ -138,10 +138,11 @@ public static partial class Scenes
 				light.GetType().GetField("lightMat" + i + state).SetValue(light, Mat("Light" + i + state));
 	}
 
+	// The gun and the cube have colliders, so they stand below the level, out of the beams' and blasts' way.
 	static void Dressing()
 	{
 		Make("LaserManager", typeof(LaserManager));
-		GameObject gun = Make("Gun", typeof(BoxCollider), typeof(LaserGunSettings)).At(-4, 30, 20);
+		GameObject gun = Make("Gun", typeof(BoxCollider), typeof(LaserGunSettings)).At(-4, -60, 20);
 		Child(gun, "LaserGun", typeof(MeshRenderer));
 		AutoPan pan = Make<AutoPan>("SecurityCamera").At(-2, 30, 20);
 		pan.CableModel = Child(pan.gameObject, "Cable", typeof(MeshRenderer));
@@ -152,7 +153,7 @@ public static partial class Scenes
 		Make("ParticleTarget").Tag("trigger").At(10, 30, 20);
 		Make("Particle", typeof(ParticleSystem), typeof(MoveParticle)).At(0, 30, 20);
 		Make("CursorLight", typeof(Light), typeof(CursorTrackingLight));
-		Make("Cube", typeof(BoxCollider), typeof(MeshRenderer), typeof(CubeMove)).At(4, 30, 20);
+		Make("Cube", typeof(BoxCollider), typeof(MeshRenderer), typeof(CubeMove)).At(4, -60, 20);
 		Make<SetupScale>("ScaledTexture", typeof(GUITexture)).aspectRatioTypeInEditorMode = SetupScale.AspectRatioExtended.iPhones;
 		Make("SnapView", typeof(SnapView));
 	}
