@@ -112,12 +112,13 @@ public static class Host
 			for (Type t = m.GetType(); t.Assembly != typeof(MonoBehaviour).Assembly; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
 					Console.WriteLine("  " + m.GetType().Name + "." + f.Name + " = " + Fmt(f.GetValue(m)));
-		// What the engine shows of it: scale, rotation, a light, a line's points, the clips playing, the texture, an Image's sprite, a Graphic's colour, the material, the mesh's size, an Animator's bools, a UI element's anchors.
+		// What the engine shows of it: scale, rotation, a light, a line's points, particles playing, the clips playing, the texture, an Image's sprite, a Graphic's colour, the material, the mesh's size, an Animator's bools, a UI element's anchors.
 		Console.WriteLine("  scale " + Fmt(go.transform.localScale));
 		Console.WriteLine("  rotation " + Fmt(go.transform.eulerAngles));
 		foreach (Component c in go.GetComponents<Component>())
 			if (c is Light li) Console.WriteLine("  Light " + (li.enabled ? "on " : "off ") + li.color);
 			else if (c is LineRenderer lr) Console.WriteLine("  LineRenderer " + (lr.enabled ? "on " : "off ") + Fmt(Enumerable.Range(0, lr.positionCount).Select(lr.GetPosition)));
+			else if (c is ParticleSystem ps) Console.WriteLine("  ParticleSystem playing " + ps.isPlaying);
 			else if (c is AudioSource s) Console.WriteLine("  AudioSource clip " + Fmt(s.clip) + ", playing " + s.isPlaying);
 			else if (c is Animation a) Console.WriteLine("  Animation plays " + Fmt(typeof(Animation).GetField("playing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(a)));
 			else if (c is Renderer r && r.sharedMaterial && r.sharedMaterial.mainTexture) Console.WriteLine("  Renderer texture " + Fmt(r.sharedMaterial.mainTexture));

@@ -1,5 +1,6 @@
 // Gadgets, boulders, enemies, hazards and pickups (J11-J14), played through examples/Play on
-// World1Levels/2 (tools), 12 (boulders), 13 (enemies), 14 (hazards) and 15 (water), and their rules.
+// World1Levels/2 (tools), 12 (boulders), 13 (enemies), 14 (hazards), 15 (water) and 16 (camera, gun,
+// lasers, quake, leak, teleporter), and their rules.
 using System;
 using System.Globalization;
 using System.Linq;
@@ -270,5 +271,33 @@ public class HazardTests
 		mine.ExplodeThings();
 		Frames(1);
 		Assert.Equal(new[] { cleared, cleared, cleared, true }, new[] { enemy == null, boulder == null, GameGUI.playerDied, mine == null });
+	}
+
+	// Course 16: each object line's template appears and acts. The gun aims at the mole (its target
+	// shows) until the camera's sweep catches it; the lasers switch (the trigger laser off for good with a
+	// key), the rotary one turns, leak and quake start after their delay, the teleporter moves the boulder.
+	[Fact]
+	public void Course16CameraGunLasersQuakeLeakAndTeleporter()
+	{
+		string o = Course(16, "static GameGUI.targetingCount\nshow Target\nshow StaticLaserBeam\nshow WaterLeak(Clone)\nshow RotaryLaserHead\nshow CcCamHead\n" +
+			"show OilTank(Clone)\nshow SteelWall(Clone)\nshow UnderwaterBubbles(Clone)\nsend BoulderTeleporter(Clone) OnTriggerStay Boulder(Clone)\nshow Boulder(Clone)\n" +
+			"frames 60\nshow StaticLaserBeam\nshow TriggerLaserBeam\nshow WaterLeak(Clone)\nshow RotaryLaserHead\nsend Miko OnTriggerStay Key1(Clone)\nframes 1\nshow TriggerLaserBeam\n" +
+			"frames 40\nshow Main Camera\nshow Earthquake(Clone)\nframes 60\nshow Main Camera\nshow Earthquake(Clone)\nshow StaticLaserBeam\n" +
+			"frames 120\nshow CcCamHead\nstatic GameGUI.targetingCount\nshow Target\nframes 60\n");
+		string Seen(string name, string what, int n) => string.Join(" ", Enumerable.Range(0, n).Select(i => Regex.Match(Show(o, name, i), what + @" (\w+)").Groups[1].Value));
+		Assert.Contains("GameGUI.targetingCount = 1\nTarget: active True", o);
+		Assert.Equal("False True False True False", Seen("StaticLaserBeam", "active", 3) + " " + Seen("TriggerLaserBeam", "active", 2));
+		Assert.Equal("False True False True", Seen("WaterLeak(Clone)", "playing", 2) + " " + Seen("Earthquake(Clone)", "playing", 2));
+		Assert.NotEqual(Regex.Match(Show(o, "RotaryLaserHead"), "LineRenderer.*").Value, Regex.Match(Show(o, "RotaryLaserHead", 1), "LineRenderer.*").Value);
+		Assert.Contains("position (-18, 42.8, 16.2)", Show(o, "Main Camera"));
+		Assert.DoesNotContain("position (-18, 42.8, 16.2)", Show(o, "Main Camera", 1));
+		Assert.Equal(new[] { -10f, 38f, 20.2f }, Pos(Show(o, "Boulder(Clone)")));
+		foreach (string seen in new[] { "OilTank(Clone): active True, position (-15, 39, 20.2)", "rotation (90, 0, 0)", "scale (1, 2, 1)", "rotation (270, 0, 0)", "rotation (0, 183" })
+			Assert.Contains(seen, o);
+		// Caught in the camera's ray, the mole dies: the gun stops aiming, the level restarts.
+		Assert.Contains("rotation (0, 270, 0)", Show(o, "CcCamHead", 1));
+		Assert.Contains("GameGUI.targetingCount = 0\nTarget: active False", o);
+		Assert.Equal(2, Loads(o));
+		Assert.DoesNotContain("error", o);
 	}
 }

@@ -1,5 +1,6 @@
 // The game scene's hazards (the templates GameGUI's object lines place: moving laser, machine gun,
-// press, noise detector, enemy teleporter) and what enemies, mines, bubbles and burst boulders hold.
+// press, noise detector, enemy and boulder teleporters, camera, lasers, earthquake, leak, bubbles,
+// oil tank, steel wall) and what enemies, mines, bubbles and burst boulders hold.
 using UnityEngine;
 
 public static partial class Scenes
@@ -54,6 +55,31 @@ public static partial class Scenes
 		GameObject detector = Prefab("NoiseDetector", typeof(MeshRenderer));
 		Child(detector, "DetectorCircle", typeof(SphereCollider), typeof(NoiseDetector)).Tag("circleDetector");
 		gui.noiseDetectorPrefab = detector;
+
+		// A camera and a rotary laser turn their head on a fixed mount; a static laser switches its beam.
+		gui.ccCameraPrefab = Prefab("CcCamera");
+		Child(gui.ccCameraPrefab, "CcCamHead", typeof(MeshRenderer), typeof(CcCam));
+		gui.rotaryLaserPrefab = Prefab("RotaryLaser");
+		Child(gui.rotaryLaserPrefab, "RotaryLaserHead", typeof(LineRenderer), typeof(RotaryLaser)).GetComponent<LineRenderer>().SetVertexCount(2);
+		gui.staticLaserPrefab = StaticLaser("StaticLaser");
+		gui.triggerLaserPrefab = StaticLaser("TriggerLaser");
+		gui.earthquakePrefab = Prefab("Earthquake", typeof(AudioSource), typeof(Earthquake));
+		gui.earthquakePrefab.GetComponent<AudioSource>().clip = Clip("dirtslide");
+		gui.waterLeakPrefab = Prefab("WaterLeak", typeof(ParticleSystem), typeof(WaterLeak));
+		gui.underwaterBubblesPrefab = Prefab("UnderwaterBubbles", typeof(ParticleSystem));
+		gui.oilTankPrefab = Prefab("OilTank", typeof(CapsuleCollider), typeof(MeshRenderer));
+		gui.steelWallPrefab = Prefab("SteelWall", typeof(BoxCollider), typeof(MeshRenderer));
+		gui.boulderTeleporterPrefab = Prefab("BoulderTeleporter", typeof(BoxCollider), typeof(BoulderTeleporterDetails));
+		gui.boulderTeleporterPrefab.GetComponent<Collider>().isTrigger = true;
+	}
+
+	// The beam that kills the mole in it (PlayerMove's "staticLaser" trigger) and what switches it.
+	static GameObject StaticLaser(string name)
+	{
+		GameObject go = Prefab(name, typeof(StaticLaser));
+		go.GetComponent<StaticLaser>().laser = Child(go, name + "Beam", typeof(BoxCollider), typeof(MeshRenderer)).Tag("staticLaser");
+		go.GetComponent<StaticLaser>().laser.GetComponent<Collider>().isTrigger = true;
+		return go;
 	}
 
 	static void MineTimes(GameObject mine, float explodeTime, float explodeSize)
