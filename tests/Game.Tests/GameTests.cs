@@ -8,6 +8,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Play;
 
 public class GameTests
 {
@@ -17,12 +18,7 @@ public class GameTests
 	// All four diamonds, then into the open exit, well within the first second.
 	const string Win = ToLevel + Diamond + Diamond + Diamond + Diamond + "send ExitDoor(Clone) OnTriggerEnter Miko\n";
 
-	static string[] Shows(string o, string name) =>
-		Regex.Matches(o, "^" + Regex.Escape(name) + ": .*\n(  .*\n)*", RegexOptions.Multiline).Select(m => m.Value).ToArray();
-
 	static int Vertices(string show) => int.Parse(Regex.Match(show, @"MeshFilter (\d+) vertices").Groups[1].Value);
-
-	static float[] Position(string show) => Regex.Match(show, @"position \(([^)]*)\)").Groups[1].Value.Split(", ").Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 
 	static string LastScene(string o) => Regex.Matches(o, "scene: .*\n").Last().Value;
 

@@ -8,18 +8,15 @@ using System.Text.RegularExpressions;
 using System.Threading;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class HazardTests
 {
-	// From the title to course 1-n, as a player gets there.
+	// From the title to course 1-n, as a player gets there (its timings count from these frames).
 	static string Course(int n, string script) =>
-		Play.Run("startGame", "scene ChooseLevel1\nframes 5\nui Button (" + n + ")\nframes 40\n" + script);
+		Run("startGame", "scene ChooseLevel1\nframes 5\nui Button (" + n + ")\nframes 40\n" + script);
 
-	static string Show(string o, string name, int i = 0) =>
-		Regex.Matches(o, "^" + Regex.Escape(name) + ": .*\n(  .*\n)*", RegexOptions.Multiline)[i].Value;
-
-	static float[] Pos(string show) =>
-		Regex.Match(show, @"position \(([^)]*)\)").Groups[1].Value.Split(", ").Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+	static string Show(string o, string name, int i = 0) => Shows(o, name)[i];
 
 	static int Loads(string o) => Regex.Matches(o, "scene: GameScene\n").Count;
 
@@ -47,9 +44,9 @@ public class HazardTests
 		Assert.Contains("active False", Show(o, "CarrySphere", 1));
 		Assert.Single(Regex.Matches(o, "texture: CrossHair\n"));
 		Assert.Contains("targetOffset = (0, 0.5, -3)", Show(o, "Main Camera"));
-		Assert.Equal(new[] { -17f, 42.01f, 20.2f }, Pos(Show(o, "Boulder(Clone)")));
+		Assert.Equal(new[] { -17f, 42.01f, 20.2f }, Position(Show(o, "Boulder(Clone)")));
 		Assert.Contains("GameGUI.dynamite = 1\n", o);
-		Assert.Equal(-11f, Pos(Show(o, "Boulder(Clone)", 1))[0]);
+		Assert.Equal(-11f, Position(Show(o, "Boulder(Clone)", 1))[0]);
 		Assert.NotEqual(Regex.Match(Show(o, "DynamicDirt"), @"\d+ vertices").Value, Regex.Match(Show(o, "DynamicDirt", 1), @"\d+ vertices").Value);
 		Assert.Contains("ButtonExplode: active False", Show(o, "ButtonExplode", 1));
 		Assert.Contains("DynamiteMarker: active True, position (-100, -100, -100)", o);
@@ -67,13 +64,13 @@ public class HazardTests
 		string o = Course(12, "show Boulder(Clone)\nsend MikoBlade OnCollisionEnter DynamicRock\nshow MikoBlade\n" +
 			"send RatEnemyHead OnTriggerEnter Boulder(Clone)\nframes 1\nshow RatEnemy(Clone)\nshow RatEnemy_ratExplodeEffectPrefab(Clone)\nshow BoulderChunk\n" +
 			"send MikoHead OnTriggerEnter Boulder(Clone)\nframes 1\nshow MikoAnimation\nshow Boulder(Clone)\nframes 200\n");
-		float[] falling = Pos(Show(o, "Boulder(Clone)"));
+		float[] falling = Position(Show(o, "Boulder(Clone)"));
 		Assert.True(falling[0] == -16f && falling[1] < 42f);
 		Assert.Contains("AudioSource clip click, playing True", Show(o, "MikoBlade"));
 		Assert.Contains("no object RatEnemy(Clone)\nRatEnemy_ratExplodeEffectPrefab(Clone): active True", o);
-		Assert.True(Pos(Show(o, "BoulderChunk"))[1] < falling[1]);
+		Assert.True(Position(Show(o, "BoulderChunk"))[1] < falling[1]);
 		Assert.Contains("Animation plays Anim_Death_001", Show(o, "MikoAnimation"));
-		Assert.Equal(new[] { -12f, 41.01f, 20.2f }, Pos(Show(o, "Boulder(Clone)", 1)));
+		Assert.Equal(new[] { -12f, 41.01f, 20.2f }, Position(Show(o, "Boulder(Clone)", 1)));
 		Assert.Equal(2, Loads(o));
 	}
 
@@ -88,16 +85,16 @@ public class HazardTests
 			"send EnemyTeleporter(Clone) OnTriggerStay Bat(Clone)\nshow Bat(Clone)\nsend RatEnemyAttack OnTriggerEnter Miko\nframes 1\nshow RatEnemy(Clone)\n" +
 			"frames 55\nshow Miko\nframes 200\nsend AlligatorAttack OnTriggerEnter Miko\nframes 2\nshow Alligator(Clone)\nshow MikoAnimation\nframes 130\n" +
 			"send BatAttack OnTriggerEnter Miko\nframes 2\nshow Bat(Clone)\nframes 130\nsend SkunkAttack OnTriggerEnter Miko\nframes 40\nshow Skunk(Clone)\nshow LaserExplode(Clone)\n");
-		float[] rat = Enumerable.Range(0, 3).Select(i => Pos(Show(o, "RatEnemy(Clone)", i))[0]).ToArray();
+		float[] rat = Enumerable.Range(0, 3).Select(i => Position(Show(o, "RatEnemy(Clone)", i))[0]).ToArray();
 		Assert.True(rat[1] < rat[0] && rat[2] > rat[1]);
-		Assert.NotEqual(new[] { -5f, 37.5f, 20.2f }, Pos(Show(o, "Bat(Clone)")));
-		Assert.True(Pos(Show(o, "Skunk(Clone)"))[0] < -5.5f);
+		Assert.NotEqual(new[] { -5f, 37.5f, 20.2f }, Position(Show(o, "Bat(Clone)")));
+		Assert.True(Position(Show(o, "Skunk(Clone)"))[0] < -5.5f);
 		Assert.Contains("Animator [[Moving, True]", Show(o, "Skunk(Clone)"));
-		Assert.Equal(new[] { -5f, 37.5f, 20.2f }, Pos(Show(o, "Bat(Clone)", 1)));
+		Assert.Equal(new[] { -5f, 37.5f, 20.2f }, Position(Show(o, "Bat(Clone)", 1)));
 		Assert.Contains("Animation plays Anim_Attack_001", Show(o, "RatEnemy(Clone)", 3));
-		Assert.True(Pos(Show(o, "Miko"))[0] < -17.5f);
+		Assert.True(Position(Show(o, "Miko"))[0] < -17.5f);
 		Assert.Contains("Animation plays Attack_002", Show(o, "Alligator(Clone)"));
-		Assert.InRange(Pos(Show(o, "Bat(Clone)", 2))[0], -17.1f, -16.9f);
+		Assert.InRange(Position(Show(o, "Bat(Clone)", 2))[0], -17.1f, -16.9f);
 		Assert.Contains("Animation plays Jump_001", Show(o, "Skunk(Clone)", 1));
 		Assert.Contains("LaserExplode(Clone): active True", o);
 		Assert.Equal(4, Loads(o));
@@ -120,14 +117,14 @@ public class HazardTests
 		Assert.Contains("PlayerMove.maxSpeed = 14.4\n", o);
 		Assert.Contains("PlasmaBall(Clone): active True", Show(o, "PlasmaBall(Clone)"));
 		Assert.Contains("PlasmaBall(Clone): active False", Show(o, "PlasmaBall(Clone)", 1));
-		Assert.True(Pos(Show(o, "LeftWing"))[0] > -10.9f);
+		Assert.True(Position(Show(o, "LeftWing"))[0] > -10.9f);
 		foreach (string gone in new[] { "Mine", "Skunk", "Boulder", "RatEnemy" }) Assert.Contains("error: show " + gone + "(Clone): no object", o);
-		Assert.Equal(new[] { -14f, 40f, 20.7f }, Pos(Show(o, "MineTinyExplode(Clone)")));
-		Assert.True(Pos(Show(o, "LaserEmitter", 1))[0] > Pos(Show(o, "LaserEmitter"))[0]);
+		Assert.Equal(new[] { -14f, 40f, 20.7f }, Position(Show(o, "MineTinyExplode(Clone)")));
+		Assert.True(Position(Show(o, "LaserEmitter", 1))[0] > Position(Show(o, "LaserEmitter"))[0]);
 		Assert.Matches(@"scale \(\d\.\d+, ", Show(o, "DetectorCircle"));
-		float hit = Pos(Show(o, "Bullet(Clone)"))[0];
-		Assert.InRange(Pos(Show(o, "Bullet(Clone)", 1))[0], hit - 20f, hit - 19.5f);
-		Assert.True(Pos(Show(o, "Bullet(Clone)", 2))[0] > hit - 18f);
+		float hit = Position(Show(o, "Bullet(Clone)"))[0];
+		Assert.InRange(Position(Show(o, "Bullet(Clone)", 1))[0], hit - 20f, hit - 19.5f);
+		Assert.True(Position(Show(o, "Bullet(Clone)", 2))[0] > hit - 18f);
 		Assert.Contains("MachineGun.isHit = True\nscene: GameScene\n", o);
 	}
 
@@ -143,7 +140,6 @@ public class HazardTests
 		Assert.Matches(@"^(?!(.|\n)*Drowned(.|\n)*MikoAnimation)(.|\n)*Anim_Death_002(.|\n)*Drowned = 1\n", o);
 	}
 
-	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
 
 	// A missing tool leaves no hole: shown buttons take slots 1, 2... in order, also after a repacking.
 	[Theory]
@@ -291,7 +287,7 @@ public class HazardTests
 		Assert.NotEqual(Regex.Match(Show(o, "RotaryLaserHead"), "LineRenderer.*").Value, Regex.Match(Show(o, "RotaryLaserHead", 1), "LineRenderer.*").Value);
 		Assert.Contains("position (-18, 42.8, 16.2)", Show(o, "Main Camera"));
 		Assert.DoesNotContain("position (-18, 42.8, 16.2)", Show(o, "Main Camera", 1));
-		Assert.Equal(new[] { -10f, 38f, 20.2f }, Pos(Show(o, "Boulder(Clone)")));
+		Assert.Equal(new[] { -10f, 38f, 20.2f }, Position(Show(o, "Boulder(Clone)")));
 		foreach (string seen in new[] { "OilTank(Clone): active True, position (-15, 39, 20.2)", "rotation (90, 0, 0)", "scale (1, 2, 1)", "rotation (270, 0, 0)", "rotation (0, 183" })
 			Assert.Contains(seen, o);
 		// Caught in the camera's ray, the mole dies: the gun stops aiming, the level restarts.

@@ -4,13 +4,10 @@ using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
+using static Play;
 
 public class MenuTests
 {
-	// Every `show NAME` block in the output, in order.
-	static string[] Shows(string o, string name) =>
-		Regex.Matches(o, "^" + Regex.Escape(name) + ": .*\n(  .*\n)*", RegexOptions.Multiline).Select(m => m.Value).ToArray();
-
 	static int Count(string o, string s) => Regex.Matches(o, Regex.Escape(s)).Count;
 
 	static float Y(string show) => float.Parse(Regex.Match(show, @"position \([^,]+, ([^,]+),").Groups[1].Value, CultureInfo.InvariantCulture);

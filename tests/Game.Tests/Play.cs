@@ -2,7 +2,11 @@
 // script on standard input; returns what it printed.
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
 
 public static class Play
 {
@@ -25,4 +29,18 @@ public static class Play
 		Directory.Delete(dir, true);
 		return output;
 	}
+
+	// The title screen, chapter 1's level select, then course n as a player picks it.
+	public static string Course(int n, string script) =>
+		Run("startGame", "frames 2\nscene ChooseLevel1\nframes 2\nui Button (" + n + ")\nframes 60\n" + script);
+
+	// Every `show NAME` block in the output, in order.
+	public static string[] Shows(string o, string name) =>
+		Regex.Matches(o, "^" + Regex.Escape(name) + ": .*\n(  .*\n)*", RegexOptions.Multiline).Select(m => m.Value).ToArray();
+
+	public static float[] Position(string show) =>
+		Regex.Match(show, @"position \(([^)]*)\)").Groups[1].Value.Split(", ").Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+
+	// Frames of the engine in this process.
+	public static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
 }

@@ -9,13 +9,10 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
+using static Play;
 
 public class TriggerTests
 {
-	// The title screen, chapter 1's level select, then course n as a player picks it.
-	static string Course(int n, string script) =>
-		Play.Run("startGame", "frames 2\nscene ChooseLevel1\nframes 2\nui Button (" + n + ")\nframes 60\n" + script);
-
 	// Each part must come after the one before.
 	static void Seen(string output, params string[] parts)
 	{
@@ -76,7 +73,6 @@ public class TriggerTests
 	}
 
 	// The rules, on the engine in this process.
-	static void Frames(int n) { for (int i = 0; i < n; i++) Engine.Step(); }
 	static T Add<T>(string name, params Type[] more) where T : Component => new GameObject(name, more).AddComponent<T>();
 	static GameObject Go(string name, params Type[] c) => new GameObject(name, c);
 	static (int, int) Slots() => (GameGUI.triggerOpen, GameGUI.triggerClose);
