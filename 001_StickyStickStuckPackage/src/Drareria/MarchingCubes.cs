@@ -83,7 +83,8 @@ namespace Drareria
             }
         }
 
-        public virtual void March(float surfaceThreshold = 0)
+        // Working data filled from the density field for one march.
+        MarchingCubesData BeginMarch(float surfaceThreshold)
         {
             if (densityField == null)
             {
@@ -93,6 +94,12 @@ namespace Drareria
             mcd.SetDensityMap(densityField, workingDimensions, true);
             mcd.gutterSize = gutterSize;
             mcd.surfaceThreshold = surfaceThreshold;
+            return mcd;
+        }
+
+        public virtual void March(float surfaceThreshold = 0)
+        {
+            MarchingCubesData mcd = BeginMarch(surfaceThreshold);
             MarchData(ref mcd);
             TakeResults(mcd, surfaceThreshold);
             MarchingCubesDataFactory.Instance.push(mcd);
@@ -100,14 +107,7 @@ namespace Drareria
 
         public virtual IEnumerator MarchCoroutine(float surfaceThreshold = 0)
         {
-            if (densityField == null)
-            {
-                throw new Exception("DensityMap must be supplied before calling March.");
-            }
-            MarchingCubesData mcd = MarchingCubesDataFactory.Instance.pop();
-            mcd.SetDensityMap(densityField, workingDimensions, true);
-            mcd.gutterSize = gutterSize;
-            mcd.surfaceThreshold = surfaceThreshold;
+            MarchingCubesData mcd = BeginMarch(surfaceThreshold);
             CalcCubeCases(ref mcd);
             yield return null;
             CalcVertIDs(ref mcd, true);
