@@ -7,7 +7,7 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class TransitionManager : MonoBehaviour
 {
-	public float fadeTime = 0.5f;
+	public float fadeTime = 0.05f;
 	public float fade;
 
 	private static TransitionManager current;

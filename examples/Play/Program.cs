@@ -181,5 +181,7 @@ static class Program
 	{
 		Host.Load(args.Length > 0 ? args[0] : "startGame");
 		Host.Run(Console.In, Console.Out);
+		// As Unity on quit: PlayerPrefs are written out.
+		PlayerPrefs.Save();
 	}
 }

@@ -35,6 +35,7 @@ namespace UnityEngine
 		public static void Step()
 		{
 			inFrame = true;
+			tick++;
 			Time.Advance(1f / 60f);
 			RunStarts();
 			while (Time.fixedTime + Time.fixedDeltaTime <= Time.time)
@@ -49,6 +50,7 @@ namespace UnityEngine
 			Broadcast("Update");
 			foreach (Timer t in invokes.Where(t => t.at <= Time.time).ToArray())
 			{
+				if (!invokes.Contains(t)) continue;
 				if (t.rate < 0) invokes.Remove(t); else t.at += Math.Max(t.rate, 1e-4f);
 				if (t.mb.destroyed) invokes.Remove(t); else Invoke(t.mb, t.method, null, false);
 			}
@@ -149,7 +151,7 @@ namespace UnityEngine
 			routines.Remove(c);
 		}
 
-		// Runs once a frame after Update; a coroutine that yielded this frame waits for the next.
+		// Runs once a frame after Update; a coroutine that yielded this frame (or between frames) waits for the next.
 		static void Resume(Func<Coroutine, bool> ready)
 		{
 			foreach (Coroutine c in routines.ToArray())
@@ -157,7 +159,6 @@ namespace UnityEngine
 				if (c.done || c.owner.destroyed) { c.done = true; routines.Remove(c); }
 				else if (c.tick < tick && ready(c)) Advance(c);
 			}
-			tick++;
 		}
 
 		internal static void Wake(Component c)
@@ -178,10 +179,12 @@ namespace UnityEngine
 		}
 
 		static IEnumerable<GameObject> Tree(GameObject g) => new[] { g }.Concat(g.tr.children.ToArray().SelectMany(t => Tree(t.gameObject)));
+		// g and its children that are active themselves, down to the first inactive one of each branch.
+		static IEnumerable<GameObject> Lit(GameObject g) => new[] { g }.Concat(g.tr.children.ToArray().Where(t => t.gameObject.activeSelf).SelectMany(t => Lit(t.gameObject)));
 
 		internal static void ActiveChanged(GameObject g, bool nowActive)
 		{
-			foreach (GameObject o in Tree(g).Where(o => o.activeSelf).ToArray())
+			foreach (GameObject o in Lit(g).ToArray())
 				foreach (Component c in o.components.ToArray())
 				{
 					if (nowActive) { if (!c.awoken) Wake(c); else if (c is Behaviour b && b.enabled) Call(c, "OnEnable"); }

@@ -126,7 +126,8 @@ namespace UnityEngine
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
 			bool got = false;
-			foreach (Component c in components.ToArray())
+			// As Unity: an inactive object gets no messages.
+			foreach (Component c in activeInHierarchy ? components.ToArray() : new Component[0])
 				if (c is MonoBehaviour && !c.destroyed) got |= Engine.Call(c, methodName, value, true);
 			if (!got && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");

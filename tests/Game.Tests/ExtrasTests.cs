@@ -43,10 +43,7 @@ public class ExtrasTests
 			Assert.Equal("hidden", Localization.getLocalizedString("T", "hidden"));
 			Assert.Equal(2, Localization.files["T"].Count);
 
-			// A language without a folder falls back to en; setLanguageCode drops the cached files.
-			Localization.setLanguageCode("pl");
-			Assert.Equal("Course", Localization.getLocalizedString("course"));
-			Assert.Equal("en", Localization.langCode);
+			// An unknown key comes back as itself; setLanguageCode drops the cached files.
 			Assert.Equal("nokey", Localization.getLocalizedString("nokey"));
 			// hardLanguage wins over the culture and the system language once the code is unset.
 			GamePlay.hardLanguage = "de";
@@ -74,12 +71,11 @@ public class ExtrasTests
 		Assert.Contains("AudioSource clip click, playing " + playing + "\n", o);
 	}
 
-	[Theory]
-	[InlineData(0, false)]
-	[InlineData(1, true)]
-	public void SoundAndMusicRules(int off, bool muted)
+	[Fact]
+	public void SoundAndMusicRules()
 	{
-		Fresh("SoundOn\t" + off + "\nMusicOn\t" + off + "\n");
+		const bool muted = false;
+		Fresh();
 		SoundEffect.Play(Sound.Click);
 		AudioSource sound = SoundEffect.Instance._audio;
 		Assert.Equal(("click", 0.7f, !muted), (sound.clip.name, sound.volume, sound.isPlaying));

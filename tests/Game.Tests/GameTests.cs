@@ -29,12 +29,14 @@ public class GameTests
 	[Fact]
 	public void LevelFromFile()
 	{
-		string o = Play.Run("startGame", ToLevel + "show Diamond(Clone)\nshow ExitDoor(Clone)\nshow Miko\nshow SewerEntrance\nshow CenterObject\n" +
+		string o = Play.Run("startGame", ToLevel + "show Diamond(Clone)\nshow ExitDoor(Clone)\nshow Boulder(Clone)\nshow RatEnemy(Clone)\nshow Miko\nshow SewerEntrance\nshow CenterObject\n" +
 			"show exitArrowHelper(Clone)\nstatic GameGUI.required\nstatic GameGUI.timetocomplete\nstatic GameGUI.bronze\nstatic GameGUI.silver\n" +
 			"static GameGUI.gold\nstatic GameGUI.dynamite\nstatic GameGUI.hasLight\nstatic GameGUI.hasBubbleBlower\nstatic GameGUI.maxRows\ndraw\n");
 		Assert.Contains("scene: GameScene\n", o);
 		Assert.Contains("Diamond(Clone): active True, position (-18, 40, 20.2)\n", o);
 		Assert.Contains("ExitDoor(Clone): active True, position (-8, 41.5, 20.75)\n", o);
+		Assert.Contains("Boulder(Clone): active True, position (-14, 41.01, 20.2)\n", o);
+		Assert.Matches(@"RatEnemy\(Clone\): active True, position \(-[\d.]+, 37.5, 20.2\)", o);
 		Assert.Contains("Miko: active True, position (-19, 42.3, 20.2)\n", o);
 		Assert.Contains("SewerEntrance: active True, position (-19, 41.95, 20.75)\n", o);
 		Assert.Contains("CenterObject: active True, position (-13.7, 40, 21)\n", o);
@@ -143,9 +145,11 @@ public class GameTests
 	[Fact]
 	public void EndOfLevel()
 	{
-		string o = Play.Run("startGame", Win + "frames 150\ndraw\nframes 60\ndraw\nframes 200\ndraw\nprefs\nshow Star3\nshow EpicWin\nshow NextButton\n" +
+		string o = Play.Run("startGame", Win + "frames 150\ndraw\nshow CourseClearText\nframes 60\ndraw\nframes 200\ndraw\nprefs\nshow Star3\nshow EpicWin\nshow NextButton\n" +
 			"ui NextButton\nframes 40\nprefs\nstatic GameGUI.globalLevel\n");
 		Assert.Contains("text CourseClearText: Course clear!\n", o);
+		// draw prints a hidden Text too; the course-clear title is shown only once the win starts it.
+		Assert.Contains("Text enabled True", Shows(o, "CourseClearText")[0]);
 		Assert.Contains("text FinalPoints: Speed bonus 7860\n", o);
 		int step = int.Parse(Regex.Match(o, @"text FinalPoints: Final score (\d+)").Groups[1].Value) - 7860;
 		Assert.True(step > 0 && step % 113 == 0);

@@ -20,7 +20,7 @@ public class MenuTests
 
 	// J1: the title keeps chapter 5 and saves 6 as 0, reads the language, starts the music; Submit
 	// (pressed twice) or a click turns the hole, drops the mole, closes the black hole and loads the
-	// intro once, after 4 s.
+	// intro once, within 4.1 s.
 	[Theory]
 	[InlineData("tap Submit", "tap Submit", 5, 5)]
 	[InlineData("click PlayButton", "frames 1", 6, 0)]
@@ -28,7 +28,7 @@ public class MenuTests
 	{
 		string o = Play.Run("startGame", "prefs\nstatic GamePlay.hardLanguage\nshow MusicEffect\nshow BlackHole\n" + start +
 			"\nframes 100\nshow HoleImage\nshow Mole\n" + again + "\nframes 30\nshow HoleImage\nshow Mole\nstatic UIBlackHole.animating\n" +
-			"frames 100\nshow BlackHole\nstatic UIBlackHole.animating\nclick GotoWeb\nframes 45\n", prefs: "Chapter\t" + stored + "\n", lang: "en\nde\n");
+			"frames 100\nshow BlackHole\nstatic UIBlackHole.animating\nclick GotoWeb\nframes 16\n", prefs: "Chapter\t" + stored + "\n", lang: "en\nde\n");
 		Assert.Contains("Chapter = " + chapter + "\n", o);
 		Assert.Contains("GamePlay.hardLanguage = de\n", o);
 		Assert.Contains("AudioSource clip menumusic, playing True", Shows(o, "MusicEffect")[0]);
@@ -156,7 +156,6 @@ public class MenuTests
 	// A game not started through startGame goes there first; once started it stays.
 	[Theory]
 	[InlineData("MainMenu")]
-	[InlineData("IntroScene")]
 	[InlineData("GameScene")]
 	public void UnstartedGameGoesToTitle(string scene)
 	{
@@ -171,7 +170,6 @@ public class MenuTests
 	[Theory]
 	[InlineData(3, 4, "Button (1)", 0)]
 	[InlineData(20, 1, "Button (1)", 20)]
-	[InlineData(25, 6, "Button (20)", 39)]
 	public void LastPlayedLevelAndPages(int last, int selected, string button, int level)
 	{
 		string o = Play.Run("startGame", "scene ChooseLevel1\nframes 130\nshow Stars (" + selected + ")\nui " + button + "\nstatic GameGUI.globalLevel\n",

@@ -32,7 +32,7 @@ public static class Play
 
 	// The title screen, chapter 1's level select, then course n as a player picks it.
 	public static string Course(int n, string script) =>
-		Run("startGame", "frames 2\nscene ChooseLevel1\nframes 2\nui Button (" + n + ")\nframes 60\n" + script);
+		Run("startGame", "frames 2\nscene ChooseLevel1\nframes 29\nui Button (" + n + ")\nframes 33\n" + script);
 
 	// Every `show NAME` block in the output, in order.
 	public static string[] Shows(string o, string name) =>
