@@ -101,7 +101,7 @@ namespace Drareria
         {
             MarchingCubesData mcd = BeginMarch(surfaceThreshold);
             MarchData(ref mcd);
-            TakeResults(mcd, surfaceThreshold);
+            TakeResults(mcd);
             MarchingCubesDataFactory.Instance.push(mcd);
         }
 
@@ -114,17 +114,17 @@ namespace Drareria
             NormalizeNormals(mcd);
             yield return null;
             GenerateTriangles(ref mcd);
-            TakeResults(mcd, surfaceThreshold);
+            TakeResults(mcd);
             MarchingCubesDataFactory.Instance.push(mcd);
         }
 
-        void TakeResults(MarchingCubesData mcd, float surfaceThreshold)
+        void TakeResults(MarchingCubesData mcd)
         {
             vertices = mcd.vertices.ToArray();
             normals = mcd.normals.ToArray();
             uvs = mcd.uvs.ToArray();
             triangles = mcd.triangles.ToArray();
-            lastThreshold = surfaceThreshold;
+            lastThreshold = mcd.surfaceThreshold;
         }
 
         /// <summary>
@@ -171,7 +171,8 @@ namespace Drareria
             CheckMap(densityMap, Dimensions);
             MarchingCubesData mcd = MarchingCubesDataFactory.Instance.pop();
             mcd.SetDensityMap(densityMap, Dimensions, true);
-            bool ret = MarchAndUpdate(mcd, ref mesh, gutterSize, GenAmbOcclusion, surfaceThreshold);
+            MarchWith(mcd, gutterSize, GenAmbOcclusion, surfaceThreshold);
+            bool ret = UpdateMesh(ref mcd, ref mesh);
             MarchingCubesDataFactory.Instance.push(mcd);
             return ret;
         }
@@ -181,7 +182,9 @@ namespace Drareria
             CheckMap(densityMap, Dimensions);
             MarchingCubesByte mcdb = MarchingCubesDataFactory.Instance.pop<byte>() as MarchingCubesByte;
             mcdb.SetDensityMap(densityMap, Dimensions, true);
-            bool ret = MarchAndUpdate(mcdb, ref mesh, gutterSize, GenAmbOcclusion, surfaceThreshold);
+            MarchingCubesData mcd = mcdb;
+            MarchWith(mcd, gutterSize, GenAmbOcclusion, surfaceThreshold);
+            bool ret = UpdateMesh(ref mcd, ref mesh);
             MarchingCubesDataFactory.Instance.push(mcdb);
             return ret;
         }
@@ -199,13 +202,7 @@ namespace Drareria
                 try
                 {
                     mcd.SetDensityMap(densityMap, Dimensions, true);
-                    mcd.gutterSize = gutterSize;
-                    mcd.surfaceThreshold = surfaceThreshold;
-                    MarchData(ref mcd);
-                    if (GenAmbO)
-                    {
-                        GenerateAmbientOcculsion(ref mcd);
-                    }
+                    MarchWith(mcd, gutterSize, GenAmbO, surfaceThreshold);
                 }
                 finally
                 {
@@ -241,7 +238,8 @@ namespace Drareria
             }
         }
 
-        static bool MarchAndUpdate(MarchingCubesData mcd, ref Mesh mesh, int gutterSize, bool GenAmbOcclusion, float surfaceThreshold)
+        // The static marches' one sequence: settings, march and, if asked, ambient occlusion.
+        static void MarchWith(MarchingCubesData mcd, int gutterSize, bool GenAmbOcclusion, float surfaceThreshold)
         {
             mcd.gutterSize = gutterSize;
             mcd.surfaceThreshold = surfaceThreshold;
@@ -250,7 +248,6 @@ namespace Drareria
             {
                 GenerateAmbientOcculsion(ref mcd);
             }
-            return UpdateMesh(ref mcd, ref mesh);
         }
 
         static void MarchData(ref MarchingCubesData mcd)
@@ -332,7 +329,7 @@ namespace Drareria
             {
                 for (int y = 0; y < d.y; y++)
                 {
-                    Array.Clear(mcd.vertIDs[x][y], 0, d.z * 3);
+                    Array.Fill(mcd.vertIDs[x][y], -1, 0, d.z * 3);
                 }
             }
             Triplet start = new Triplet(0, 0, 0), end = new Triplet(d.x - 1, d.y - 1, d.z - 1);
@@ -340,7 +337,6 @@ namespace Drareria
             {
                 MeshedRange(mcd, out start, out end);
             }
-            // Ids are stored plus one, so the cleared 0 means no vertex yet; they are shifted back below.
             for (int x = start.x; x < end.x; x++)
             {
                 for (int y = start.y; y < end.y; y++)
@@ -357,23 +353,12 @@ namespace Drareria
                             int sx = x + MCTables.edgeOffsets[e, 0], sy = y + MCTables.edgeOffsets[e, 1], sz = z + MCTables.edgeOffsets[e, 2];
                             int a = MCTables.edgeOffsets[e, 3];
                             int[] row = mcd.vertIDs[sx][sy];
-                            if (row[sz * 3 + a] == 0)
+                            if (row[sz * 3 + a] < 0)
                             {
-                                AddEdgeVertex(mcd, sx, sy, sz, a);
                                 row[sz * 3 + a] = mcd.vertices.Count;
+                                AddEdgeVertex(mcd, sx, sy, sz, a);
                             }
                         }
-                    }
-                }
-            }
-            for (int x = 0; x < d.x; x++)
-            {
-                for (int y = 0; y < d.y; y++)
-                {
-                    int[] row = mcd.vertIDs[x][y];
-                    for (int i = 0; i < d.z * 3; i++)
-                    {
-                        row[i]--;
                     }
                 }
             }
