@@ -113,8 +113,7 @@ public class ExtrasTests
 	public void ChapterOfThreeStarsUnlocks(int threeStars, bool award)
 	{
 		string stars = string.Join(",", Enumerable.Range(0, 240).Select(i => i < threeStars ? 3 : 0));
-		string o = Play.Run("startGame", "frames 2\nscene ChooseLevel1\nframes 2\nui Button (1)\nframes 60\n"
-			+ string.Concat(Enumerable.Repeat("send Diamond(Clone) OnTriggerEnter Miko\nframes 10\n", 4))
+		string o = Play.Course(1, string.Concat(Enumerable.Repeat("send Diamond(Clone) OnTriggerEnter Miko\nframes 10\n", 4))
 			+ "send ExitDoor(Clone) OnTriggerEnter Miko\nframes 900\ndraw\n", prefs: "Current_Version\tfull1.0.2\nStar_Numbers\t" + stars + "\n");
 		Assert.Contains("FinalPoints: Final points", o);
 		Assert.Equal(award, o.Contains("Unlock Achievement: 10\n"));

@@ -12,10 +12,6 @@ using static Play;
 
 public class HazardTests
 {
-	// From the title to course 1-n, as a player gets there (its timings count from these frames).
-	static string Course(int n, string script) =>
-		Run("startGame", "scene ChooseLevel1\nframes 32\nui Button (" + n + ")\nframes 13\n" + script);
-
 	static string Show(string o, string name, int i = 0) => Shows(o, name)[i];
 
 	static int Loads(string o) => Regex.Matches(o, "scene: GameScene\n").Count;

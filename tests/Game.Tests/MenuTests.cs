@@ -10,8 +10,6 @@ public class MenuTests
 {
 	static int Count(string o, string s) => Regex.Matches(o, Regex.Escape(s)).Count;
 
-	static float Y(string show) => float.Parse(Regex.Match(show, @"position \([^,]+, ([^,]+),").Groups[1].Value, CultureInfo.InvariantCulture);
-
 	const string Cyan = "color RGBA(0.000, 1.000, 1.000, 1.000)";
 
 	// Star_Numbers and Score_Numbers for all 240 levels, saved by this version.
@@ -36,8 +34,8 @@ public class MenuTests
 		Assert.Contains("Renderer texture Hole0", hole[0]);
 		Assert.Contains("Renderer texture Hole3", hole[1]);
 		Assert.Contains("Animation plays Anim_Victory_Celebration_001", mole[0]);
-		Assert.Equal(1f, Y(mole[0]));
-		Assert.True(Y(mole[1]) < 0);
+		Assert.Equal(1f, Position(mole[0])[1]);
+		Assert.True(Position(mole[1])[1] < 0);
 		Assert.Contains("scale (0, 0, 0)", black[0]);
 		Assert.Contains("UIBlackHole.animating = True\n", o);
 		Assert.Contains("scale (1, 1, 1)", black[1]);
@@ -86,7 +84,7 @@ public class MenuTests
 			"show MenuCamera\nshow LevelTitle\ndraw\nshow NextButton\nshow PreviousButton\nshow LevelGroupButton\ntap JoystickButton5\nframes 40\nprefs\n" +
 			"frames 130\nshow PreviousButton\nclick NextButton\nprefs\ntap Cancel\nframes 40\n", lang: "de");
 		string[] mole = Shows(o, "Mole"), cam = Shows(o, "MenuCamera"), previous = Shows(o, "PreviousButton");
-		Assert.True(Y(mole[0]) > 5.5f && Y(mole[1]) < 5.5f);
+		Assert.True(Position(mole[0])[1] > 5.5f && Position(mole[1])[1] < 5.5f);
 		Assert.Contains("active False", cam[0]);
 		Assert.Contains("active False", cam[1]);
 		Assert.Contains("active True", cam[2]);

@@ -30,9 +30,10 @@ public static class Play
 		return output;
 	}
 
-	// The title screen, chapter 1's level select, then course n as a player picks it.
-	public static string Course(int n, string script) =>
-		Run("startGame", "frames 2\nscene ChooseLevel1\nframes 29\nui Button (" + n + ")\nframes 33\n" + script);
+	// The title screen, chapter 1's level select, then course n as a player picks it, the script
+	// starting `after` frames past the click (a test's timings count from these frames).
+	public static string Course(int n, string script, int after = 13, string prefs = null) =>
+		Run("startGame", "frames 2\nscene ChooseLevel1\nframes 29\nui Button (" + n + ")\nframes " + after + "\n" + script, prefs);
 
 	// Every `show NAME` block in the output, in order.
 	public static string[] Shows(string o, string name) =>

@@ -31,7 +31,7 @@ public class TriggerTests
 			+ "show Signage(Clone)\nsend ShowInstructions(Clone) OnTriggerEnter Miko\nframes 1\ndraw\n"
 			+ "send ChangeCamera(Clone) OnTriggerEnter Miko\nshow Main Camera\n"
 			+ "axis Horizontal 1\nframes 1\nsend Miko OnTriggerStay Portal(Clone)\nshow Miko\n"
-			+ "send ColliderTrigger(Clone) OnTriggerEnter Miko\nframes 47\nshow Directional Light\n");
+			+ "send ColliderTrigger(Clone) OnTriggerEnter Miko\nframes 47\nshow Directional Light\n", after: 33);
 		Seen(o, "Door3(Clone): active", "bDoorOpen = True", "Grip:", "plays MoveDown",
 			"ButtonCap:", "material Default-Material", "ButtonCap:", "material ButtonDown",
 			"Door2(Clone):", "bDoorOpen = True", "Door2(Clone):", "bDoorOpen = False",
@@ -48,7 +48,7 @@ public class TriggerTests
 	public void J16MirroredBeamOpensTheDoorTillTheMirrorTurns()
 	{
 		string o = Course(4, "show Door2(Clone)\nframes 90\nshow RayEmitter(Clone)\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nshow Door2(Clone)\n"
-			+ "send ReflectionPanel(Clone) rotatePanel\nframes 91\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nframes 25\nshow Door2(Clone)\nclick PanelChild\nshow PanelChild\n");
+			+ "send ReflectionPanel(Clone) rotatePanel\nframes 91\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nframes 25\nshow Door2(Clone)\nclick PanelChild\nshow PanelChild\n", after: 33);
 		Seen(o, "bDoorOpen = False", "LineRenderer on [(-16, 43, 20.2), (-13.05, 40.05, 20.2)]",
 			"LineRenderer on [(-13.05, 40.05, 20.2), (-10.5, 42.6, 20.2)]", "material BlueTarget", "bDoorOpen = True",
 			"rotation (90, 270, 0)", "LineRenderer on [(-13.05, 40.05, 20.2), (-17.171, 35.929, 20.2)]",
@@ -60,7 +60,7 @@ public class TriggerTests
 	{
 		string o = Course(4, "show Signage(Clone)\nshow MobileOnly\nstatic UnityEngine.Screen.width\nshow Key1(Clone)\nframes 60\nshow Key1(Clone)\n"
 			+ "show Gun\nclick Gun\nshow Gun\nshow LaserGun\nshow Particle\n"
-			+ "mouse 640 360\nframes 1\nshow CursorLight\nsend Cube OnMouseDrag\nshow Cube\nmouse -5000 9000\nframes 1\nshow CursorLight\n");
+			+ "mouse 640 360\nframes 1\nshow CursorLight\nsend Cube OnMouseDrag\nshow Cube\nmouse -5000 9000\nframes 1\nshow CursorLight\n", after: 33);
 		Seen(o, "Aspect Ratio Type Current Device : NAN", "texture Sign2", "no object MobileOnly", "Screen.width = 1920",
 			"Key1(Clone):", "Key1(Clone):", "Gun:", "rotation (0, 45, 0)", "Gun:", "rotation (0, 90, 0)",
 			"LaserGun:", "rotation (0, 57, 0)", "Particle: active True, position (10, 30, 20)",
@@ -90,15 +90,6 @@ public class TriggerTests
 		GameGUI gui = go.AddComponent<GameGUI>();
 		(gui.directionalLight, gui.water) = (Add<Light>("Directional Light"), Go("Water"));
 		return GameGUI.gameGui = gui;
-	}
-
-	// A light's source, bulb of three materials and filament.
-	static void Bulb(MonoBehaviour light)
-	{
-		GameObject bulb = Go("Bulb", typeof(MeshRenderer));
-		bulb.GetComponent<Renderer>().materials = new Material[3];
-		foreach (var (f, v) in new (string, object)[] { ("bulb", bulb), ("filament", Go("Filament", typeof(MeshRenderer))), ("lightSource", Add<Light>("Source")) })
-			light.GetType().GetField(f).SetValue(light, v);
 	}
 
 	[Fact]
@@ -221,7 +212,7 @@ public class TriggerTests
 		ChangePowerDetails power = Add<ChangePowerDetails>("Power");
 		(power.openTrigger, power.lightEnergy, power.gaugeId) = (5, 2, 1);
 		EnergyLight light = Add<EnergyLight>("EnergyLight");
-		Bulb(light);
+		Scenes.Bulb(light);
 		(light.openTrigger, light.closeTrigger, light.lightEnergy, light.gaugeId) = (3, 4, 1, 1);
 		Gauge g = Add<Gauge>("Gauge", typeof(AudioSource));
 		(g.energyLevel, g.energyLines) = (Go("Level", typeof(MeshRenderer)), Go("Lines", typeof(MeshRenderer)));
@@ -248,7 +239,7 @@ public class TriggerTests
 		{
 			LightSwitch l = Add<LightSwitch>("Switch" + i, typeof(AudioSource));
 			(l.memoryGame, l.lightNumber, l.grip) = (game, i, Go("Grip", typeof(Animation)));
-			Bulb(l);
+			Scenes.Bulb(l);
 			return l;
 		}).ToArray();
 		(game.redLightSwitch, game.greenLightSwitch, game.blueLightSwitch, game.yellowLightSwitch) = (s[0], s[1], s[2], s[3]);

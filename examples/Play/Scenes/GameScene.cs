@@ -261,13 +261,13 @@ public static partial class Scenes
 		gui.alligatorEnemyPrefab = Enemy<AlligatorEnemyDetails, AlligatorHeadCollider>("Alligator");
 		gui.plasmaBallPrefab = Prefab("PlasmaBall", typeof(Rigidbody), typeof(SphereCollider), typeof(AtomBallDetails));
 		gui.plasmaBallPrefab.GetComponent<AtomBallDetails>().atomExplodeEffectPrefab = Prefab("PlasmaExplode", typeof(ParticleSystem));
-		gui.minePrefab = Mine("Mine");
-		gui.tinyMinePrefab = Mine("TinyMine");
+		gui.minePrefab = Mine("Mine", 1f, 2f);
+		gui.tinyMinePrefab = Mine("TinyMine", 0.5f, 1f);
 		gui.snorkelFinPrefab = Pickup<SnorkelingFinDetails>("SnorkelFin", null);
 		gui.dynamite1Prefab = Pickup<Dynamite>("Dynamite1", d => d.dynamiteToAdd = 1);
 		gui.dynamite3Prefab = Pickup<Dynamite>("Dynamite3", d => d.dynamiteToAdd = 3);
-		gui.tinyBubblePrefab = Pickup<AirBubble>("TinyBubble", null);
-		gui.bigBubblePrefab = Pickup<AirBubble>("BigBubble", null);
+		gui.tinyBubblePrefab = Pickup<AirBubble>("TinyBubble", b => b.subtractTime = 2f);
+		gui.bigBubblePrefab = Pickup<AirBubble>("BigBubble", b => b.subtractTime = 5f);
 		gui.pickupItemPrefab = Prefab("PickupItem", typeof(Rigidbody), typeof(BoxCollider), typeof(MeshRenderer)).Tag("Carry");
 		gui.barrelPrefab = Prefab("Barrel", typeof(Rigidbody), typeof(CapsuleCollider), typeof(MeshRenderer)).Tag("Carry");
 		gui.signagePrefab = Prefab("Signage", typeof(MeshRenderer), typeof(Signage));
@@ -284,10 +284,12 @@ public static partial class Scenes
 		gui.lavaEmitterPrefab = Prefab("LavaEmitter", typeof(ParticleSystem)).Tag("Lava");
 	}
 
-	static GameObject Mine(string name)
+	static GameObject Mine(string name, float explodeTime, float explodeSize)
 	{
 		GameObject go = Prefab(name, typeof(SphereCollider), typeof(MeshRenderer), typeof(AudioSource), typeof(MineDetails));
 		MineDetails mine = go.GetComponent<MineDetails>();
+		mine.explodeTime = explodeTime;
+		mine.explodeSize = explodeSize;
 		mine.triggeredSfx = Clip("heweeee");
 		mine.mineExplodeEffectPrefab = Prefab(name + "Explode", typeof(ParticleSystem), typeof(AudioSource), typeof(MineExplode));
 		mine.mineExplodeEffectPrefab.GetComponent<MineExplode>().explodeSfx = Clip("whoops");

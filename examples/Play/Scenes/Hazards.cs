@@ -1,6 +1,6 @@
 // The game scene's hazards (the templates GameGUI's object lines place: moving laser, machine gun,
 // press, noise detector, enemy and boulder teleporters, camera, lasers, earthquake, leak, bubbles,
-// oil tank, steel wall) and what enemies, mines, bubbles and burst boulders hold.
+// oil tank, steel wall) and what enemies and burst boulders hold.
 using UnityEngine;
 
 public static partial class Scenes
@@ -17,10 +17,6 @@ public static partial class Scenes
 			fx.AddComponent<AudioSource>();
 			fx.AddComponent<BatExplode>().batDeathSfx = Clip("youlose");
 		}
-		MineTimes(gui.minePrefab, 1f, 2f);
-		MineTimes(gui.tinyMinePrefab, 0.5f, 1f);
-		gui.tinyBubblePrefab.GetComponent<AirBubble>().subtractTime = 2f;
-		gui.bigBubblePrefab.GetComponent<AirBubble>().subtractTime = 5f;
 		// Nothing would hold a plasma ball on its floor (the stand-in solves no collisions).
 		gui.plasmaBallPrefab.GetComponent<Rigidbody>().useGravity = false;
 		gui.enemyTeleporterPrefab = Prefab("EnemyTeleporter", typeof(BoxCollider), typeof(EnemyTeleporterDetails));
@@ -80,12 +76,5 @@ public static partial class Scenes
 		go.GetComponent<StaticLaser>().laser = Child(go, name + "Beam", typeof(BoxCollider), typeof(MeshRenderer)).Tag("staticLaser");
 		go.GetComponent<StaticLaser>().laser.GetComponent<Collider>().isTrigger = true;
 		return go;
-	}
-
-	static void MineTimes(GameObject mine, float explodeTime, float explodeSize)
-	{
-		MineDetails details = mine.GetComponent<MineDetails>();
-		details.explodeTime = explodeTime;
-		details.explodeSize = explodeSize;
 	}
 }

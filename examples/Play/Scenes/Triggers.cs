@@ -124,7 +124,7 @@ public static partial class Scenes
 	}
 
 	// A light's source, its bulb of three materials and its filament, with the on and off looks.
-	static void Bulb(MonoBehaviour light)
+	public static void Bulb(MonoBehaviour light)
 	{
 		GameObject go = light.gameObject;
 		GameObject bulb = Child(go, "Bulb", typeof(MeshRenderer));
