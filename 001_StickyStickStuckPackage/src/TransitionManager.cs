@@ -8,9 +8,9 @@ using UnityEngine.SceneManagement;
 public class TransitionManager : MonoBehaviour
 {
 	public float fadeTime = 0.05f;
-	public float fade;
 
 	private static TransitionManager current;
+	private float fade;
 	private string sceneToLoad;
 
 	public static TransitionManager instance
