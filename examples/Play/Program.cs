@@ -11,12 +11,9 @@ using UnityEngine.SceneManagement;
 
 public static class Host
 {
-	static bool hooked;
-
-	static void Hook()
+	// The host builds each scene as it loads.
+	static Host()
 	{
-		if (hooked) return;
-		hooked = true;
 		SceneManager.sceneLoaded += (scene, mode) =>
 		{
 			Console.WriteLine("scene: " + scene.name);
@@ -24,16 +21,11 @@ public static class Host
 		};
 	}
 
-	public static void Load(string scene)
-	{
-		Hook();
-		Application.LoadLevel(scene);
-	}
+	public static void Load(string scene) => Application.LoadLevel(scene);
 
 	public static void Run(TextReader input, TextWriter output)
 	{
 		Console.SetOut(output);
-		Hook();
 		for (string line; (line = input.ReadLine()) != null;) Command(line);
 		output.Flush();
 	}
@@ -120,14 +112,16 @@ public static class Host
 			else if (c is LineRenderer lr) Console.WriteLine("  LineRenderer " + (lr.enabled ? "on " : "off ") + Fmt(Enumerable.Range(0, lr.positionCount).Select(lr.GetPosition)));
 			else if (c is ParticleSystem ps) Console.WriteLine("  ParticleSystem playing " + ps.isPlaying);
 			else if (c is AudioSource s) Console.WriteLine("  AudioSource clip " + Fmt(s.clip) + ", playing " + s.isPlaying);
-			else if (c is Animation a) Console.WriteLine("  Animation plays " + Fmt(typeof(Animation).GetField("playing", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(a)));
-			else if (c is Renderer r && r.sharedMaterial && r.sharedMaterial.mainTexture) Console.WriteLine("  Renderer texture " + Fmt(r.sharedMaterial.mainTexture));
+			else if (c is Animation a) Console.WriteLine("  Animation plays " + Fmt(Hidden(a, "playing")));
+			else if (c is Renderer r && r.sharedMaterial) Console.WriteLine("  Renderer " + (r.sharedMaterial.mainTexture ? "texture " + Fmt(r.sharedMaterial.mainTexture) : "material " + Fmt(r.sharedMaterial)));
 			else if (c is UnityEngine.UI.Graphic g) Console.WriteLine("  " + c.GetType().Name + " enabled " + g.enabled + (g is UnityEngine.UI.Image i ? ", sprite " + Fmt(i.sprite) : "") + ", color " + g.color);
-			else if (c is Renderer rm && rm.sharedMaterial) Console.WriteLine("  Renderer material " + Fmt(rm.sharedMaterial));
 			else if (c is MeshFilter mf && mf.sharedMesh) Console.WriteLine("  MeshFilter " + mf.sharedMesh.vertexCount + " vertices");
-			else if (c is Animator an) Console.WriteLine("  Animator " + Fmt(typeof(Animator).GetField("bools", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(an)));
+			else if (c is Animator an) Console.WriteLine("  Animator " + Fmt(Hidden(an, "bools")));
 			else if (c is RectTransform rt) Console.WriteLine("  anchors " + Fmt(rt.anchorMin) + " to " + Fmt(rt.anchorMax));
 	}
+
+	// A field the stand-in keeps private (what an Animation plays, an Animator's bools).
+	static object Hidden<T>(T o, string field) => typeof(T).GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
 
 	static void Static(string arg)
 	{

@@ -14,7 +14,7 @@ namespace UnityEngine
 		public static string dataPath => Environment.GetEnvironmentVariable("DATA_PATH") ?? Directory.GetCurrentDirectory();
 		public static string persistentDataPath => Environment.GetEnvironmentVariable("PERSISTENT_DATA_PATH") ?? Path.Combine(Path.GetTempPath(), "UnityEngineStandIn");
 
-		public static void LoadLevel(string name) => Engine.LoadScene(name, false, null);
+		public static void LoadLevel(string name) => Engine.LoadScene(name, null);
 		public static AsyncOperation LoadLevelAsync(string name)
 		{
 			var op = new AsyncOperation { scene = name };

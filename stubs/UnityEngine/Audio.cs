@@ -4,8 +4,8 @@ namespace UnityEngine
 	// Resources.Load makes one for each blank placeholder file: new AudioClip { name = ... }.
 	public class AudioClip : Object { }
 
-	public enum AudioRolloffMode { Logarithmic, Linear, Custom }
-	public enum AudioVelocityUpdateMode { Auto, Fixed, Dynamic }
+	public enum AudioRolloffMode { Logarithmic, Linear }
+	public enum AudioVelocityUpdateMode { Auto, Fixed }
 
 	public class AudioSource : Behaviour
 	{

@@ -3,8 +3,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60f;
-		const float nearClipPlane = 0.3f;
+		const float fieldOfView = 60f, nearClipPlane = 0.3f;
 
 		// The first enabled camera in an active object tagged MainCamera.
 		public static Camera main
@@ -12,7 +11,7 @@ namespace UnityEngine
 			get
 			{
 				foreach (Camera c in FindObjectsOfType<Camera>())
-					if (c.enabled && c.CompareTag("MainCamera")) return c;
+					if (c.enabled && c.tag == "MainCamera") return c;
 				return null;
 			}
 		}

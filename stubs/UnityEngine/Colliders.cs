@@ -14,30 +14,32 @@ namespace UnityEngine
 			get
 			{
 				Bounds l = Local;
-				Vector3 e = l.extents, lo = transform.TransformPoint(l.center - e), hi = lo;
-				for (int i = 1; i < 8; i++)
-				{
-					Vector3 p = transform.TransformPoint(l.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
-					for (int k = 0; k < 3; k++) { lo[k] = Mathf.Min(lo[k], p[k]); hi[k] = Mathf.Max(hi[k], p[k]); }
-				}
-				return new Bounds((lo + hi) * 0.5f, hi - lo);
+				Vector3 e = l.extents;
+				var corners = new Vector3[8];
+				for (int i = 0; i < 8; i++)
+					corners[i] = transform.TransformPoint(l.center + new Vector3((i & 1) == 0 ? -e.x : e.x, (i & 2) == 0 ? -e.y : e.y, (i & 4) == 0 ? -e.z : e.z));
+				return Box(corners);
 			}
+		}
+
+		// The box around the points (one at least).
+		internal static Bounds Box(Vector3[] points)
+		{
+			Vector3 lo = points[0], hi = lo;
+			foreach (Vector3 p in points)
+				for (int k = 0; k < 3; k++) { lo[k] = Mathf.Min(lo[k], p[k]); hi[k] = Mathf.Max(hi[k], p[k]); }
+			return new Bounds((lo + hi) * 0.5f, hi - lo);
 		}
 	}
 
 	public class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
 		public Vector3 size { get; set; } = Vector3.one;
-		internal override Bounds Local => new Bounds(center, size);
+		internal override Bounds Local => new Bounds(Vector3.zero, size);
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		internal override Bounds Local => new Bounds(center, Vector3.one * radius * 2f);
-	}
+	// Its box is the base one: a sphere of radius 0.5.
+	public class SphereCollider : Collider { }
 
 	public class CapsuleCollider : Collider
 	{
@@ -74,13 +76,8 @@ namespace UnityEngine
 			set
 			{
 				mesh = value;
-				box = default;
 				Vector3[] v = value == null ? null : value.vertices;
-				if (v == null || v.Length == 0) return;
-				Vector3 lo = v[0], hi = v[0];
-				foreach (Vector3 p in v)
-					for (int k = 0; k < 3; k++) { lo[k] = Mathf.Min(lo[k], p[k]); hi[k] = Mathf.Max(hi[k], p[k]); }
-				box = new Bounds((lo + hi) * 0.5f, hi - lo);
+				box = v == null || v.Length == 0 ? default : Box(v);
 			}
 		}
 		internal override Bounds Local => box;

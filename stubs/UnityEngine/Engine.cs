@@ -52,15 +52,14 @@ namespace UnityEngine
 			{
 				if (!invokes.Contains(t)) continue;
 				if (t.rate < 0) invokes.Remove(t); else t.at += Math.Max(t.rate, 1e-4f);
-				if (t.mb.destroyed) invokes.Remove(t); else Invoke(t.mb, t.method, null, false);
+				if (t.mb.destroyed) invokes.Remove(t); else Invoke(t.mb, t.method, null);
 			}
 			foreach (AsyncOperation op in loads.ToArray())
 			{
 				op.progress = Math.Min(0.9f, op.progress + 0.3f);
 				if (op.progress >= 0.9f && op.allowSceneActivation) { loads.Remove(op); next = op; }
 			}
-			Resume(c => c.wait is WaitForSeconds ? Time.time >= c.until : c.wait is Coroutine w ? w.done
-				: c.wait is AsyncOperation op ? op.isDone : true);
+			Resume();
 			Broadcast("LateUpdate");
 			GUI.BeginFrame();
 			Broadcast("OnGUI");
@@ -70,12 +69,12 @@ namespace UnityEngine
 				DestroyNow(d.obj);
 			}
 			inFrame = false;
-			if (next != null) { var n = next; next = null; LoadScene(n.scene, n.additive, n); }
+			if (next != null) { var n = next; next = null; LoadScene(n.scene, n); }
 			Input.EndFrame();
 		}
 
-		static IEnumerable<MonoBehaviour> Live() => Objects.ToArray().Where(g => g.activeInHierarchy)
-			.SelectMany(g => g.components.ToArray()).OfType<MonoBehaviour>();
+		// Callers take a copy before calling any script.
+		static IEnumerable<MonoBehaviour> Live() => Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<MonoBehaviour>();
 
 		static void RunStarts()
 		{
@@ -99,14 +98,14 @@ namespace UnityEngine
 		}
 
 		// Calls a script's message; a message that returns IEnumerator runs as a coroutine.
-		internal static bool Call(Component c, string name, object arg = null, bool withArg = false)
+		internal static bool Call(Component c, string name, object arg = null)
 		{
 			if (!(c is MonoBehaviour b) || Method(c.GetType(), name) == null) return false;
-			if (Invoke(b, name, arg, withArg) is IEnumerator e) Start(b, e, null);
+			if (Invoke(b, name, arg) is IEnumerator e) Start(b, e);
 			return true;
 		}
 
-		internal static object Invoke(MonoBehaviour b, string name, object arg, bool withArg)
+		internal static object Invoke(MonoBehaviour b, string name, object arg)
 		{
 			MethodInfo m = Method(b.GetType(), name);
 			if (m == null) { Debug.LogError("Trying to Invoke method: " + b.GetType().Name + "." + name + " couldn't be called."); return null; }
@@ -116,11 +115,11 @@ namespace UnityEngine
 			catch (TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
 		}
 
-		internal static Coroutine Start(MonoBehaviour b, IEnumerator e, string method)
+		internal static Coroutine Start(MonoBehaviour b, IEnumerator e)
 		{
 			if (e == null) return null;
 			if (!b.go.activeInHierarchy) { Debug.LogError("Coroutine couldn't be started because the the game object '" + b.name + "' is inactive!"); return null; }
-			var c = new Coroutine { owner = b, root = e, method = method };
+			var c = new Coroutine { owner = b };
 			c.stack.Push(e);
 			routines.Add(c);
 			Advance(c);
@@ -152,12 +151,13 @@ namespace UnityEngine
 		}
 
 		// Runs once a frame after Update; a coroutine that yielded this frame (or between frames) waits for the next.
-		static void Resume(Func<Coroutine, bool> ready)
+		static void Resume()
 		{
 			foreach (Coroutine c in routines.ToArray())
 			{
 				if (c.done || c.owner.destroyed) { c.done = true; routines.Remove(c); }
-				else if (c.tick < tick && ready(c)) Advance(c);
+				else if (c.tick < tick && (c.wait is WaitForSeconds ? Time.time >= c.until : c.wait is Coroutine w ? w.done
+					: c.wait is AsyncOperation op ? op.isDone : true)) Advance(c);
 			}
 		}
 
@@ -191,7 +191,7 @@ namespace UnityEngine
 					else if (c.awoken && c is Behaviour b && b.enabled)
 					{
 						Call(c, "OnDisable");
-						routines.ForEach(r => { if (r.owner == c) r.done = true; });
+						(c as MonoBehaviour)?.StopAllCoroutines();
 					}
 				}
 		}
@@ -226,7 +226,7 @@ namespace UnityEngine
 		}
 
 		// Instantiate: copies the object tree; references to objects inside the tree point into the copy.
-		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+		internal static Object Clone(Object original, Vector3? pos, Quaternion? rot)
 		{
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
 			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
@@ -243,7 +243,6 @@ namespace UnityEngine
 			foreach (var p in map.ToArray())
 				if (p.Key is Component c) CopyFields(c, p.Value, typeof(Component), map);
 			root.name = src.name + "(Clone)";
-			if (parent != null) { root.tr.parentT = parent; parent.children.Add(root.tr); }
 			if (pos != null) { root.tr.position = pos.Value; root.tr.rotation = rot.Value; }
 			EndDefer();
 			return (Object)map[original];
@@ -289,14 +288,13 @@ namespace UnityEngine
 		}
 
 		// Scene loads: drop every object not kept, name the scene, raise sceneLoaded (the host builds it there).
-		internal static void LoadScene(string name, bool additive, AsyncOperation op)
+		internal static void LoadScene(string name, AsyncOperation op)
 		{
-			if (inFrame && op == null) { next = new AsyncOperation { scene = name, additive = additive }; return; }
-			if (!additive)
-				foreach (GameObject g in Objects.Where(g => g.tr.parentT == null && !g.keep).ToArray()) DestroyNow(g);
+			if (inFrame && op == null) { next = new AsyncOperation { scene = name }; return; }
+			foreach (GameObject g in Objects.Where(g => g.tr.parentT == null && !g.keep).ToArray()) DestroyNow(g);
 			defer++;
 			Application.loadedLevelName = name;
-			SceneManager.Loaded(name, additive);
+			SceneManager.Loaded(name);
 			EndDefer();
 			if (op != null) { op.progress = 1; op.isDone = true; }
 		}

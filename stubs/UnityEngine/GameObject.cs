@@ -85,40 +85,33 @@ namespace UnityEngine
 				components.Insert(0, c);
 			}
 			else components.Add(c);
-			c.OnAdded();
 			if (inScene && activeInHierarchy) Engine.Wake(c);
 			return c;
 		}
 
 		public T GetComponent<T>() => (T)(object)GetComponent(typeof(T));
 		public Component GetComponent(Type type) => components.FirstOrDefault(c => !c.destroyed && type.IsInstanceOfType(c));
-		public Component GetComponent(string type) => components.FirstOrDefault(c => !c.destroyed && c.GetType().Name == type);
 		public T[] GetComponents<T>() => components.Where(c => !c.destroyed).OfType<T>().ToArray();
-		public Component[] GetComponents(Type type) => components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray();
-		public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
-		public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-		public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
-		public T[] GetComponentsInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
+		public T[] GetComponentsInChildren<T>()
 		{
 			var list = new List<T>();
-			Collect(tr, includeInactive, list);
+			Collect(tr, list);
 			return list.ToArray();
 		}
-		static void Collect<T>(Transform t, bool inactive, List<T> list)
+		// Active objects only, as Unity's default.
+		static void Collect<T>(Transform t, List<T> list)
 		{
-			if (!inactive && !t.gameObject.activeSelf) return;
+			if (!t.gameObject.activeSelf) return;
 			list.AddRange(t.gameObject.GetComponents<T>());
-			foreach (Transform c in t.children.ToArray()) Collect(c, inactive, list);
+			foreach (Transform c in t.children.ToArray()) Collect(c, list);
 		}
-		public T GetComponentInParent<T>() => GetComponentsInParent<T>().FirstOrDefault();
-		public T[] GetComponentsInParent<T>()
+		public T GetComponentInParent<T>()
 		{
-			var list = new List<T>();
-			for (Transform t = tr; t != null; t = t.parent) list.AddRange(t.gameObject.GetComponents<T>());
-			return list.ToArray();
+			for (Transform t = tr; t != null; t = t.parent)
+				if (t.gameObject.GetComponent<T>() is T c) return c;
+			return default;
 		}
-
-		public bool CompareTag(string tag) => this.tag == tag;
 
 		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
@@ -127,13 +120,12 @@ namespace UnityEngine
 		{
 			bool got = false;
 			// As Unity: an inactive object gets no messages.
-			foreach (Component c in activeInHierarchy ? components.ToArray() : new Component[0])
-				if (c is MonoBehaviour && !c.destroyed) got |= Engine.Call(c, methodName, value, true);
+			if (activeInHierarchy)
+				foreach (Component c in components.ToArray())
+					if (!c.destroyed) got |= Engine.Call(c, methodName, value);
 			if (!got && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object value) => BroadcastMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void BroadcastMessage(string methodName, object value, SendMessageOptions options)
 		{
 			foreach (GameObject g in GetComponentsInChildren<Transform>().Select(t => t.gameObject))

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
 	public enum KeyCode { Tab = 9, Escape = 27, Menu = 319, JoystickButton3 = 333, JoystickButton4 = 334, JoystickButton5 = 335, JoystickButton7 = 337 }
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Moved, Ended }
 
 	public struct Touch
 	{
@@ -17,10 +17,10 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static readonly HashSet<object> held = new HashSet<object>(), down = new HashSet<object>(), up = new HashSet<object>();
-		static string[] joysticks = new string[0];
 		public static Vector3 mousePosition;
-		public static Touch[] touches { get; private set; } = new Touch[0];
-		public static int touchCount => touches.Length;
+		// The host has no touch screen nor joysticks.
+		public static Touch[] touches => new Touch[0];
+		public static int touchCount => 0;
 		public static bool anyKeyDown => down.Count > 0;
 
 		static void Set(object k, bool on)
@@ -31,8 +31,6 @@ namespace UnityEngine
 		public static void SetKey(KeyCode key, bool on) => Set(key, on);
 		public static void SetMouseButton(int button, bool on) => Set(-1 - button, on);
 		public static void SetAxis(string name, float value) => axes[name] = value;
-		public static void SetJoystickNames(string[] names) => joysticks = names;
-		public static void SetTouches(Touch[] list) => touches = list;
 
 		public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0;
 		public static float GetAxisRaw(string axisName) => GetAxis(axisName);
@@ -43,13 +41,13 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => held.Contains(-1 - button);
 		public static bool GetMouseButtonDown(int button) => down.Contains(-1 - button);
 		public static bool GetMouseButtonUp(int button) => up.Contains(-1 - button);
-		public static string[] GetJoystickNames() => joysticks;
+		public static string[] GetJoystickNames() => new string[0];
 
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
 		internal static void Reset()
 		{
 			axes.Clear(); held.Clear(); EndFrame();
-			joysticks = new string[0]; touches = new Touch[0]; mousePosition = Vector3.zero;
+			mousePosition = Vector3.zero;
 		}
 	}
 }

@@ -29,8 +29,7 @@ namespace UnityEngine
 		public static int GetInt(string key) => GetInt(key, 0);
 		public static int GetInt(string key, int defaultValue) => Prefs.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
 		public static void SetInt(string key, int value) => Prefs[key] = value.ToString();
-		public static string GetString(string key) => GetString(key, "");
-		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out string v) ? v : defaultValue;
+		public static string GetString(string key) => Prefs.TryGetValue(key, out string v) ? v : "";
 		public static void SetString(string key, string value) => Prefs[key] = value;
 		public static void Save()
 		{

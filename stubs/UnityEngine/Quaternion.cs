@@ -16,9 +16,9 @@ namespace UnityEngine
 			return new Quaternion(axis.x * s, axis.y * s, axis.z * s, (float)Math.Cos(h));
 		}
 
-		public static Quaternion LookRotation(Vector3 forward, Vector3 up)
+		public static Quaternion LookRotation(Vector3 forward)
 		{
-			Vector3 f = forward.normalized, r = Vector3.Cross(up, f).normalized;
+			Vector3 f = forward.normalized, r = Vector3.Cross(Vector3.up, f).normalized;
 			if (r.sqrMagnitude < 1E-12f) return FromToRotation(Vector3.forward, f);
 			Vector3 u = Vector3.Cross(f, r);
 			float t = r.x + u.y + f.z;
@@ -28,7 +28,6 @@ namespace UnityEngine
 			float q = (float)Math.Sqrt(1f + f.z - r.x - u.y) * 2f;
 			return new Quaternion((f.x + r.z) / q, (f.y + u.z) / q, q / 4f, (r.y - u.x) / q);
 		}
-		public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
 
 		public static Quaternion FromToRotation(Vector3 a, Vector3 b)
 		{
@@ -62,7 +61,6 @@ namespace UnityEngine
 				}
 				return new Vector3(Wrap(ex * Mathf.Rad2Deg), Wrap(ey * Mathf.Rad2Deg), Wrap(ez * Mathf.Rad2Deg));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(float a) { a %= 360f; return (a < 0 ? a + 360f : a) + 0f; }

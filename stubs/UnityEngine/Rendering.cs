@@ -85,8 +85,6 @@ namespace UnityEngine
 	{
 		readonly List<Vector3> points = new List<Vector3>();
 		public bool useWorldSpace = true;
-		public float startWidth = 1, endWidth = 1;
-		public Color startColor = Color.white, endColor = Color.white;
 
 		public int positionCount => points.Count;
 		public Vector3 GetPosition(int index) => points[index];
@@ -96,8 +94,9 @@ namespace UnityEngine
 			while (points.Count < count) points.Add(Vector3.zero);
 		}
 		public void SetPosition(int index, Vector3 position) => points[index] = position;
-		public void SetWidth(float start, float end) { startWidth = start; endWidth = end; }
-		public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
+		// Nothing reads a line's widths or colours, so none are kept.
+		public void SetWidth(float start, float end) { }
+		public void SetColors(Color start, Color end) { }
 	}
 
 	public class Light : Behaviour

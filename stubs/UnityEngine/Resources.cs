@@ -9,7 +9,6 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		public string text { get; internal set; }
-		public byte[] bytes { get; internal set; }
 	}
 
 	public static class Resources
@@ -44,8 +43,7 @@ namespace UnityEngine
 				clip.name = name;
 				return clip;
 			}
-			byte[] bytes = File.ReadAllBytes(file);
-			return new TextAsset { name = name, bytes = bytes, text = File.ReadAllText(file) };
+			return new TextAsset { name = name, text = File.ReadAllText(file) };
 		}
 
 		internal static void Reset() => cache.Clear();

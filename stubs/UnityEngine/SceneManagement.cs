@@ -3,7 +3,7 @@ using UnityEngine.Events;
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single, Additive }
+	public enum LoadSceneMode { Single }
 
 	public struct Scene
 	{
@@ -13,8 +13,7 @@ namespace UnityEngine.SceneManagement
 	public static class SceneManager
 	{
 		public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-		public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName, false, null);
-		public static Scene GetActiveScene() => new Scene { name = Application.loadedLevelName };
-		internal static void Loaded(string name, bool additive) => sceneLoaded?.Invoke(new Scene { name = name }, additive ? LoadSceneMode.Additive : LoadSceneMode.Single);
+		public static void LoadScene(string sceneName) => Engine.LoadScene(sceneName, null);
+		internal static void Loaded(string name) => sceneLoaded?.Invoke(new Scene { name = name }, LoadSceneMode.Single);
 	}
 }

@@ -6,7 +6,7 @@ namespace UnityEngine
 		static float dt;
 		internal static bool inFixed;
 		internal static float fixedTime;
-		public static float fixedDeltaTime = 0.02f;
+		internal const float fixedDeltaTime = 0.02f;
 		public static float timeScale = 1;
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			dt = 0; time = 0; realtimeSinceStartup = 0; fixedTime = 0; timeScale = 1; fixedDeltaTime = 0.02f; inFixed = false;
+			dt = 0; time = 0; realtimeSinceStartup = 0; fixedTime = 0; timeScale = 1; inFixed = false;
 		}
 	}
 }

@@ -1,20 +1,18 @@
 // Stand-in of the Unity engine: uGUI (UnityEngine.UI, Events, EventSystems) and RectTransform, state only.
 using System.Collections.Generic;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
 	public class RectTransform : Transform
 	{
-		public Vector2 anchoredPosition, anchorMin, anchorMax, offsetMin, offsetMax, sizeDelta;
+		public Vector2 anchoredPosition, anchorMin, anchorMax, offsetMin, offsetMax;
 	}
 }
 
 namespace UnityEngine.Events
 {
 	public delegate void UnityAction();
-	public delegate void UnityAction<T0>(T0 arg0);
 	public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
 	public class UnityEvent
@@ -40,14 +38,13 @@ namespace UnityEngine.UI
 	public class Image : Graphic
 	{
 		public Sprite sprite;
-		public float fillAmount = 1f;
 	}
 
 	public struct Navigation
 	{
-		public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+		public enum Mode { None = 0, Automatic = 3, Explicit = 4 }
 		public Mode mode;
-		public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
+		public Selectable selectOnLeft, selectOnRight;
 	}
 
 	public struct SpriteState
@@ -59,8 +56,6 @@ namespace UnityEngine.UI
 	{
 		public Navigation navigation = new Navigation { mode = Navigation.Mode.Automatic };
 		public SpriteState spriteState;
-		public bool interactable = true;
-		public void Select() => EventSystem.current?.SetSelectedGameObject(gameObject);
 	}
 
 	// The host's `ui OBJECT` clicks with onClick.Invoke().
@@ -74,14 +69,13 @@ namespace UnityEngine.EventSystems
 {
 	public class EventSystem : MonoBehaviour
 	{
-		public static EventSystem current => FindObjectOfType<EventSystem>();
-		public GameObject currentSelectedGameObject { get; private set; }
+		GameObject chosen;
 		// A change of selection sends OnDeselect to the old object and OnSelect to the new one.
 		public void SetSelectedGameObject(GameObject selected)
 		{
-			GameObject old = currentSelectedGameObject;
+			GameObject old = chosen;
 			if (selected == old) return;
-			currentSelectedGameObject = selected;
+			chosen = selected;
 			if (old) old.SendMessage("OnDeselect", SendMessageOptions.DontRequireReceiver);
 			if (selected) selected.SendMessage("OnSelect", SendMessageOptions.DontRequireReceiver);
 		}
