@@ -3,11 +3,14 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+// The callers' other names are the nearest clip's: the UI names are Click, Claps is winning, whoosh is
+// weeeee, the mole's cry is heweeee and the coin score is yippee.
 public enum Sound
 {
 	Click, dirtslide, winning, heweeee, weeeee, yippee, whoops, youlose, oohoo, wherewegoing, digthis,
-	Tap, Claps, Back, Menu, MenuBack, whoosh, Close, Restart, Restart1, Exit,
-	UI_WARNING, UI_BUTTON_CLICK, MOLE_CRY, HUNDRED_POINT_COIN_SCORE
+	Tap = Click, Claps = winning, Back = Click, Menu = Click, MenuBack = Click, whoosh = weeeee, Close = Click,
+	Restart = Click, Restart1 = Click, Exit = Click, UI_WARNING = Click, UI_BUTTON_CLICK = Click,
+	MOLE_CRY = heweeee, HUNDRED_POINT_COIN_SCORE = yippee
 }
 
 /// <summary>

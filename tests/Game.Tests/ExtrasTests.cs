@@ -58,17 +58,27 @@ public class ExtrasTests
 		}
 	}
 
-	// J19: the title starts the menu music, kept across scene loads; a click plays its sound;
-	// MusicOn/SoundOn 1 mute both (the version is current, so SoundOn is not reset).
+	// J19: the title starts the menu music, kept across scene loads; the title's Submit, the chapter
+	// select's Tap, the pause screen's Cancel, Restart and Exit, the final menu's Claps and Back each play
+	// a clip; MusicOn/SoundOn 1 mute both (the version is current, so SoundOn is not reset).
 	[Theory]
 	[InlineData("0", "True")]
 	[InlineData("1", "False")]
 	public void MusicAndSoundAcrossScenes(string off, string playing)
 	{
-		string o = Play.Run("startGame", "frames 2\nscene ChooseLevel1\nframes 2\nclick HomeButton\nframes 2\nshow MusicEffect\nshow SoundEffect\n",
+		const string Heard = "frames 1\nshow SoundEffect\n";
+		string o = Play.Run("startGame", "frames 2\ntap Submit\n" + Heard + "scene ChooseLevel1\nframes 29\ntap Cancel\n" + Heard + "show MusicEffect\n" +
+			"scene ChooseLevel1\nframes 5\nui Button (1)\nframes 40\ntap Cancel\n" + Heard + "gui ReplayButton\n" + Heard + "frames 40\ntap Cancel\nframes 1\n" +
+			"gui ListLevelsButtonSelected\n" + Heard + "frames 40\nui Button (1)\nframes 40\nui ReplayButton\n" + Heard + "frames 40\nui BackButton\n" + Heard,
 			prefs: "Current_Version\tfull1.0.2\nMusicOn\t" + off + "\nSoundOn\t" + off + "\n");
 		Assert.Contains("MusicEffect._lastMusic = menumusic\n  scale (1, 1, 1)\n  rotation (0, 0, 0)\n  AudioSource clip menumusic, playing " + playing + "\n", o);
-		Assert.Contains("AudioSource clip click, playing " + playing + "\n", o);
+		string[] clips = Play.Shows(o, "SoundEffect");
+		Assert.Equal(7, clips.Length);
+		string[] names = { "yippee", "click", "click", "click", "click", "winning", "click" };
+		for (int i = 0; i < clips.Length; i++)
+		{
+			Assert.Contains("AudioSource clip " + names[i] + ", playing " + playing + "\n", clips[i]);
+		}
 	}
 
 	[Fact]
@@ -80,8 +90,9 @@ public class ExtrasTests
 		AudioSource sound = SoundEffect.Instance._audio;
 		Assert.Equal(("click", 0.7f, !muted), (sound.clip.name, sound.volume, sound.isPlaying));
 		// A new sound cuts the one playing.
-		SoundEffect.Play(Sound.Tap);
-		Assert.False(sound.isPlaying);
+		sound.time = 0.5f;
+		SoundEffect.Play(Sound.Claps);
+		Assert.Equal(("winning", 0f, !muted), (sound.clip.name, sound.time, sound.isPlaying));
 
 		// Chapter 4 reuses chapter 1's music; the same music playing is not restarted.
 		GameGUI.globalChapter = 4;

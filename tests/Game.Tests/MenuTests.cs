@@ -17,7 +17,7 @@ public class MenuTests
 		"\nScore_Numbers\t" + string.Join(",", Enumerable.Range(0, 240).Select(i => i * 10)) + "\n";
 
 	// J1: the title keeps chapter 5 and saves 6 as 0, reads the language, starts the music; Submit
-	// (pressed twice) or a click turns the hole, drops the mole, closes the black hole and loads the
+	// (pressed twice) or a click plays its sound, turns the hole, drops the mole, closes the black hole and loads the
 	// intro once, within 4.1 s.
 	[Theory]
 	[InlineData("tap Submit", "tap Submit", 5, 5)]
@@ -25,11 +25,12 @@ public class MenuTests
 	public void TitleScreen(string start, string again, int stored, int chapter)
 	{
 		string o = Play.Run("startGame", "prefs\nstatic GamePlay.hardLanguage\nshow MusicEffect\nshow BlackHole\n" + start +
-			"\nframes 100\nshow HoleImage\nshow Mole\n" + again + "\nframes 30\nshow HoleImage\nshow Mole\nstatic UIBlackHole.animating\n" +
+			"\nframes 1\nshow SoundEffect\nframes 99\nshow HoleImage\nshow Mole\n" + again + "\nframes 30\nshow HoleImage\nshow Mole\nstatic UIBlackHole.animating\n" +
 			"frames 100\nshow BlackHole\nstatic UIBlackHole.animating\nclick GotoWeb\nframes 16\n", prefs: "Chapter\t" + stored + "\n", lang: "en\nde\n");
 		Assert.Contains("Chapter = " + chapter + "\n", o);
 		Assert.Contains("GamePlay.hardLanguage = de\n", o);
 		Assert.Contains("AudioSource clip menumusic, playing True", Shows(o, "MusicEffect")[0]);
+		Assert.Contains("AudioSource clip yippee, playing True", Shows(o, "SoundEffect")[0]);
 		string[] hole = Shows(o, "HoleImage"), mole = Shows(o, "Mole"), black = Shows(o, "BlackHole");
 		Assert.Contains("Renderer texture Hole0", hole[0]);
 		Assert.Contains("Renderer texture Hole3", hole[1]);
