@@ -69,6 +69,7 @@ public class DCWorld : MonoBehaviour {
 				}
 			}
 		}
+		cellsToGen.Sort(CompareToPlayer);
 		// Until the first cell exists the search radius keeps growing; after that it stays at 2.
 		if (pagingCells.Count == 0) LookAhead++;
 		else LookAhead = 2;

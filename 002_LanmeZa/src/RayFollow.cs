@@ -58,6 +58,7 @@ public class RayFollow : MonoBehaviour
                         light.SetActive (false);
                         GetComponent<Renderer>().material = RedTarget;
                         bChecked=false;
+                        CancelInvoke ("OpenDoor");
                         // Hides this target's outgoing line.
                         SendMessage("OnRayStopSent",this, SendMessageOptions.DontRequireReceiver);
                         // A hit that never opened the door sends no close.

@@ -112,8 +112,8 @@ public static class Host
 			else if (c is LineRenderer lr) Console.WriteLine("  LineRenderer " + (lr.enabled ? "on " : "off ") + Fmt(Enumerable.Range(0, lr.positionCount).Select(lr.GetPosition)));
 			else if (c is ParticleSystem ps) Console.WriteLine("  ParticleSystem playing " + ps.isPlaying);
 			else if (c is AudioSource s) Console.WriteLine("  AudioSource clip " + Fmt(s.clip) + ", playing " + s.isPlaying);
-			else if (c is Animation a) Console.WriteLine("  Animation plays " + Fmt(Hidden(a, "playing")));
-			else if (c is Renderer r && r.sharedMaterial) Console.WriteLine("  Renderer " + (r.sharedMaterial.mainTexture ? "texture " + Fmt(r.sharedMaterial.mainTexture) : "material " + Fmt(r.sharedMaterial)));
+			else if (c is Animation a) Console.WriteLine("  Animation plays " + Fmt(a.isPlaying ? Hidden(a, "playing") : null));
+			else if (c is Renderer r && r.sharedMaterial) Console.WriteLine("  Renderer " + (r.enabled ? "" : "off ") + (r.sharedMaterial.mainTexture ? "texture " + Fmt(r.sharedMaterial.mainTexture) : "material " + Fmt(r.sharedMaterial)));
 			else if (c is UnityEngine.UI.Graphic g) Console.WriteLine("  " + c.GetType().Name + " enabled " + g.enabled + (g is UnityEngine.UI.Image i ? ", sprite " + Fmt(i.sprite) : "") + ", color " + g.color);
 			else if (c is MeshFilter mf && mf.sharedMesh) Console.WriteLine("  MeshFilter " + mf.sharedMesh.vertexCount + " vertices");
 			else if (c is Animator an) Console.WriteLine("  Animator " + Fmt(Hidden(an, "bools")));

@@ -178,12 +178,13 @@ public class ExtrasTests
 	}
 
 	// J26: PLAY starts the demo's time; the arrows move the stickman, the rope and the camera follow;
-	// Jump shoots one arrow per bow animation, removed after arrowLife seconds.
+	// Jump shoots one arrow per bow animation (a press while it plays does nothing), removed after
+	// arrowLife seconds; a press after the animation shoots the next.
 	[Fact]
 	public void StickyStickDemo()
 	{
 		string o = Play.Run("StickyStick", "frames 2\ndraw\naxis Horizontal 1\nframes 10\nshow Stickman\ngui PLAY\nframes 3\nstatic UnityEngine.Time.timeScale\ndraw\n" +
-			"frames 60\nshow Stickman\nshow RopePoint1\nshow Main Camera\ntap Jump\nframes 1\nshow Arrow(Clone)\nframes 1800\ntap Jump\nframes 1\nshow Arrow(Clone)\n");
+			"frames 60\nshow Stickman\nshow RopePoint1\nshow Main Camera\ntap Jump\nframes 1\nshow Arrow(Clone)\nframes 30\ntap Jump\nframes 1780\nshow Arrow(Clone)\ntap Jump\nframes 1\nshow Arrow(Clone)\n");
 		Assert.Contains("label: PLAY starts the demo\nlabel: Arrows move, Jump shoots\nslider: 0\nbutton: PLAY\n", o);
 		Assert.Contains("Stickman: active True, position (0, 0, 0)", o);
 		Assert.Contains("UnityEngine.Time.timeScale = 1\nlabel: PLAY starts the demo\nlabel: Arrows move, Jump shoots\nslider: 1\nStickman: active", o);
@@ -192,7 +193,7 @@ public class ExtrasTests
 		Assert.Matches(@"RopePoint1: active True, position (\([^)]*\))\n.*\n.*\n  LineRenderer on \[\1, \(1, 2, 0\), \(2, 3, 0\)\]", o);
 		Assert.Matches(@"CamLookAtObject.lookAtGameObject = Stickman\n.*\n  rotation \([0-9.]+, [1-9]", o);
 		Assert.Matches(@"Arrow\(Clone\): active True, position \([0-9.]+, -?[0-9.]+, 0\.[1-9]", o);
-		Assert.Contains("error: show Arrow(Clone): no object Arrow(Clone)", o);
+		Assert.Contains("error: show Arrow(Clone): no object Arrow(Clone)\nArrow(Clone): active True", o);
 	}
 
 	// The arrow's StickyStickStuck sticks each body once, and still sticks after PlayerMove's drop

@@ -16,9 +16,11 @@ public class HazardTests
 
 	static int Loads(string o) => Regex.Matches(o, "scene: GameScene\n").Count;
 
-	// J11: the lamp, the eagle eye and the grab toggle; aiming draws the crosshair, a click throws (a
-	// charge gone at once) and 1.2 s later the boulder over the mole bursts and its dirt is dug; a second
-	// bomb is cancelled, its charge lost; at 0 the button hides until a pickup; paused, nothing reacts.
+	// J11: the lamp, the eagle eye and the grab toggle (a grab that catches nothing drops when its
+	// animation ends; one stuck to a boulder turns into the carry animation and sound); aiming draws
+	// the crosshair, a click throws (a charge gone at once) and 1.2 s later the boulder over the mole
+	// bursts and its dirt is dug; a second bomb is cancelled, its charge lost; at 0 the button hides
+	// until a pickup; paused, nothing reacts.
 	[Fact]
 	public void J11GadgetsLightFrameGrabAndThrowDynamite()
 	{
@@ -29,6 +31,7 @@ public class HazardTests
 			"tap BlowStuffUp\nframes 1\ntap Mouse0\nframes 1\nshow ButtonExplode\ntap BlowStuffUp\nframes 90\nshow DynamiteMarker\nstatic GameGUI.dynamite\n" +
 			"tap BlowStuffUp\nframes 1\ndraw\nsend Dynamite1(Clone) OnTriggerEnter Miko\nframes 1\nshow ButtonExplode\n" +
 			"tap EagleEye\nshow Main Camera\ntap EagleEye\nshow Main Camera\ntap Grab\nshow CarrySphere\ntap Grab\nshow CarrySphere\n" +
+			"tap Grab\nframes 65\nshow CarrySphere\ntap Grab\nsend CarrySphere OnCollisionEnter Boulder(Clone)\nframes 65\nshow MikoAnimation\nshow Miko\n" +
 			"tap Cancel\nframes 1\ntap Headlamp\nframes 1\nstatic GameGUI.lightOn\nshow Gadgets\n");
 		Assert.Contains("anchors (0.9, 0.4)", Show(o, "ButtonExplode"));
 		Assert.Contains("GameGUI.lightOn = True\n", o);
@@ -38,6 +41,9 @@ public class HazardTests
 		Assert.Contains("CameraFollow.target = Miko\n  CameraFollow.targetOffset = (0, 0.5, -4)\n  CameraFollow.followSpeed = 6\n", Show(o, "Main Camera", 2));
 		Assert.Contains("active True", Show(o, "CarrySphere"));
 		Assert.Contains("active False", Show(o, "CarrySphere", 1));
+		Assert.Contains("active False", Show(o, "CarrySphere", 2));
+		Assert.Contains("Animation plays Anim_Fly_Horizontal_Carry_001", Show(o, "MikoAnimation"));
+		Assert.Contains("AudioSource clip weeeee, playing True", Show(o, "Miko"));
 		Assert.Single(Regex.Matches(o, "texture: CrossHair\n"));
 		Assert.Contains("targetOffset = (0, 0.5, -3)", Show(o, "Main Camera"));
 		Assert.Equal(new[] { -17f, 42.01f, 20.2f }, Position(Show(o, "Boulder(Clone)")));
@@ -71,16 +77,19 @@ public class HazardTests
 	}
 
 	// J13: the rat walks left, turns right at the enemy collider; the teleporter waits while the skunk
-	// stands on its target; the skunk chases the mole it sees, then the bat is sent; the rat's punch
-	// knocks the mole back 0.8 s later; in the next lives the alligator, the bat and the skunk kill.
+	// stands on its target; the skunk chases the mole it sees, then the bat is sent; the ghost bat is
+	// hidden; the rat's punch knocks the mole back 0.8 s later; in the next lives the alligator, the bat and the skunk kill; in
+	// the fifth, boulders falling from above kill the bat (it bursts with a cry), the alligator, the skunk.
 	[Fact]
 	public void J13EnemiesPatrolChaseTeleportAndKill()
 	{
 		string o = Course(13, "show RatEnemy(Clone)\nframes 30\nshow RatEnemy(Clone)\nsend RatEnemy(Clone) OnTriggerStay EnemyCollider(Clone)\nframes 30\nshow RatEnemy(Clone)\n" +
 			"send EnemyTeleporter(Clone) OnTriggerStay Bat(Clone)\nshow Bat(Clone)\nsend SkunkSight OnTriggerEnter Miko\nframes 30\nshow Skunk(Clone)\n" +
 			"send EnemyTeleporter(Clone) OnTriggerStay Bat(Clone)\nshow Bat(Clone)\nsend RatEnemyAttack OnTriggerEnter Miko\nframes 1\nshow RatEnemy(Clone)\n" +
-			"frames 55\nshow Miko\nframes 200\nsend AlligatorAttack OnTriggerEnter Miko\nframes 2\nshow Alligator(Clone)\nshow MikoAnimation\nframes 130\n" +
-			"send BatAttack OnTriggerEnter Miko\nframes 2\nshow Bat(Clone)\nframes 130\nsend SkunkAttack OnTriggerEnter Miko\nframes 40\nshow Skunk(Clone)\nshow LaserExplode(Clone)\n");
+			"frames 55\nshow Miko\nshow GhostBat(Clone)\nframes 200\nsend AlligatorAttack OnTriggerEnter Miko\nframes 2\nshow Alligator(Clone)\nshow MikoAnimation\nframes 130\n" +
+			"send BatAttack OnTriggerEnter Miko\nframes 2\nshow Bat(Clone)\nframes 130\nsend SkunkAttack OnTriggerEnter Miko\nframes 40\nshow Skunk(Clone)\nshow LaserExplode(Clone)\n" +
+			"frames 35\nsend BatHead OnTriggerEnter Boulder(Clone)\nframes 1\nsend AlligatorHead OnTriggerEnter Boulder(Clone)\nframes 1\nsend SkunkHead OnTriggerEnter Boulder(Clone)\nframes 1\n" +
+			"show Bat_batExplodeEffectPrefab(Clone)\nshow Alligator_alligatorExplodeEffectPrefab(Clone)\nshow Skunk_skunkExplodeEffectPrefab(Clone)\nshow Boulder(Clone)\n");
 		float[] rat = Enumerable.Range(0, 3).Select(i => Position(Show(o, "RatEnemy(Clone)", i))[0]).ToArray();
 		Assert.True(rat[1] < rat[0] && rat[2] > rat[1]);
 		Assert.NotEqual(new[] { -5f, 37.5f, 20.2f }, Position(Show(o, "Bat(Clone)")));
@@ -90,26 +99,33 @@ public class HazardTests
 		Assert.Contains("Animation plays Anim_Attack_001", Show(o, "RatEnemy(Clone)", 3));
 		Assert.True(Position(Show(o, "Miko"))[0] < -17.5f);
 		Assert.Contains("Animation plays Attack_002", Show(o, "Alligator(Clone)"));
+		Assert.Contains("Renderer off", Show(o, "GhostBat(Clone)"));
 		Assert.InRange(Position(Show(o, "Bat(Clone)", 2))[0], -17.1f, -16.9f);
 		Assert.Contains("Animation plays Jump_001", Show(o, "Skunk(Clone)", 1));
 		Assert.Contains("LaserExplode(Clone): active True", o);
-		Assert.Equal(4, Loads(o));
+		Assert.Contains("AudioSource clip youlose, playing True", Show(o, "Bat_batExplodeEffectPrefab(Clone)"));
+		Assert.Equal(new[] { -7f, 37.6f, 20.7f }, Position(Show(o, "Alligator_alligatorExplodeEffectPrefab(Clone)")));
+		Assert.Equal(new[] { -5f, 37.5f, 20.7f }, Position(Show(o, "Skunk_skunkExplodeEffectPrefab(Clone)")));
+		Assert.Contains("error: show Boulder(Clone): no object", o);
+		Assert.Equal(5, Loads(o));
 	}
 
-	// J14: pickups count once; the mine armed by the mole's head clears the skunk and the boulder near
-	// it; the laser slides and burns the rat; the atom ball bursts on rock, not on an enemy; the press
-	// closes; the detector grows; a bullet that hits is gone 2 s later; one hitting the mole kills it.
+	// J14: pickups count once (three dynamite in one); the mine armed by the mole's head clears the skunk
+	// and the boulder near it; the laser slides and burns the rat; the atom ball bursts on rock, not on an
+	// enemy; the press closes; the detector grows; a bullet that hits is gone 2 s later; one hitting the
+	// mole kills it. Next life: lava kills the skunk; the tiny mine the mole touches kills it.
 	[Fact]
 	public void J14HazardsAndPickups()
 	{
-		string o = Course(14, "send Dynamite1(Clone) OnTriggerEnter Miko\nsend Dynamite1(Clone) OnTriggerEnter Miko\nstatic GameGUI.dynamite\n" +
+		string o = Course(14, "send Dynamite1(Clone) OnTriggerEnter Miko\nsend Dynamite1(Clone) OnTriggerEnter Miko\nstatic GameGUI.dynamite\nsend Dynamite3(Clone) OnTriggerEnter Miko\nstatic GameGUI.dynamite\n" +
 			"send SnorkelFin(Clone) OnTriggerEnter Miko\nsend SnorkelFin(Clone) OnTriggerEnter Miko\nshow Miko\nshow LaserEmitter\n" +
 			"send PlasmaBall(Clone) OnCollisionEnter Skunk(Clone)\nshow PlasmaBall(Clone)\nsend PlasmaBall(Clone) OnCollisionEnter DynamicRock\nshow PlasmaBall(Clone)\n" +
 			"send Miko OnTriggerStay PressOuter\nframes 15\nshow LeftWing\nsend Mine(Clone) OnTriggerEnter MikoHead\nframes 60\nshow Mine(Clone)\nframes 15\n" +
 			"show Mine(Clone)\nshow Skunk(Clone)\nshow Boulder(Clone)\nshow MineTinyExplode(Clone)\nshow LaserEmitter\nshow RatEnemy(Clone)\nshow DetectorCircle\n" +
 			"show Bullet(Clone)\nsend Bullet(Clone) OnCollisionEnter DynamicRock\nframes 119\nshow Bullet(Clone)\nframes 2\nshow Bullet(Clone)\n" +
-			"send Bullet(Clone) OnCollisionEnter Miko\nstatic MachineGun.isHit\nframes 130\nstatic MachineGun.isHit\n");
-		Assert.Contains("GameGUI.dynamite = 1\n", o);
+			"send Bullet(Clone) OnCollisionEnter Miko\nstatic MachineGun.isHit\nframes 130\nstatic MachineGun.isHit\n" +
+			"send Skunk(Clone) OnParticleCollision LavaEmitter(Clone)\nsend TinyMine(Clone) OnTriggerEnter MikoHead\nframes 45\nshow Skunk_skunkExplodeEffectPrefab(Clone)\nshow TinyMineTinyExplode(Clone)\nframes 130\n");
+		Assert.Contains("GameGUI.dynamite = 1\nGameGUI.dynamite = 4\n", o);
 		Assert.Contains("PlayerMove.maxSpeed = 14.4\n", o);
 		Assert.Contains("PlasmaBall(Clone): active True", Show(o, "PlasmaBall(Clone)"));
 		Assert.Contains("PlasmaBall(Clone): active False", Show(o, "PlasmaBall(Clone)", 1));
@@ -122,6 +138,9 @@ public class HazardTests
 		Assert.InRange(Position(Show(o, "Bullet(Clone)", 1))[0], hit - 20f, hit - 19.5f);
 		Assert.True(Position(Show(o, "Bullet(Clone)", 2))[0] > hit - 18f);
 		Assert.Contains("MachineGun.isHit = True\nscene: GameScene\n", o);
+		Assert.Equal(new[] { -14f, 40f, 20.7f }, Position(Show(o, "Skunk_skunkExplodeEffectPrefab(Clone)")));
+		Assert.Equal(new[] { -18f, 42.3f, 20.7f }, Position(Show(o, "TinyMineTinyExplode(Clone)")));
+		Assert.Equal(3, Loads(o));
 	}
 
 	// J14 water: it rises by its step up to y 26; the bubbles take 2 and 5 s off the drowning time,

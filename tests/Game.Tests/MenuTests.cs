@@ -50,8 +50,8 @@ public class MenuTests
 	[Fact]
 	public void Intro()
 	{
-		string o = Play.Run("startGame", "scene IntroScene\nframes 1\nshow Alligator\nshow Skunk\nframes 240\nshow MikoAnimation\nshow Alligator\nshow Skunk\n" +
-			"frames 20\nshow MikoAnimation\nframes 190\nshow Alligator\nshow Skunk\nshow IntroButton\nsend ShowInstructions(Clone) OnTriggerEnter Miko\n" +
+		string o = Play.Run("startGame", "scene IntroScene\nframes 1\nshow MikoAnimation\nshow Alligator\nshow Skunk\nframes 240\nshow Alligator\nshow Skunk\n" +
+			"frames 20\nshow MikoAnimation\nframes 110\nshow Alligator\nshow Skunk\nshow IntroButton\nsend ShowInstructions(Clone) OnTriggerEnter Miko\n" +
 			"frames 2\nshow IntroButton\nui IntroButton\nui IntroButton\nframes 60\n", prefs: "Chapter\t3\n");
 		string[] miko = Shows(o, "MikoAnimation"), alligator = Shows(o, "Alligator"), skunk = Shows(o, "Skunk"), button = Shows(o, "IntroButton");
 		Assert.Contains("Animation plays Anim_Fly_Down_001", miko[0]);

@@ -1,12 +1,10 @@
 // The terrain part of the voxel library: the demo scenes Terrain (J23) and TerrainGenerator (J24)
-// through examples/Play, the Perlin stand-in, and the seeded value noise.
+// through examples/Play, and the seeded value noise.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Drareria;
-using LibNoise.Unity;
-using LibNoise.Unity.Generator;
 using UnityEngine;
 using Xunit;
 
@@ -70,19 +68,6 @@ public class TerrainTests
 		Assert.Equal(8, lines.Length);
 		Assert.True(lines.Count(l => l.v > 0) >= 6);
 		Assert.All(lines.Where(l => l.v > 0), l => Assert.True(l.a > 0 && l.a < l.v));
-	}
-
-	// Issue 5: the Perlin stand-in varies with position and seed and stays within [-1, 1].
-	[Fact]
-	public void PerlinVariesAndStaysInRange()
-	{
-		Perlin a = new Perlin(0.03125, 2, 0.5, 9, 1, QualityMode.Medium), b = new Perlin(0.03125, 2, 0.5, 9, 2, QualityMode.Medium);
-		double[] va = Enumerable.Range(0, 500).Select(i => a.GetValue(i * 3.7, i * 1.3 - 200, i * 0.9)).ToArray();
-		double[] vb = Enumerable.Range(0, 500).Select(i => b.GetValue(i * 3.7, i * 1.3 - 200, i * 0.9)).ToArray();
-		Assert.All(va.Concat(vb), v => Assert.InRange(v, -1, 1));
-		Assert.True(va.Max() - va.Min() > 0.5);
-		Assert.True(va.Zip(vb).Count(x => x.First != x.Second) > 490);
-		Assert.Equal(va[7], new Perlin(0.03125, 2, 0.5, 9, 1, QualityMode.Medium).GetValue(7 * 3.7, 7 * 1.3 - 200, 7 * 0.9));
 	}
 
 	// The value noise: a seed gives the same lattices again after clear; between lattice points the

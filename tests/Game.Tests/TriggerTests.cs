@@ -1,7 +1,8 @@
 // J15-J17 (triggers and doors, light rays, scene dressing) from examples/Play, courses 1-3 and 1-4
-// of World1Levels, and the rules they rest on: the shared trigger slots' hand-over, the `&` lists
-// fed one a frame, the levers, the light states, the gauges, the memory game, the tides, the claws,
-// the beam's checkpoint and the reflection panel's angles (those on the engine in this process).
+// of World1Levels (course 3's claws, gauge, energy light and tide too), and the rules they rest on:
+// the shared trigger slots' hand-over, the `&` lists fed one a frame, the levers, the light states,
+// the memory game, the tides, the beam's checkpoint and the reflection panel's angles (those on the
+// engine in this process).
 using System;
 using System.Globalization;
 using System.Linq;
@@ -47,11 +48,13 @@ public class TriggerTests
 	[Fact]
 	public void J16MirroredBeamOpensTheDoorTillTheMirrorTurns()
 	{
-		string o = Course(4, "show Door2(Clone)\nframes 90\nshow RayEmitter(Clone)\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nshow Door2(Clone)\n"
-			+ "send ReflectionPanel(Clone) rotatePanel\nframes 91\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nframes 25\nshow Door2(Clone)\nclick PanelChild\nshow PanelChild\n", after: 33);
-		Seen(o, "bDoorOpen = False", "LineRenderer on [(-16, 43, 20.2), (-13.05, 40.05, 20.2)]",
+		// The beam lit the checkpoint for under 1.5 s when the mirror turns away: the door stays shut.
+		string o = Course(4, "send ReflectionPanel(Clone) rotatePanel\nframes 91\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nframes 25\nshow Door2(Clone)\n"
+			+ "send ReflectionPanel(Clone) rotatePanel\nframes 170\nshow RayEmitter(Clone)\nshow ReflectionPanel(Clone)\nshow RayCheckpoint(Clone)\nshow Door2(Clone)\n"
+			+ "send ReflectionPanel(Clone) rotatePanel\nframes 91\nshow RayCheckpoint(Clone)\nframes 25\nshow Door2(Clone)\nclick PanelChild\nshow PanelChild\n", after: 33);
+		Seen(o, "rotation (90, 270, 0)", "LineRenderer on [(-13.05, 40.05, 20.2), (-17.171, 35.929, 20.2)]",
+			"material RedTarget", "LineRenderer off", "bDoorOpen = False", "LineRenderer on [(-16, 43, 20.2), (-13.05, 40.05, 20.2)]",
 			"LineRenderer on [(-13.05, 40.05, 20.2), (-10.5, 42.6, 20.2)]", "material BlueTarget", "bDoorOpen = True",
-			"rotation (90, 270, 0)", "LineRenderer on [(-13.05, 40.05, 20.2), (-17.171, 35.929, 20.2)]",
 			"material RedTarget", "LineRenderer off", "bDoorOpen = False", "PanelChild:", "rotation (0, 292.5, 0)");
 	}
 
@@ -72,13 +75,26 @@ public class TriggerTests
 		Seen(o, "Light on RGBA(0.839, 0.314, 0.314", "material Background4", "material Rock4");
 	}
 
+	[Fact]
+	public void ClawsAndTheLeversLightDrainTheGaugeThatRunsThePump()
+	{
+		string o = Course(3, "show EnergyLines\nsend SingleClaw(Clone) OnTriggerEnter Miko\nsend SingleClaw(Clone) OnTriggerEnter PlasmaBall(Clone)\n"
+			+ "show PlasmaBall(Clone)\nframes 1\nsend Claw1 OnTriggerEnter PlasmaBall(Clone)\nframes 85\nshow EnergyLevel\nshow Water\n"
+			+ "send Claw2 OnTriggerEnter PlasmaBall(Clone)\nframes 85\nshow EnergyLevel\nshow Water\n"
+			+ string.Concat(Enumerable.Repeat("send WallLever2(Clone) Switch\nframes 60\nshow EnergyLevel\nshow LightSource\nshow Door3(Clone)\nshow Water\n", 2)));
+		Seen(o, "EnergyLines: active True, position (-10, 38.5, 20.2)", "PlasmaBall(Clone): active True, position (-18, 37.7, 20.2)",
+			"EnergyLevel:", "scale (1, 1, 1)", "EnergyLevel:", "scale (1, 0.75, 1)", "EnergyLevel:", "scale (1, 0.5, 1)", "Light on", "bDoorOpen = True",
+			"EnergyLevel:", "scale (1, 0.75, 1)", "Light off", "bDoorOpen = False");
+		float[] y = Shows(o, "Water").Select(s => Position(s)[1]).ToArray();
+		Assert.True(y[0] < y[1] && y[1] + 0.5f < y[2] && y[3] < y[2] - 0.5f, string.Join(" ", y));
+	}
+
 	// The rules, on the engine in this process.
 	static T Add<T>(string name, params Type[] more) where T : Component => new GameObject(name, more).AddComponent<T>();
 	static GameObject Go(string name, params Type[] c) => new GameObject(name, c);
 	static (int, int) Slots() => (GameGUI.triggerOpen, GameGUI.triggerClose);
 	static void Slots(int open, int close) => (GameGUI.triggerOpen, GameGUI.triggerClose) = (open, close);
 	static Collider Mole() { GameObject go = Go("Miko", typeof(CapsuleCollider)); go.tag = "Player"; return go.GetComponent<Collider>(); }
-	static Collider Ball() => Go("PlasmaBall(Clone)", typeof(Rigidbody), typeof(SphereCollider)).GetComponent<Collider>();
 
 	static void Fresh() { Engine.Reset(); Slots(0, 0); (GameGUI.gaugeId, GameGUI.gamePlaying, GameGUI.globalChapter) = (0, true, 0); }
 
@@ -205,28 +221,6 @@ public class TriggerTests
 		Assert.Equal(after ? 0.03137255f : 0.75686276f, RenderSettings.ambientLight.r, 4);
 	}
 
-	[Fact]
-	public void GaugeSendsItsIdsAtAndOffItsTarget()
-	{
-		Fresh();
-		ChangePowerDetails power = Add<ChangePowerDetails>("Power");
-		(power.openTrigger, power.lightEnergy, power.gaugeId) = (5, 2, 1);
-		EnergyLight light = Add<EnergyLight>("EnergyLight");
-		Scenes.Bulb(light);
-		(light.openTrigger, light.closeTrigger, light.lightEnergy, light.gaugeId) = (3, 4, 1, 1);
-		Gauge g = Add<Gauge>("Gauge", typeof(AudioSource));
-		(g.energyLevel, g.energyLines) = (Go("Level", typeof(MeshRenderer)), Go("Lines", typeof(MeshRenderer)));
-		(g.gaugeId, g.startEnergy, g.targetEnergy, g.openTrigger, g.closeTrigger) = (1, 4, 1, 7, 8);
-		Frames(1);
-		Assert.Equal((false, 0.25f), (light.lightSource.enabled, g.energyLines.transform.localPosition.y));
-		Slots(5, 0); Frames(1);
-		Assert.Equal(((0, 0), 0.5f), (Slots(), g.energyLevel.transform.localScale.y));
-		Slots(3, 0); Frames(1);
-		Assert.Equal((true, (7, 0)), (light.lightSource.enabled, Slots()));
-		Slots(0, 4); Frames(1);
-		Assert.Equal((false, (0, 8), 2), (light.lightSource.enabled, Slots(), g.startEnergy));
-	}
-
 	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
@@ -287,34 +281,6 @@ public class TriggerTests
 		string seen = "";
 		for (int i = 0; i < 8; i++) { Frames(6); seen += water.position.y + " "; }
 		Assert.Equal("0 0.5 0.5 0 -0.5 -0.5 0 0.5 ", seen);
-	}
-
-	[Fact]
-	public void ClawsCatchThePlasmaBallAndSendTheirId()
-	{
-		Fresh();
-		SingleClawDetails claw = Add<SingleClawDetails>("Claw", typeof(BoxCollider), typeof(AudioSource));
-		(claw.connectPosition, claw.claw, claw.openTrigger) = (Go("Connect"), Go("ClawModel", typeof(Animation)), 6);
-		claw.connectPosition.transform.position = new Vector3(1, 2, 3);
-		Collider ball = Ball();
-		claw.SendMessage("OnTriggerEnter", Go("Boulder", typeof(SphereCollider)).GetComponent<Collider>());
-		claw.SendMessage("OnTriggerEnter", ball);
-		Assert.Equal((new Vector3(1, 2, 3), true, true), (ball.transform.position, ball.GetComponent<Rigidbody>().isKinematic, GameGUI.dropItem));
-		Frames(75);
-		int early = GameGUI.triggerOpen;
-		Frames(6);
-		Assert.Equal((0, 6), (early, GameGUI.triggerOpen));
-		Slots(0, 0);
-		MultipleClawDetails two = Add<MultipleClawDetails>("DoubleClaw");
-		(two.totalClaws, two.openTrigger) = (2, 7);
-		foreach (int open in new[] { 0, 7 })
-		{
-			MultipleClawClaw c = Add<MultipleClawClaw>("Claw", typeof(BoxCollider), typeof(AudioSource), typeof(Animation));
-			(c.multipleClawDetails, c.connectPosition) = (two, Go("Connect"));
-			c.SendMessage("OnTriggerEnter", Ball());
-			Frames(90);
-			Assert.Equal(open, GameGUI.triggerOpen);
-		}
 	}
 
 	[Fact]

@@ -16,28 +16,33 @@ public class VoxelTests
 
 	const string Dig = "down Mouse0\nframes 1\nup Mouse0\nframes 6\n", Grow = "down Mouse1\nframes 1\nup Mouse1\nframes 6\n";
 
-	// J21: the planet's cells mesh a sphere; a dig and a grow change the mesh; a typed size rebuilds it.
+	// J21: the planet's cells mesh a sphere; a dig and a grow change the mesh; a typed size rebuilds it,
+	// every cell meshed on the next frames.
 	[Fact]
 	public void Planet()
 	{
 		string o = Play.Run("Planet", "frames 300\nshow Planet\nmouse 707 427\n" + Dig + "show Planet\n" + Grow + "show Planet\n" +
-			"type 16\ngui Rebuild the planet!\nframes 60\nshow Planet\n");
+			"type 16\ngui Rebuild the planet!\nframes 5\nshow Planet\n");
 		int[] v = Counts(o, "vertices"), cells = Counts(o, "cells");
 		Assert.Contains("dig at (", o);
 		Assert.Contains("grow at (", o);
 		Assert.Equal(new[] { 64, 64, 64, 8 }, cells);
+		Assert.Equal(8, Counts(o, "meshed")[3]);
 		Assert.True(v[0] > 0 && v[1] != v[0] && v[2] != v[1] && v[3] > 0 && v[3] < v[0], string.Join(",", v));
 		Assert.Contains("Planetoid.Size = 16\n", o);
 	}
 
-	// J22: DCWorld builds dual-contoured blocks around the player; a dig changes their meshes, and only that does.
+	// J22: DCWorld builds dual-contoured blocks around the player, the player's own first; a dig changes their
+	// meshes, and only that does; the start message shows for the first 5 s.
 	[Fact]
 	public void DCWorld()
 	{
-		string o = Play.Run("DCWorld", "frames 300\nshow DCWorld\nmouse 640 360\n" + Dig + "show DCWorld\n");
+		string o = Play.Run("DCWorld", "frames 1\nshow Plane\nframes 299\ndraw\nshow DCWorld\nmouse 640 360\n" + Dig + "draw\nshow DCWorld\n");
 		string still = Play.Run("DCWorld", "frames 300\nmouse 640 360\nframes 7\nshow DCWorld\n");
 		int[] v = Counts(o, "vertices"), meshed = Counts(o, "meshed");
 		Assert.Contains("dig at (", o);
+		Assert.Contains("Plane: active True, position (0, 0, 0)", o);
+		Assert.Single(Regex.Matches(o, "label: You are falling"));
 		Assert.True(meshed[0] > 0 && meshed[1] == meshed[0], string.Join(",", meshed));
 		Assert.True(v[0] > 0 && v[1] != v[0], string.Join(",", v));
 		Assert.Equal(v[0], Counts(still, "vertices")[0]);

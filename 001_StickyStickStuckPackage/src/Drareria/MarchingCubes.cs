@@ -177,18 +177,6 @@ namespace Drareria
             return ret;
         }
 
-        public static bool March(byte[] densityMap, Triplet Dimensions, ref Mesh mesh, int gutterSize = 0, bool GenAmbOcclusion = false, byte surfaceThreshold = 128)
-        {
-            CheckMap(densityMap, Dimensions);
-            MarchingCubesByte mcdb = MarchingCubesDataFactory.Instance.pop<byte>() as MarchingCubesByte;
-            mcdb.SetDensityMap(densityMap, Dimensions, true);
-            MarchingCubesData mcd = mcdb;
-            MarchWith(mcd, gutterSize, GenAmbOcclusion, surfaceThreshold);
-            bool ret = UpdateMesh(ref mcd, ref mesh);
-            MarchingCubesDataFactory.Instance.push(mcdb);
-            return ret;
-        }
-
         /// <summary>
         /// Marches on Loom's worker thread; the mesh update and Callback run on the main thread. The callback gets a
         /// null mesh when there is no triangle.

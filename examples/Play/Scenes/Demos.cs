@@ -21,6 +21,7 @@ public static partial class Scenes
 		DCWorld world = Make<DCWorld>("DCWorld", typeof(VoxelSculptor));
 		world.playerController = player.transform;
 		world.Materials = new[] { Mat("DCWorld") };
+		Make("StartMessage", typeof(StartMessage));
 	}
 
 	// A camera looking down at 45 degrees over a flat noise terrain (the density's defaults: its
@@ -103,8 +104,10 @@ class MeshParticlesDemo : MonoBehaviour
 	}
 }
 
-// The voxel demos' player stand-in: Mouse0 digs and Mouse1 grows where the mouse ray hits (a
-// `Sculpt` message, sphere brush), and it counts the meshes of its object's children.
+// The voxel demos' player stand-in: each frame it waits for the voxel worker to finish what is
+// queued (as a fast machine would have it done by the next frame); Mouse0 digs and Mouse1 grows
+// where the mouse ray hits (a `Sculpt` message, sphere brush), and it counts the meshes of its
+// object's children.
 class VoxelSculptor : MonoBehaviour
 {
 	public float radius = 6, power = 2;
@@ -112,6 +115,9 @@ class VoxelSculptor : MonoBehaviour
 
 	void Update()
 	{
+		var done = new System.Threading.ManualResetEventSlim();
+		Loom.RunAsync(done.Set);
+		done.Wait(10000);
 		for (int button = 0; button < 2; button++)
 		{
 			RaycastHit hit;
@@ -134,10 +140,8 @@ class VoxelSculptor : MonoBehaviour
 }
 
 // The terrain demos' player, beside VoxelSculptor (in Terrain the pref UsePerlin 1 turns the
-// density's Perlin option on): each frame it waits for the voxel worker to
-// finish what is queued (as a fast machine would have it done by the next frame); Horizontal and
-// Vertical move the camera; the buttons Paint (red) and Smooth brush where the mouse ray hits,
-// Save saves every block, Meshes prints each child's mesh (vertices, their sum, the sums of their colours' rgb and alpha).
+// density's Perlin option on): Horizontal and Vertical move the camera; the buttons Paint (red) and
+// Smooth brush where the mouse ray hits, Save saves every block, Meshes prints each child's mesh (vertices, their sum, the sums of their colours' rgb and alpha).
 class TerrainPlayer : MonoBehaviour
 {
 	public float radius = 4;
@@ -151,9 +155,6 @@ class TerrainPlayer : MonoBehaviour
 
 	void Update()
 	{
-		var done = new System.Threading.ManualResetEventSlim();
-		Loom.RunAsync(done.Set);
-		done.Wait(10000);
 		Camera.main.transform.position += new Vector3(Input.GetAxis("Horizontal"), 0, Input.GetAxis("Vertical")) * 30f * Time.deltaTime;
 		RaycastHit hit;
 		foreach (string button in new[] { "Paint", "Smooth" })

@@ -16,6 +16,7 @@ public static partial class Scenes
 			GameObject fx = bat.GetComponent<BatEnemyDetails>().batExplodeEffectPrefab;
 			fx.AddComponent<AudioSource>();
 			fx.AddComponent<BatExplode>().batDeathSfx = Clip("youlose");
+			bat.AddComponent<MeshRenderer>();
 		}
 		// Nothing would hold a plasma ball on its floor (the stand-in solves no collisions).
 		gui.plasmaBallPrefab.GetComponent<Rigidbody>().useGravity = false;

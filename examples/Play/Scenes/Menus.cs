@@ -25,7 +25,6 @@ public static partial class Scenes
 		play.titleCamera = titleCamera;
 		play.holePlane = holePlane;
 		play.playMoleFall = mole;
-		play.digThisSound = Clip("youre_gonna_dig_this");
 		Make("GotoWeb", typeof(MeshRenderer), typeof(BoxCollider), typeof(GotoWeb));
 	}
 
