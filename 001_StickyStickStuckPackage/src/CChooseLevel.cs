@@ -83,7 +83,7 @@ public class CChooseLevel : MonoBehaviour
 
 	public void ShowButtons()
 	{
-		HomeButton.SetActive(false);
+		HomeButton.SetActive(true);
 
 		if (NextButton != null)
 		{

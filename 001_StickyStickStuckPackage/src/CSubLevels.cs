@@ -88,6 +88,7 @@ public class CSubLevels : MonoBehaviour {
 			PlayerPrefs.SetString("Current_Version", current_vs);
 			PlayerPrefs.SetString("Sublevel_Unlocked", string.Empty);
 			PlayerPrefs.SetString("Star_Numbers", string.Empty);
+			PlayerPrefs.SetString("Score_Numbers", string.Empty);
 			PlayerPrefs.SetInt("SoundOn", 0);
 			
 			PlayerPrefs.Save();

@@ -18,8 +18,8 @@ public class DiamondCollect : MonoBehaviour {
 			playSfx(collectSound);
 		}
 
-		// Removes only this component after 1.5 s, not the GameObject or its AudioSource.
-		Destroy(this, 1.5f);
+		// Removes the sound object with its AudioSource after 1.5 s.
+		Destroy(gameObject, 1.5f);
 	}
 	
 	// Update is called once per frame

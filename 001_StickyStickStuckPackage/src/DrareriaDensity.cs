@@ -93,6 +93,7 @@ public class DrareriaDensity : MonoBehaviour {
 					paintData = worldPainting.GetPixels();
 				} catch (UnityException e) {
 					Debug.LogError("The supplied texture is not readable. You can make the texture readable in the Texture Import Settings.\n" + e.Message);
+					paintData = null;
 				}
 				
 				paintDimensions = new Vector2(worldPainting.width, worldPainting.height);
@@ -201,6 +202,8 @@ public class DrareriaDensity : MonoBehaviour {
 		}
 
 		CalculateNoiseFrequencies();
+		// A Perlin flag that was loaded rather than set still needs its generator.
+		UsePerlin = usePerlin;
 
 		// The map is reallocated only when its length no longer matches x*y*z.
 		if(densityMap == null || dimensions != null && densityMap.Length != dimensions.x*dimensions.y*dimensions.z) {
@@ -299,7 +302,7 @@ public class DrareriaDensity : MonoBehaviour {
 	/// <param name="scale">World space size of each voxel</param>
 	/// <param name="CALCS_PER_FRAME">Not used.</param>
 	public IEnumerator GenerateDensityCoroutine(Vector3 position, Vector3 scale, int CALCS_PER_FRAME = 1024*2) {
-		if(noiseFreqs.Length < noiseStrengths.Length) {
+		if(noiseFreqs.Length < noiseStrengths.Length || noise == null) {
 			Debug.LogWarning("PreGenerate was not called prior to GenerateDensity. Exiting before crash.");
 			yield break;
 		}
@@ -443,11 +446,11 @@ public class DrareriaDensity : MonoBehaviour {
 		int inX2Y1 = Math.Min(inX1Y2 + 1, (int)(sourceDim.y-1));
 		float yDiff = y - inX1Y2;
 		
-		// Pixels are read as x*height + y.
-		Color inX1Y1Val = source[inX1Y1*(int)sourceDim.y+inX1Y2];
-		Color inX2Y2Val = source[inX2Y2*(int)sourceDim.y+inX1Y2];
-		Color inX1Y2Val = source[inX1Y1*(int)sourceDim.y+inX2Y1];
-		Color inX2Y1Val = source[inX2Y2*(int)sourceDim.y+inX2Y1];
+		// Pixels are read row by row, as a texture stores them: y*width + x.
+		Color inX1Y1Val = source[inX1Y2*(int)sourceDim.x+inX1Y1];
+		Color inX2Y2Val = source[inX1Y2*(int)sourceDim.x+inX2Y2];
+		Color inX1Y2Val = source[inX2Y1*(int)sourceDim.x+inX1Y1];
+		Color inX2Y1Val = source[inX2Y1*(int)sourceDim.x+inX2Y2];
 		
 		float xDiffComplement = 1.0f - xDiff;
 		float yDiffComplement = 1.0f - yDiff;

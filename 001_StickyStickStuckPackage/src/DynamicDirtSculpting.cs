@@ -103,6 +103,11 @@ public class DynamicDirtSculpting : MonoBehaviour
 	        //add ignore collision again
 	        AddIgnoreCollisions();
         }
+        else
+        {
+            // The collider takes this mesh once the timer runs out.
+            this.Invoke("UpdateMesh", ColliderUpdateTimer);
+        }
 
         GetComponent<MeshFilter>().mesh = mesh;
     }
@@ -176,6 +181,16 @@ public class DynamicDirtSculpting : MonoBehaviour
 		{
 			if(collider.gameObject.activeInHierarchy && collider.enabled) {
 				Physics.IgnoreCollision(collider, GetComponent<MeshCollider>(), false);
+			}
+		}
+		
+		foreach (GameObject player2 in player2Objects) 
+		{
+			foreach (Collider collider in player2.GetComponents<Collider>()) 
+			{
+				if(collider.gameObject.activeInHierarchy && collider.enabled) {
+					Physics.IgnoreCollision(collider, GetComponent<MeshCollider>(), false);
+				}
 			}
 		}
 	}

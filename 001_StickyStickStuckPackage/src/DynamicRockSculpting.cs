@@ -72,6 +72,8 @@ public class DynamicRockSculpting : MonoBehaviour
             GetComponent<MeshCollider>().sharedMesh = mesh;
             ColliderUpdateTimer = ColliderUpdateRate;
         }
+        else
+            this.Invoke("UpdateMesh", ColliderUpdateTimer);     //not due yet: march again then, so the collider gets the last shape
 
         GetComponent<MeshFilter>().mesh = mesh;
     }

@@ -33,9 +33,9 @@ public class PauseManager : MonoBehaviour
     public List<Texture> helpBox = new List<Texture>();
 
     float scaleWidth = 60;
-    float maxRight = -Screen.width / 4f;
-    float maxButtonRight = -Screen.width / 4f;
-    float maxLeft = Screen.width;
+    float maxRight;
+    float maxButtonRight;
+    float maxLeft;
 
     private int lastButtonSelectedPauseMenu = 0;  //0 = course menu, 1 = restart course, 2 = music on/off
 
@@ -61,6 +61,11 @@ public class PauseManager : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
+        // The engine reads the screen only once the component runs, not in field initializers.
+        maxRight = -Screen.width / 4f;
+        maxButtonRight = -Screen.width / 4f;
+        maxLeft = Screen.width;
+
         //read the stars collected
         string starString = PlayerPrefs.GetString("Star_Numbers");
         // A missing key gives an empty string, which leaves the existing static list in place. Any

@@ -28,7 +28,7 @@ public class PlanetCell : MonoBehaviour
 	
 	public void AddNeighbor(PlanetCell newNeighbor)
 	{
-		if (newNeighbor != null && newNeighbor != gameObject && !neighbors.Contains(newNeighbor))
+		if (newNeighbor != null && newNeighbor != this && !neighbors.Contains(newNeighbor))
 		{
 			neighbors.Add(newNeighbor);
 		}
@@ -139,6 +139,8 @@ public class PlanetCell : MonoBehaviour
 			// to 0.6 s. This keeps cells from all refreshing on the same frame.
 			ColliderUpdateTimer = ColliderUpdateRate + Random.value * ColliderUpdateRate;
 		}
+		else
+			DIRTY = true; // not due yet: a later Update marches again and the collider takes that mesh
 	}
 	
 	//Sculpting stuff
@@ -205,7 +207,7 @@ public class PlanetCell : MonoBehaviour
 						switch (sp.shape)
 						{
 						case SculptBrushShapes.Cube:
-							power = Vector3.SqrMagnitude(new Vector3(x, y, z) - localizedPoint) < scaledRadius * scaledRadius ? sp.power : 0;
+							power = Mathf.Abs(x - localizedPoint.x) < scaledRadius && Mathf.Abs(y - localizedPoint.y) < scaledRadius && Mathf.Abs(z - localizedPoint.z) < scaledRadius ? sp.power : 0;
 							break;
 						case SculptBrushShapes.Sphere:
 							Vector3 diff = new Vector3(x, y, z) - localizedPoint;

@@ -34,8 +34,9 @@ public class PlanetGUI : MonoBehaviour
 			// For example, Size 64 puts the camera 76.8 units back along -z.
 			Camera.main.gameObject.transform.position = myPlanet.transform.position + new Vector3(0, 0, -myPlanet.Size * 1.2f);
 			Camera.main.gameObject.transform.LookAt(myPlanet.gameObject.transform);
+			myPlanet.StopAllCoroutines();
 			myPlanet.DestroyPlanet();
-			StartCoroutine(myPlanet.BuildPlanet());
+			myPlanet.StartCoroutine(myPlanet.BuildPlanet());
 		}
 		GUI.EndGroup();
 	}

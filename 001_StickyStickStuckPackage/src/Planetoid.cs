@@ -92,8 +92,8 @@ public class Planetoid : MonoBehaviour
 				for (int k = 0; k < cellCount; k++)
 				{
 					PlanetCell go = cells[i, j, k];
-					// Each cell is added to up to 27 cells in its 3x3x3 block, itself included,
-					// clipped at the grid edges.
+					// Each cell is added to up to 26 other cells in its 3x3x3 block (AddNeighbor
+					// skips the cell itself), clipped at the grid edges.
 					for (int x = Mathf.Max(0, i - 1); x < Mathf.Min(i + 2, cellCount); x++)
 					{
 						for (int y = Mathf.Max(0, j - 1); y < Mathf.Min(j + 2, cellCount); y++)

@@ -31,8 +31,8 @@ public class PlayButton : MonoBehaviour
             Application.Quit();
         }
 
-        // wasSelected is never cleared, so holding or pressing Submit again cannot start the
-        // sequence a second time.
+        // wasSelected is never cleared, so holding or pressing Submit again, or a click, cannot
+        // start the sequence a second time.
         if (Input.GetButton("Submit") && !wasSelected)
         {
             wasSelected = true;
@@ -51,8 +51,9 @@ public class PlayButton : MonoBehaviour
     {
         // Only a press that began on this button counts; leaving the button clears wasClicked, so
         // releasing elsewhere does nothing.
-        if (wasClicked)
+        if (wasClicked && !wasSelected)
         {
+            wasSelected = true;
             PlayGame();
         }
     }

@@ -355,6 +355,8 @@ public class PlayerMove : MonoBehaviour {
 		// raw value, because CheckDirt was started above with the original v.
 		if (v < 0 && grounded) {
 			v = 0;
+			direction.y = 0;
+			moveDirection = transform.position + direction;
 		}
 		if (h != 0 || v != 0) {
 			playerIsSilent = false;

@@ -41,6 +41,7 @@ public class StartMusic : MonoBehaviour
                     GamePlay.hardLanguage = text;
                 }
             }
+            reader.Close();
         }
     }
 }

@@ -33,6 +33,7 @@ public class ToolManager : MonoBehaviour {
 	private bool	grabbingActivated;
 
 	private bool	explodingActivated;
+	private Vector3	saveExplodeOffset;
 	private bool	exploding;
 
 	private int		toolOn;
@@ -251,7 +252,7 @@ public class ToolManager : MonoBehaviour {
 					if(!keyRect.Contains(touchPosition)){
 						// The camera offset is restored before the throw; exploding stays true
 						// until clearExplode.
-						cameraFollow.targetOffset = saveTargetOffset;
+						cameraFollow.targetOffset = saveExplodeOffset;
 						playerMove.ExplodeStuff( touchPosition );
 						exploding = true;
 						resetCrossHair();
@@ -326,7 +327,7 @@ public class ToolManager : MonoBehaviour {
 	/// Restores the camera offset and allows aiming again once a throw has finished.
 	/// </summary>
 	public void clearExplode(){
-		cameraFollow.targetOffset = saveTargetOffset;
+		cameraFollow.targetOffset = saveExplodeOffset;
 		explodingActivated = false;
 		exploding = false;
 	}
@@ -485,7 +486,7 @@ public class ToolManager : MonoBehaviour {
 			return;
 		}
 		if(explodingActivated){
-			cameraFollow.targetOffset = saveTargetOffset;
+			cameraFollow.targetOffset = saveExplodeOffset;
 			explodingActivated = false;
 		}
 		else{
@@ -493,7 +494,7 @@ public class ToolManager : MonoBehaviour {
 			smartSetCrossHair();
 			CrossHairFlag = true;
 			
-			saveTargetOffset = cameraFollow.targetOffset;
+			saveExplodeOffset = cameraFollow.targetOffset;
 			cameraFollow.targetOffset = new Vector3(0, 0.5f, -3);
 		}
 	}

@@ -314,7 +314,7 @@ public class VoxelBlock : MonoBehaviour
                         Loom.RunAsync(delegate ()
                         {
                             myData.ConvertDensityArray(density.densityMap, density.Dimensions);
-                            myData.colors = VoxelCellData.BuildColorArray(new Triplet(myData.dimensions), Color.white);
+                            myData.colors = VoxelCellData.BuildColorArray(new Triplet(myData.dimensions), DefaultColor);
                             busy = false;
                         });
                         // The coroutine polls until the background conversion clears busy, so
@@ -676,12 +676,14 @@ public class VoxelBlock : MonoBehaviour
                 StartCoroutine(Loom.RunAsyncCoroutine(delegate()
                 {
                     // SAVE is forced on so data loaded from a file, which starts with SAVE false,
-                    // is still written before the object is destroyed.
+                    // is still written before the object is destroyed. A failed write leaves SAVE
+                    // on, and the block is then kept, hidden, with its data.
                     SAVE = true;
                     Save();
                     Loom.QueueOnMainThread(delegate()
                     {
-                        GameObject.Destroy(gameObject);
+                        if (!SAVE)
+                            GameObject.Destroy(gameObject);
                     });
                 }));
             }
@@ -837,6 +839,7 @@ public class VoxelBlock : MonoBehaviour
                     {
                         case SculptBrushShapes.Cube:
                             sculptedDensity = DoCubeSculpt(worldSpaceCoord, sculptLine, right, up, meshSpaceBrushSize, sp, t);
+                            cubeDensity = Mathf.Abs(t - sculptedDensity);
                             break;
                         case SculptBrushShapes.Sphere:
                             Vector3 sub = worldSpaceCoord - brushPos;

@@ -33,7 +33,6 @@ public class AirBubble : MonoBehaviour {
 				innerLight.SetActive(false);
 			nightSet = false;
 		}
-		innerLight.SetActive(true);
 			
 	}
 	

@@ -65,7 +65,6 @@ public class Button : MonoBehaviour {
 	}
 
 	void ClearTrigger() {
-		bButtonDown = true;
 		bMoveDown = false;
 	}
 }

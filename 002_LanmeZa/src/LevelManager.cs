@@ -172,8 +172,8 @@ public class LevelManager : MonoBehaviour
 	private void LoadSubLevel (int parentLevel)
 	{
 		numberSubLevelItems = maxSubLevels [parentLevel];
-		// Integer division at 20 per page: 20 items give 1 page, 40 give 2.
-		numberSubLevelPages = numberSubLevelItems / (numberItemPerRow * numberRowPerPage);
+		// Rounded up at 20 per page: 7 items give 1 page, 20 give 1, 21 give 2.
+		numberSubLevelPages = (numberSubLevelItems + numberItemPerRow * numberRowPerPage - 1) / (numberItemPerRow * numberRowPerPage);
 		RecalcButtons ();
 		currentSubLevelPage = 0;
 	}

@@ -123,6 +123,7 @@ public class Localization{
 		
 		TextAsset result=Resources.Load(LocalizationSettings.GENERAL_PATH+_langCode+"/"+file) as TextAsset;
 		if(result==null){
+			files[file]=new System.Collections.Generic.Dictionary<string, string>();
 			return;
 		}
 		

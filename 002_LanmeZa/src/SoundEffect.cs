@@ -102,6 +102,7 @@ public class SoundEffect : MonoBehaviour
 			Instance.StartCoroutine(Instance.DigThis());
 			break;
 		}
+		timeOfSound = Instance._audio.clip.length;
 		return timeOfSound;
 	}
 

@@ -1,8 +1,8 @@
 // Stand-in of the Unity engine: audio sources and clips (what plays is state only; nothing is heard).
 namespace UnityEngine
 {
-	// Resources.Load makes one for each blank placeholder file: new AudioClip { name = ... }.
-	public class AudioClip : Object { }
+	// Resources.Load makes one for each blank placeholder file: new AudioClip { name = ... }, 0 s long.
+	public class AudioClip : Object { public float length; }
 
 	public enum AudioRolloffMode { Logarithmic, Linear }
 	public enum AudioVelocityUpdateMode { Auto, Fixed }

@@ -45,6 +45,8 @@ public class ExtrasTests
 
 			// An unknown key comes back as itself; setLanguageCode drops the cached files.
 			Assert.Equal("nokey", Localization.getLocalizedString("nokey"));
+			// So does a token of a file that the language lacks.
+			Assert.Equal("nokey", Localization.getLocalizedString("NoSuchFile", "nokey"));
 			// hardLanguage wins over the culture and the system language once the code is unset.
 			GamePlay.hardLanguage = "de";
 			Localization.setLanguageCode("none");
@@ -105,6 +107,27 @@ public class ExtrasTests
 		MusicEffect.Play(Music.Courses);
 		Assert.Equal(("menumusic", !muted), (music.clip.name, music.isPlaying));
 		GameGUI.globalChapter = 0;
+	}
+
+	// LevelManager's grid in the free build: a chapter's 7 levels fill part of one page.
+	[Fact]
+	public void FreeBuildGridShowsSevenLevels()
+	{
+		Fresh();
+		(GamePlay.version, GameGUI.globalChapter) = (Version.Free, 0);
+		try
+		{
+			Host.Load("ChooseLevel1");
+			Engine.Step();
+			LevelManager.showGUI = true;
+			Engine.Step();
+			Assert.Contains("label: 7", GUI.Drawn);
+			Assert.DoesNotContain("label: 8", GUI.Drawn);
+		}
+		finally
+		{
+			(GamePlay.version, LevelManager.showGUI, LevelManager.maxSubLevels) = (Version.full, false, new[] { 20, 20, 20, 20, 20, 20 });
+		}
 	}
 
 	// J20: the achievements scene lists the titles, locked, and goes back to MainMenu on Cancel or its button.
@@ -178,13 +201,14 @@ public class ExtrasTests
 	}
 
 	// J26: PLAY starts the demo's time; the arrows move the stickman, the rope and the camera follow;
-	// Jump shoots one arrow per bow animation (a press while it plays does nothing), removed after
-	// arrowLife seconds; a press after the animation shoots the next.
+	// Jump shoots one arrow per bow animation (a press while it plays does nothing), also when pressed
+	// in a frame with no physics step, removed after arrowLife seconds; a press after the animation
+	// shoots the next.
 	[Fact]
 	public void StickyStickDemo()
 	{
 		string o = Play.Run("StickyStick", "frames 2\ndraw\naxis Horizontal 1\nframes 10\nshow Stickman\ngui PLAY\nframes 3\nstatic UnityEngine.Time.timeScale\ndraw\n" +
-			"frames 60\nshow Stickman\nshow RopePoint1\nshow Main Camera\ntap Jump\nframes 1\nshow Arrow(Clone)\nframes 30\ntap Jump\nframes 1780\nshow Arrow(Clone)\ntap Jump\nframes 1\nshow Arrow(Clone)\n");
+			"frames 65\nshow Stickman\nshow RopePoint1\nshow Main Camera\ntap Jump\nframes 2\nshow Arrow(Clone)\nframes 30\ntap Jump\nframes 1780\nshow Arrow(Clone)\ntap Jump\nframes 1\nshow Arrow(Clone)\n");
 		Assert.Contains("label: PLAY starts the demo\nlabel: Arrows move, Jump shoots\nslider: 0\nbutton: PLAY\n", o);
 		Assert.Contains("Stickman: active True, position (0, 0, 0)", o);
 		Assert.Contains("UnityEngine.Time.timeScale = 1\nlabel: PLAY starts the demo\nlabel: Arrows move, Jump shoots\nslider: 1\nStickman: active", o);
@@ -239,6 +263,7 @@ public class ExtrasTests
 		while (e.MoveNext())
 		{
 			Assert.Equal(e.Key, e.Entry.Key);
+			Assert.Equal(e.Entry, e.Current);
 			seen.Add(e.Key + "=" + (e.Entry.Value == value ? "v" : e.Value));
 		}
 		Assert.Equal(new[] { "2=two", "a=v", "c=3" }, seen.OrderBy(s => s));

@@ -20,7 +20,8 @@ public class HazardTests
 	// animation ends; one stuck to a boulder turns into the carry animation and sound); aiming draws
 	// the crosshair, a click throws (a charge gone at once) and 1.2 s later the boulder over the mole
 	// bursts and its dirt is dug; a second bomb is cancelled, its charge lost; at 0 the button hides
-	// until a pickup; paused, nothing reacts.
+	// until a pickup; eagle eye off after a throw aimed under it (cleared 2.2 s on) gives the mole's
+	// view back; paused, nothing reacts.
 	[Fact]
 	public void J11GadgetsLightFrameGrabAndThrowDynamite()
 	{
@@ -32,7 +33,7 @@ public class HazardTests
 			"tap BlowStuffUp\nframes 1\ndraw\nsend Dynamite1(Clone) OnTriggerEnter Miko\nframes 1\nshow ButtonExplode\n" +
 			"tap EagleEye\nshow Main Camera\ntap EagleEye\nshow Main Camera\ntap Grab\nshow CarrySphere\ntap Grab\nshow CarrySphere\n" +
 			"tap Grab\nframes 65\nshow CarrySphere\ntap Grab\nsend CarrySphere OnCollisionEnter Boulder(Clone)\nframes 65\nshow MikoAnimation\nshow Miko\n" +
-			"tap Cancel\nframes 1\ntap Headlamp\nframes 1\nstatic GameGUI.lightOn\nshow Gadgets\n");
+			"tap EagleEye\ntap BlowStuffUp\nframes 1\ntap Mouse0\nframes 140\ntap EagleEye\nshow Main Camera\ntap Cancel\nframes 1\ntap Headlamp\nframes 1\nstatic GameGUI.lightOn\nshow Gadgets\n");
 		Assert.Contains("anchors (0.9, 0.4)", Show(o, "ButtonExplode"));
 		Assert.Contains("GameGUI.lightOn = True\n", o);
 		Assert.Contains("sprite HeadLamp_Off", Show(o, "ButtonHeadLamp"));
@@ -54,6 +55,7 @@ public class HazardTests
 		Assert.Contains("DynamiteMarker: active True, position (-100, -100, -100)", o);
 		Assert.Contains("GameGUI.dynamite = 0\n", o);
 		Assert.Contains("ButtonExplode: active True", Show(o, "ButtonExplode", 2));
+		Assert.Contains("CameraFollow.target = Miko\n  CameraFollow.targetOffset = (0, 0.5, -4)\n", Show(o, "Main Camera", 3));
 		Assert.Contains("SHOW PAUSE MENU\nGameGUI.lightOn = False\nGadgets: active False", o);
 		Assert.DoesNotContain("error", o);
 	}
@@ -155,6 +157,20 @@ public class HazardTests
 		Assert.Matches(@"^(?!(.|\n)*Drowned(.|\n)*MikoAnimation)(.|\n)*Anim_Death_002(.|\n)*Drowned = 1\n", o);
 	}
 
+	// A bubble's inner light shines at night only.
+	[Theory]
+	[InlineData(false)]
+	[InlineData(true)]
+	public void BubbleLightOnlyAtNight(bool night)
+	{
+		Engine.Reset();
+		GameGUI.isNight = night;
+		AirBubble bubble = new GameObject("Bubble").AddComponent<AirBubble>();
+		bubble.innerLight = new GameObject("InnerLight", typeof(Light));
+		Frames(1);
+		GameGUI.isNight = false;
+		Assert.Equal(night, bubble.innerLight.activeSelf);
+	}
 
 	// A missing tool leaves no hole: shown buttons take slots 1, 2... in order, also after a repacking.
 	[Theory]

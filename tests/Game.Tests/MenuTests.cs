@@ -21,7 +21,7 @@ public class MenuTests
 	// intro once, within 4.1 s.
 	[Theory]
 	[InlineData("tap Submit", "tap Submit", 5, 5)]
-	[InlineData("click PlayButton", "frames 1", 6, 0)]
+	[InlineData("click PlayButton", "tap Submit", 6, 0)]
 	public void TitleScreen(string start, string again, int stored, int chapter)
 	{
 		string o = Play.Run("startGame", "prefs\nstatic GamePlay.hardLanguage\nshow MusicEffect\nshow BlackHole\n" + start +
@@ -82,7 +82,7 @@ public class MenuTests
 	public void ChapterSelect()
 	{
 		string o = Play.Run("startGame", "scene ChooseLevel1\nframes 50\nshow Mole\nshow MenuCamera\nframes 60\nshow Mole\nshow MenuCamera\nframes 14\n" +
-			"show MenuCamera\nshow LevelTitle\ndraw\nshow NextButton\nshow PreviousButton\nshow LevelGroupButton\ntap JoystickButton5\nframes 40\nprefs\n" +
+			"show MenuCamera\nshow LevelTitle\ndraw\nshow NextButton\nshow PreviousButton\nshow HomeButton\nshow LevelGroupButton\ntap JoystickButton5\nframes 40\nprefs\n" +
 			"frames 130\nshow PreviousButton\nclick NextButton\nprefs\ntap Cancel\nframes 40\n", lang: "de");
 		string[] mole = Shows(o, "Mole"), cam = Shows(o, "MenuCamera"), previous = Shows(o, "PreviousButton");
 		Assert.True(Position(mole[0])[1] > 5.5f && Position(mole[1])[1] < 5.5f);
@@ -94,6 +94,7 @@ public class MenuTests
 		Assert.Contains("position (-7.64, 0, 0)", Shows(o, "NextButton")[0]);
 		Assert.Contains("position (9.184, -2, 0)", Shows(o, "LevelGroupButton")[0]);
 		Assert.Contains("active False", previous[0]);
+		Assert.Contains("active True", Shows(o, "HomeButton")[0]);
 		Assert.Contains("active True, position (-9.238, 0, 0)", previous[1]);
 		Assert.Contains("scene: ChooseLevel2\n", o);
 		Assert.Contains("Chapter = 1\n", o);
@@ -186,6 +187,7 @@ public class MenuTests
 		Assert.Contains("sprite Stars0", Shows(o, "Stars (2)")[0]);
 		Assert.Contains("Current_Version = full1.0.2\n", o);
 		Assert.Contains("Star_Numbers = \n", o);
+		Assert.Contains("Score_Numbers = \n", o);
 		Assert.Contains("SoundOn = 0\n", o);
 	}
 }

@@ -2,7 +2,9 @@
 // through examples/Play, and the seeded value noise.
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using Drareria;
 using UnityEngine;
@@ -56,6 +58,68 @@ public class TerrainTests
 		var noise = Prints(Play.Run("Terrain", "frames 200\n" + Print))[0];
 		Assert.True(perlin.Values.Sum(Vertices) > 1000);
 		Assert.Contains(perlin.Keys, k => noise.ContainsKey(k) && noise[k] != perlin[k]);
+	}
+
+	// The Terrain demo in this process, its blocks meshed, saving into a fresh folder (returned).
+	static string TerrainHere()
+	{
+		string dir = Directory.CreateTempSubdirectory("terrain").FullName;
+		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
+		Engine.Reset();
+		typeof(Loom).GetField("current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);   // the reset dropped its object
+		Host.Load("Terrain");
+		Play.Frames(200);
+		return dir;
+	}
+
+	// J23 with the cube brush: a paint recolours the hit block's mesh, as the sphere brush's does.
+	[Fact]
+	public void TerrainCubeBrushPaints()
+	{
+		TerrainHere();
+		Input.mousePosition = new Vector3(640, 360, 0);
+		Assert.True(Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out RaycastHit hit));
+		Color[] before = hit.collider.GetComponent<MeshFilter>().sharedMesh.colors;
+		hit.collider.gameObject.SendMessage("Sculpt", new SculptParameters { point = hit.point, radius = 12, power = 1, shape = SculptBrushShapes.Cube,
+			smoothness = 1, texturePaint = Color.red, mode = SculptMode.Paint, timeStamp = 1 });
+		Play.Frames(20);
+		Assert.NotEqual(before, hit.collider.GetComponent<MeshFilter>().sharedMesh.colors);
+	}
+
+	// J23: blocks the camera leaves far behind are saved and unloaded; the one whose file can't be written
+	// (a folder has its name) is kept, with its data.
+	[Fact]
+	public void TerrainBlockKeptWhenItsSaveFails()
+	{
+		string dir = TerrainHere();
+		VoxelBlock[] blocks = GameObject.Find("Terrain").GetComponentsInChildren<VoxelBlock>();
+		Directory.CreateDirectory(Path.Combine(dir, (string)typeof(VoxelBlock).GetField("fileName", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(blocks[0])));
+		Camera.main.transform.position += Vector3.forward * -1000;
+		Play.Frames(700);
+		Assert.Contains(blocks, b => b == null);
+		Assert.True(blocks[0] != null);
+	}
+
+	// A painting is read as a texture stores it, row by row: pixel (x, y) at y*width + x.
+	[Fact]
+	public void PaintingIsReadRowByRow()
+	{
+		Texture2D tex = new Texture2D(3, 2);
+		tex.SetPixel(2, 0, Color.red);
+		tex.SetPixel(0, 1, Color.green);
+		Assert.Equal(Color.red, DrareriaDensity.GetElementBilinear(tex.GetPixels(), new Vector2(3, 2), 2, 0));
+		Assert.Equal(Color.green, DrareriaDensity.GetElementBilinear(tex.GetPixels(), new Vector2(3, 2), 0, 1));
+	}
+
+	// A density whose Perlin flag comes saved with its scene (the setter never ran) makes Perlin terrain.
+	[Fact]
+	public void SavedPerlinFlagMakesTerrain()
+	{
+		Engine.Reset();
+		DrareriaDensity d = new GameObject("Density").AddComponent<DrareriaDensity>();
+		typeof(DrareriaDensity).GetField("usePerlin", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(d, true);
+		d.PreGenerate();
+		Assert.True(d.GenerateDensity(new Vector3(0, -60, 0), new Vector3(1, 10, 1)));
 	}
 
 	// J24: the generator marches every block of its noise field, with ambient occlusion in the alpha.

@@ -135,6 +135,21 @@ public class TriggerTests
 		Assert.Equal((1, 0), Slots());
 	}
 
+	// At 30 frames a second (time scale 2 on the stand-in's 1/60 s frames) one touch moves the cap
+	// down for 6 frames only, short of the bottom: neither trigger fires.
+	[Fact]
+	public void BriefTouchFiresNoTrigger()
+	{
+		Fresh();
+		Time.timeScale = 2;
+		Button b = Add<Button>("Cap", typeof(MeshRenderer));
+		(b.buttonMaterials, b.openTrigger, b.closeTrigger) = (new[] { new Material { name = "Up" }, new Material { name = "Down" } }, 1, 2);
+		b.SendMessage("OnTriggerStay", Go("Boulder", typeof(SphereCollider)).GetComponent<Collider>());
+		Frames(40);
+		Time.timeScale = 1;
+		Assert.Equal((0, 0), Slots());
+	}
+
 	[Theory]
 	[InlineData(3, 4, true)]
 	[InlineData(3, 0, false)]

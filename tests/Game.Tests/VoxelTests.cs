@@ -48,6 +48,48 @@ public class VoxelTests
 		Assert.Equal(v[0], Counts(still, "vertices")[0]);
 	}
 
+	// Each collider holds its object's mesh as it is now (the stand-in's collider takes the mesh's box when given it).
+	static void AssertCollidersFit(IEnumerable<MeshCollider> colliders)
+	{
+		foreach (MeshCollider c in colliders)
+		{
+			Vector3[] v = c.GetComponent<MeshFilter>().sharedMesh.vertices.Select(c.transform.TransformPoint).ToArray();
+			Vector3 lo = v.Length == 0 ? c.transform.position : new Vector3(v.Min(p => p.x), v.Min(p => p.y), v.Min(p => p.z));
+			Vector3 hi = v.Length == 0 ? lo : new Vector3(v.Max(p => p.x), v.Max(p => p.y), v.Max(p => p.z));
+			Assert.True((c.bounds.min - lo).magnitude < 0.001f && (c.bounds.center + c.bounds.extents - hi).magnitude < 0.001f, c.name);
+		}
+	}
+
+	// J21: a grow right after a dig, before the colliders may be rebuilt: once it stops, every cell's
+	// collider has the cell's last mesh.
+	[Fact]
+	public void PlanetCollidersTakeTheLastSculpt()
+	{
+		Engine.Reset();
+		Host.Load("Planet");
+		foreach (string c in ("frames 300\nmouse 707 427\n" + Dig + Grow + "frames 60").Split('\n')) Host.Command(c);
+		AssertCollidersFit(GameObject.Find("Planet").GetComponentsInChildren<MeshCollider>());
+	}
+
+	// The game's rock sculpture sculpted twice in a row, the second time before its collider may be
+	// rebuilt: once it stops, the collider has the last mesh.
+	[Fact]
+	public void RockColliderTakesTheLastSculpt()
+	{
+		Engine.Reset();
+		GameGUI.maxRows = 0;
+		DynamicRockSculpting rock = new GameObject("Rock", typeof(MeshFilter), typeof(MeshRenderer), typeof(MeshCollider)).AddComponent<DynamicRockSculpting>();
+		rock.gameGUI = new GameGUI();
+		Play.Frames(10);
+		foreach (float x in new[] { 30f, -10f })
+		{
+			rock.Sculpt(new SculptParameters { point = new Vector3(x, 10, 10), radius = 20, power = 40 });
+			Play.Frames(2);
+		}
+		Play.Frames(30);
+		AssertCollidersFit(new[] { rock.GetComponent<MeshCollider>() });
+	}
+
 	static float[] Sphere(int n, Vector3 c, float r)
 	{
 		float[] map = new float[n * n * n];

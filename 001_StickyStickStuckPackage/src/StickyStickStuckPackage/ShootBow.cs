@@ -8,6 +8,7 @@ namespace StickyStickStuckPackage
         public string inputControl = "Jump";
         public float bulletPower = 1000;
         public float arrowLife = 30;
+        private bool fire;
 
         private void Start()
         {
@@ -15,12 +16,15 @@ namespace StickyStickStuckPackage
 
         private void Update()
         {
+            // A press is seen only in its frame, so it is kept for the next physics step.
+            fire |= Input.GetButtonDown(inputControl);
         }
 
         private void FixedUpdate()
         {
-            if (Input.GetButtonDown(inputControl))
+            if (fire)
             {
+                fire = false;
                 // The parent must carry an Animation component.
                 Animation anim = transform.parent.GetComponent<Animation>();
                 // A press is ignored while the animation plays, so one arrow fires per animation

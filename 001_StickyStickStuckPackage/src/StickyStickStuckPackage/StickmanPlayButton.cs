@@ -28,7 +28,10 @@ namespace StickyStickStuckPackage
         void OnGUI()
         {
             //Rect button for play button
-            togglePlay = GUI.Button(new Rect(Screen.width / 2 - 70, Screen.height / 2 - 20, 140, 40), "PLAY");
+            if (GUI.Button(new Rect(Screen.width / 2 - 70, Screen.height / 2 - 20, 140, 40), "PLAY"))
+            {
+                togglePlay = true;
+            }
         }
     }
 }

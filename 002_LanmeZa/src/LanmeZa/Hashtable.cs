@@ -55,12 +55,14 @@ namespace LanmeZa
 			}
 
 			public object Current {
-				get { return this.CurrentImpl; }
+				get { return this.Entry; }
 			}
 			
 			public void Reset ()
 			{
-				this.CurrentImpl.Dispose ();
+				IEnumerator boxed = this.CurrentImpl;
+				boxed.Reset ();
+				this.CurrentImpl = (Dictionary<object, object>.Enumerator) boxed;
 			}
 
 			public object Key {
