@@ -23,8 +23,10 @@ namespace UnityEngine
 		static bool inFrame;
 		static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
 
+		// Dropped objects count as destroyed, so a script's `instance == null` makes a new one.
 		public static void Reset()
 		{
+			foreach (GameObject g in Objects) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
 			Objects.Clear(); destroyQueue.Clear(); invokes.Clear(); routines.Clear(); loads.Clear(); pending.Clear();
 			defer = 0; inFrame = false; next = null;
 			Application.loadedLevelName = "";

@@ -66,7 +66,6 @@ public class TerrainTests
 		string dir = Directory.CreateTempSubdirectory("terrain").FullName;
 		Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
 		Engine.Reset();
-		typeof(Loom).GetField("current", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);   // the reset dropped its object
 		Host.Load("Terrain");
 		Play.Frames(200);
 		return dir;
