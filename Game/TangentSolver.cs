@@ -1,6 +1,5 @@
 using UnityEngine;
 
-// In the global namespace, beside the Drareria classes: the sculpting scripts call it without a using.
 /// <summary>
 /// Fills a mesh's tangents from its uvs (per-triangle uv directions summed per vertex, made orthogonal to the
 /// normal, w giving the bitangent's side), so normal-mapped and anisotropic shaders work.
