@@ -242,8 +242,7 @@ public class AlligatorEnemyDetails : MonoBehaviour {
 	
 	public double GetCurrentCollideTime() {
 		// Wall-clock seconds, so the result ignores Time.timeScale and pausing.
-		double unixTime = (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
-		return unixTime;
+		return (DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds;
 	}
 	
 	void OnCollisionEnter(Collision collisionInfo) {

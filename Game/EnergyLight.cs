@@ -13,7 +13,7 @@ public class EnergyLight : MonoBehaviour {
 	public Light lightSource;
 	public GameObject bulb;
 	public GameObject filament;
-	private Material[] temp;
+	private Material[] bulbMaterials;
 	public int openTrigger;
 	public int closeTrigger;
 	public int lightEnergy;
@@ -25,7 +25,7 @@ public class EnergyLight : MonoBehaviour {
 	void Start () {
 		// Renderer.materials returns a copy, so the array is edited and assigned back whole;
 		// filamentInit keeps the lit filament.
-		temp = bulb.GetComponent<Renderer>().materials;
+		bulbMaterials = bulb.GetComponent<Renderer>().materials;
 		filamentInit = filament.GetComponent<Renderer>().material;
 		
 		// Every light starts off whatever the scene shows.
@@ -54,20 +54,20 @@ public class EnergyLight : MonoBehaviour {
 		lightOn = true;
 		lightSource.enabled = true;
 		// The bulb needs at least three material slots; slots 2, 0, 1 take materials 1, 2, 3.
-		temp[2] = lightMat1ON;
-		temp[0] = lightMat2ON;
-		temp[1] = lightMat3ON;
-		bulb.GetComponent<Renderer>().materials = temp;
+		bulbMaterials[2] = lightMat1ON;
+		bulbMaterials[0] = lightMat2ON;
+		bulbMaterials[1] = lightMat3ON;
+		bulb.GetComponent<Renderer>().materials = bulbMaterials;
 		filament.GetComponent<Renderer>().material = filamentInit;
 	}
 
 	public void TurnLightOff() {
 		lightOn = false;
 		lightSource.enabled = false;
-		temp[2] = lightMat1OFF;
-		temp[0] = lightMat2OFF;
-		temp[1] = lightMat3OFF;
-		bulb.GetComponent<Renderer>().materials = temp;
+		bulbMaterials[2] = lightMat1OFF;
+		bulbMaterials[0] = lightMat2OFF;
+		bulbMaterials[1] = lightMat3OFF;
+		bulb.GetComponent<Renderer>().materials = bulbMaterials;
 		filament.GetComponent<Renderer>().material = filamentOFF;
 	}
 }

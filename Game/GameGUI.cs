@@ -341,12 +341,12 @@ public class GameGUI : MonoBehaviour
 	/// </summary>
 	public Quaternion parseQuaternionFromEulerString(string sourceString)
 	{
-		string text = sourceString.Substring(1, sourceString.Length - 2);
+		string numbers = sourceString.Substring(1, sourceString.Length - 2);
 		Vector3 eulerAngles;
-		string[] array = text.Split(',');
-		eulerAngles.x = float.Parse(array[0], CultureInfo.InvariantCulture);
-		eulerAngles.y = float.Parse(array[1], CultureInfo.InvariantCulture);
-		eulerAngles.z = float.Parse(array[2], CultureInfo.InvariantCulture);
+		string[] parts = numbers.Split(',');
+		eulerAngles.x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+		eulerAngles.y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+		eulerAngles.z = float.Parse(parts[2], CultureInfo.InvariantCulture);
 		return Quaternion.Euler(eulerAngles.x, eulerAngles.y, eulerAngles.z);
 	}
 
@@ -356,12 +356,12 @@ public class GameGUI : MonoBehaviour
 	/// </summary>
 	public Vector3 parseVector3FromString(string sourceString)
 	{
-		string text = sourceString.Substring(1, sourceString.Length - 2);
+		string numbers = sourceString.Substring(1, sourceString.Length - 2);
 		Vector3 result;
-		string[] array = text.Split(',');
-		result.x = float.Parse(array[0], CultureInfo.InvariantCulture);
-		result.y = float.Parse(array[1], CultureInfo.InvariantCulture);
-		result.z = float.Parse(array[2], CultureInfo.InvariantCulture);
+		string[] parts = numbers.Split(',');
+		result.x = float.Parse(parts[0], CultureInfo.InvariantCulture);
+		result.y = float.Parse(parts[1], CultureInfo.InvariantCulture);
+		result.z = float.Parse(parts[2], CultureInfo.InvariantCulture);
 		return result;
 	}
 
@@ -377,70 +377,70 @@ public class GameGUI : MonoBehaviour
 		{
 			// The key is everything before the first '=' and the value everything after it, so a
 			// value may itself contain '='.
-			string text = puzzleLine.Substring(0, puzzleLine.IndexOf("=")).Trim();
-			string text2 = puzzleLine.Substring(puzzleLine.IndexOf("=") + 1).Trim();
-			switch (text)
+			string key = puzzleLine.Substring(0, puzzleLine.IndexOf("=")).Trim();
+			string value = puzzleLine.Substring(puzzleLine.IndexOf("=") + 1).Trim();
+			switch (key)
 			{
 			case "required":
-				GameGUI.required = int.Parse(text2);
+				GameGUI.required = int.Parse(value);
 				break;
 			case "timetocomplete":
-				GameGUI.timetocomplete = int.Parse(text2);
+				GameGUI.timetocomplete = int.Parse(value);
 				break;
 			case "bronze":
-				GameGUI.bronze = int.Parse(text2);
+				GameGUI.bronze = int.Parse(value);
 				break;
 			case "silver":
-				GameGUI.silver = int.Parse(text2);
+				GameGUI.silver = int.Parse(value);
 				break;
 			case "gold":
-				GameGUI.gold = int.Parse(text2);
+				GameGUI.gold = int.Parse(value);
 				break;
 			case "dynamite":
-				GameGUI.dynamite = int.Parse(text2);
+				GameGUI.dynamite = int.Parse(value);
 				break;
 			case "hasLight":
-				GameGUI.hasLight = (int.Parse(text2) == 1);
+				GameGUI.hasLight = (int.Parse(value) == 1);
 				break;
 			case "hasEagleEye":
-				GameGUI.hasEagleEye = (int.Parse(text2) == 1);
+				GameGUI.hasEagleEye = (int.Parse(value) == 1);
 				break;
 			case "hasGrabbing":
-				GameGUI.hasGrabbing = (int.Parse(text2) == 1);
+				GameGUI.hasGrabbing = (int.Parse(value) == 1);
 				break;
 			case "hasExploding":
-				GameGUI.hasExploding = (int.Parse(text2) == 1);
+				GameGUI.hasExploding = (int.Parse(value) == 1);
 				break;
 			case "hasBubbleBlower":
-				GameGUI.hasBubbleBlower = (int.Parse(text2) == 1);
+				GameGUI.hasBubbleBlower = (int.Parse(value) == 1);
 				break;
 			// Value format: enabled|startY|startDelay|moveIncrement|interval. The rise is
 			// scheduled only when enabled is 1, and WaterRising then runs every interval seconds
 			// after startDelay.
 			case "hasWater":
 			{
-				string[] array = text2.Split('|');
-				string text3 = array[0];
-				string text4 = array[1];
-				string text5 = array[2];
-				string text6 = array[3];
-				string text7 = array[4];
-				GameGUI.hasWater = (int.Parse(text3) == 1);
+				string[] fields = value.Split('|');
+				string enabled = fields[0];
+				string startY = fields[1];
+				string startDelay = fields[2];
+				string moveIncrement = fields[3];
+				string interval = fields[4];
+				GameGUI.hasWater = (int.Parse(enabled) == 1);
 				if (GameGUI.hasWater)
 				{
-					this.water.transform.position = new Vector3(this.water.transform.position.x, float.Parse(text4, CultureInfo.InvariantCulture), this.water.transform.position.z);
+					this.water.transform.position = new Vector3(this.water.transform.position.x, float.Parse(startY, CultureInfo.InvariantCulture), this.water.transform.position.z);
 					this.water.SetActive(true);
-					this.waterMoveIncrement = float.Parse(text6, CultureInfo.InvariantCulture);
+					this.waterMoveIncrement = float.Parse(moveIncrement, CultureInfo.InvariantCulture);
 					// InvokeRepeating is keyed by method name, so a second hasWater line adds a
 					// second rising schedule on top of the first.
-					base.InvokeRepeating("WaterRising", float.Parse(text5, CultureInfo.InvariantCulture), float.Parse(text7, CultureInfo.InvariantCulture));
+					base.InvokeRepeating("WaterRising", float.Parse(startDelay, CultureInfo.InvariantCulture), float.Parse(interval, CultureInfo.InvariantCulture));
 				}
 				break;
 			}
 			// Night starts fully dark: the directional light is disabled and the ambient light is
 			// set to the same dim grey that SwitchLightGradient ends on when fading to night.
 			case "night":
-				GameGUI.isNight = (int.Parse(text2) == 1);
+				GameGUI.isNight = (int.Parse(value) == 1);
 				if (GameGUI.isNight)
 				{
 					this.directionalLight.color = new Color(0f, 0f, 0f);
@@ -451,191 +451,191 @@ public class GameGUI : MonoBehaviour
 			case "EnemyCollider":
 				if (this.enemyColliderPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.enemyColliderPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string direction = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.enemyColliderPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					EnemyCollider component = gameObject.GetComponent<EnemyCollider>();
 					if (component)
 					{
-						component.direction = int.Parse(text6);
+						component.direction = int.Parse(direction);
 					}
 				}
 				break;
 			case "WaterLeak":
 				if (this.waterLeakPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.waterLeakPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string delay = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.waterLeakPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					WaterLeak component = gameObject.GetComponent<WaterLeak>();
 					if (component)
 					{
-						component.delay = float.Parse(text5, CultureInfo.InvariantCulture);
+						component.delay = float.Parse(delay, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "Earthquake":
 				if (this.earthquakePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.earthquakePrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string delay = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.earthquakePrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					Earthquake component = gameObject.GetComponent<Earthquake>();
 					if (component)
 					{
-						component.playAfterDelay(float.Parse(text5, CultureInfo.InvariantCulture));
+						component.playAfterDelay(float.Parse(delay, CultureInfo.InvariantCulture));
 					}
 				}
 				break;
 			case "Signage":
 				if (this.signagePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.signagePrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string sign = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.signagePrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					Signage component = gameObject.GetComponent<Signage>();
 					if (component)
 					{
-						component.sign = int.Parse(text6);
+						component.sign = int.Parse(sign);
 					}
 				}
 				break;
 			case "TriggerWallLever1":
 				if (this.wallLevelTrigger1Prefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.wallLevelTrigger1Prefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string openTrigger = fields[1];
+					string closeTrigger = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.wallLevelTrigger1Prefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 180f, 0f));
 					TriggerWallLever1 component = gameObject.GetComponent<TriggerWallLever1>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text4);
-						component.closeTrigger = int.Parse(text5);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
 					}
 				}
 				break;
 			case "TriggerWallLever2":
 				if (this.wallLevelTrigger2Prefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.wallLevelTrigger2Prefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 0f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string openTrigger = fields[1];
+					string closeTrigger = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.wallLevelTrigger2Prefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 0f, 0f));
 					TriggerWallLever2 component = gameObject.GetComponent<TriggerWallLever2>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text4);
-						component.closeTrigger = int.Parse(text5);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
 					}
 				}
 				break;
 			case "RayEmitter":
 				if (this.rayEmitterPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.rayEmitterPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.rayEmitterPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 				}
 				break;
 			case "RayCheckpoint":
 				if (this.rayCheckpointPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.rayCheckpointPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string openTrigger = fields[2];
+					string closeTrigger = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.rayCheckpointPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					RayFollow component = gameObject.GetComponent<RayFollow>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text5);
-						component.closeTrigger = int.Parse(text6);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
 					}
 				}
 				break;
 			case "ReflectionPanel":
 				if (this.reflectionPanelPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string initialXRotate = fields[1];
+					string rotateAmount = fields[2];
 					// The first angle is used both for the spawn rotation about X and as the
 					// component's initialXRotate, so the two always start equal.
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.reflectionPanelPrefab, this.parseVector3FromString(text3), Quaternion.Euler(float.Parse(text4, CultureInfo.InvariantCulture), 270f, 0f));
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.reflectionPanelPrefab, this.parseVector3FromString(position), Quaternion.Euler(float.Parse(initialXRotate, CultureInfo.InvariantCulture), 270f, 0f));
 					RotationParentPanel component = gameObject.GetComponent<RotationParentPanel>();
 					if (component)
 					{
-						component.initialXRotate = float.Parse(text4, CultureInfo.InvariantCulture);
-						component.rotateAmount = float.Parse(text5, CultureInfo.InvariantCulture);
+						component.initialXRotate = float.Parse(initialXRotate, CultureInfo.InvariantCulture);
+						component.rotateAmount = float.Parse(rotateAmount, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "SingleClaw":
 				if (this.singleClawPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.singleClawPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string openTrigger = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.singleClawPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					SingleClawDetails component = gameObject.GetComponent<SingleClawDetails>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text5);
+						component.openTrigger = int.Parse(openTrigger);
 					}
 				}
 				break;
 			case "EnemyTeleporter":
 				if (this.enemyTeleporterPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.enemyTeleporterPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 0f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string transportTo = fields[1];
+					string minimumTime = fields[2];
+					string maximumTime = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.enemyTeleporterPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 0f, 0f));
 					EnemyTeleporterDetails component = gameObject.GetComponent<EnemyTeleporterDetails>();
 					if (component)
 					{
-						component.transportTo = this.parseVector3FromString(text4);
-						component.minimumTime = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.maximumTime = float.Parse(text6, CultureInfo.InvariantCulture);
+						component.transportTo = this.parseVector3FromString(transportTo);
+						component.minimumTime = float.Parse(minimumTime, CultureInfo.InvariantCulture);
+						component.maximumTime = float.Parse(maximumTime, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "BoulderTeleporter":
 				if (this.boulderTeleporterPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.boulderTeleporterPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 0f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string transportTo = fields[1];
+					string minimumTime = fields[2];
+					string maximumTime = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.boulderTeleporterPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 0f, 0f));
 					BoulderTeleporterDetails component = gameObject.GetComponent<BoulderTeleporterDetails>();
 					if (component)
 					{
-						component.transportTo = this.parseVector3FromString(text4);
-						component.minimumTime = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.maximumTime = float.Parse(text6, CultureInfo.InvariantCulture);
+						component.transportTo = this.parseVector3FromString(transportTo);
+						component.minimumTime = float.Parse(minimumTime, CultureInfo.InvariantCulture);
+						component.maximumTime = float.Parse(maximumTime, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
@@ -643,96 +643,96 @@ public class GameGUI : MonoBehaviour
 			case "TinyBoulderTeleporter":
 				if (this.boulderTeleporterPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.boulderTeleporterPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 0f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string transportTo = fields[1];
+					string minimumTime = fields[2];
+					string maximumTime = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.boulderTeleporterPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 0f, 0f));
 					gameObject.transform.localScale = new Vector3(0.9f, 0.9f, 0.9f);
 					BoulderTeleporterDetails component = gameObject.GetComponent<BoulderTeleporterDetails>();
 					if (component)
 					{
-						component.transportTo = this.parseVector3FromString(text4);
-						component.minimumTime = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.maximumTime = float.Parse(text6, CultureInfo.InvariantCulture);
+						component.transportTo = this.parseVector3FromString(transportTo);
+						component.minimumTime = float.Parse(minimumTime, CultureInfo.InvariantCulture);
+						component.maximumTime = float.Parse(maximumTime, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "DoubleClaw":
 				if (this.doubleClawPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
+					string[] fields = value.Split('|');
+					string firstClawPosition = fields[0];
+					string firstClawRotation = fields[1];
+					string secondClawPosition = fields[2];
+					string secondClawRotation = fields[3];
+					string openTrigger = fields[4];
 					// The prefab is spawned at the origin; the two claws are then positioned
 					// individually from fields 1 to 4.
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.doubleClawPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					MultipleClawDetails component = gameObject.GetComponent<MultipleClawDetails>();
 					if (component)
 					{
-						component.claws[0].transform.position = this.parseVector3FromString(text3);
-						component.claws[0].transform.rotation = this.parseQuaternionFromEulerString(text4);
-						component.claws[1].transform.position = this.parseVector3FromString(text5);
-						component.claws[1].transform.rotation = this.parseQuaternionFromEulerString(text6);
-						component.openTrigger = int.Parse(text7);
+						component.claws[0].transform.position = this.parseVector3FromString(firstClawPosition);
+						component.claws[0].transform.rotation = this.parseQuaternionFromEulerString(firstClawRotation);
+						component.claws[1].transform.position = this.parseVector3FromString(secondClawPosition);
+						component.claws[1].transform.rotation = this.parseQuaternionFromEulerString(secondClawRotation);
+						component.openTrigger = int.Parse(openTrigger);
 					}
 				}
 				break;
 			case "PlasmaBall":
 				if (this.plasmaBallPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.plasmaBallPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.plasmaBallPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 				}
 				break;
 			case "Key1":
 				if (this.key1Prefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.key1Prefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.key1Prefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 				}
 				break;
 			case "Key2":
 				if (this.key2Prefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.key2Prefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.key2Prefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 				}
 				break;
 			case "MemoryGame":
 				if (this.memoryGamePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.memoryGamePrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string gamesTurns = fields[1];
+					string openTrigger = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.memoryGamePrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 180f, 0f));
 					MemoryGame component = gameObject.GetComponentInChildren<MemoryGame>();
 					if (component)
 					{
-						component.gamesTurns = int.Parse(text4);
-						component.openTrigger = int.Parse(text5);
+						component.gamesTurns = int.Parse(gamesTurns);
+						component.openTrigger = int.Parse(openTrigger);
 					}
 				}
 				break;
 			case "Door":
 				if (this.door2Prefab && this.door3Prefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string openTrigger = fields[2];
+					string closeTrigger = fields[3];
 					GameObject gameObject;
 					// The door type is random (0 or 1) unless a sixth field gives it. A value that
 					// is empty or fails to parse keeps the random choice rather than failing the
@@ -740,9 +740,9 @@ public class GameGUI : MonoBehaviour
 					int doorType = UnityEngine.Random.Range(0, 2);
 					try
 					{
-						if (array.Length > 5 && array[5].Length > 0)
+						if (fields.Length > 5 && fields[5].Length > 0)
 						{
-							doorType = int.Parse(array[5]);
+							doorType = int.Parse(fields[5]);
 						}
 					}
 					catch (Exception)
@@ -751,19 +751,19 @@ public class GameGUI : MonoBehaviour
 					// Type 1 uses door2Prefab, and any other value, including 0, uses door3Prefab.
 					if (doorType == 1)
 					{
-						gameObject = (GameObject)UnityEngine.Object.Instantiate(this.door2Prefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+						gameObject = (GameObject)UnityEngine.Object.Instantiate(this.door2Prefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					}
 					else
 					{
-						gameObject = (GameObject)UnityEngine.Object.Instantiate(this.door3Prefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+						gameObject = (GameObject)UnityEngine.Object.Instantiate(this.door3Prefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					}
 					try
 					{
 						// The fifth field is an optional scale; if it is empty or malformed, the
 						// prefab's own scale is kept.
-						if (array.Length > 4 && array[4].Length > 0)
+						if (fields.Length > 4 && fields[4].Length > 0)
 						{
-							gameObject.transform.localScale = this.parseVector3FromString(array[4]);
+							gameObject.transform.localScale = this.parseVector3FromString(fields[4]);
 						}
 					}
 					catch (Exception)
@@ -772,145 +772,145 @@ public class GameGUI : MonoBehaviour
 					Door component = gameObject.GetComponent<Door>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text5);
-						component.closeTrigger = int.Parse(text6);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
 					}
 				}
 				break;
 			case "Button":
 				if (this.buttonPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.buttonPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string openTrigger = fields[2];
+					string closeTrigger = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.buttonPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					Button component = gameObject.GetComponentInChildren<Button>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text5);
-						component.closeTrigger = int.Parse(text6);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
 					}
 				}
 				break;
 			case "MachineGun":
 				if (this.machineGunPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.machineGunPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.machineGunPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 				}
 				break;
 			case "SteelWall":
 				if (this.steelWallPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.steelWallPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.steelWallPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 				}
 				break;
 			case "PickupItem":
 				if (this.pickupItemPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pickupItemPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pickupItemPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 				}
 				break;
 			case "OilTank":
 				if (this.oilTankPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.oilTankPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.oilTankPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 				}
 				break;
 			case "ColliderTrigger":
 				if (this.colliderTriggerPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.colliderTriggerPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string openTrigger = fields[3];
+					string closeTrigger = fields[4];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.colliderTriggerPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					ColliderTriggerDetail component = gameObject.GetComponent<ColliderTriggerDetail>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text6);
-						component.closeTrigger = int.Parse(text7);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
 					}
 				}
 				break;
 			case "PressMachine":
 				if (this.pressMachinePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
-					string text10 = array[7];
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string isAutomatic = fields[3];
+					string startDelay = fields[4];
+					string closeSpeed = fields[5];
+					string openSpeed = fields[6];
+					string delayOfNextPress = fields[7];
 					// The ninth field (ignorePlayer) is optional and defaults to off, so older
 					// eight-field lines still load.
-					string text11 = "0";
-					if (array.Length > 8)
+					string ignorePlayer = "0";
+					if (fields.Length > 8)
 					{
-						text11 = array[8];
+						ignorePlayer = fields[8];
 					}
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pressMachinePrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.pressMachinePrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					PressMachine component = gameObject.GetComponent<PressMachine>();
 					if (component)
 					{
-						component.isAutomatic = (int.Parse(text6) == 1);
-						component.startDelay = float.Parse(text7, CultureInfo.InvariantCulture);
-						component.closeSpeed = float.Parse(text8, CultureInfo.InvariantCulture);
-						component.openSpeed = float.Parse(text9, CultureInfo.InvariantCulture);
-						component.delayOfNextPress = float.Parse(text10, CultureInfo.InvariantCulture);
-						component.ignorePlayer = (int.Parse(text11) == 1);
+						component.isAutomatic = (int.Parse(isAutomatic) == 1);
+						component.startDelay = float.Parse(startDelay, CultureInfo.InvariantCulture);
+						component.closeSpeed = float.Parse(closeSpeed, CultureInfo.InvariantCulture);
+						component.openSpeed = float.Parse(openSpeed, CultureInfo.InvariantCulture);
+						component.delayOfNextPress = float.Parse(delayOfNextPress, CultureInfo.InvariantCulture);
+						component.ignorePlayer = (int.Parse(ignorePlayer) == 1);
 					}
 				}
 				break;
 			case "Portal":
 				if (this.portalPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string direction = fields[1];
+					string transportPosition = fields[2];
 					// The fourth field is an optional Euler rotation; when it is absent, the
 					// portal keeps zero rotation.
-					string text6 = string.Empty;
-					if (array.Length > 3)
+					string rotation = string.Empty;
+					if (fields.Length > 3)
 					{
-						text6 = array[3];
+						rotation = fields[3];
 					}
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.portalPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 0f, 0f));
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.portalPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 0f, 0f));
 					Portal component = gameObject.GetComponent<Portal>();
 					if (component)
 					{
-						component.direction = int.Parse(text4);
-						component.transportPosition = this.parseVector3FromString(text5);
-						if (text6.Length > 0)
+						component.direction = int.Parse(direction);
+						component.transportPosition = this.parseVector3FromString(transportPosition);
+						if (rotation.Length > 0)
 						{
-							component.transform.rotation = this.parseQuaternionFromEulerString(text6);
+							component.transform.rotation = this.parseQuaternionFromEulerString(rotation);
 						}
 					}
 				}
@@ -918,552 +918,552 @@ public class GameGUI : MonoBehaviour
 			case "AlligatorEnemy":
 				if (this.alligatorEnemyPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.alligatorEnemyPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string movementType = fields[1];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.alligatorEnemyPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 180f, 0f));
 					AlligatorEnemyDetails component = gameObject.GetComponent<AlligatorEnemyDetails>();
 					if (component)
 					{
-						component.movementType = int.Parse(text4);
+						component.movementType = int.Parse(movementType);
 					}
 				}
 				break;
 			case "SkunkEnemy":
 				if (this.skunkEnemyPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string movementType = fields[1];
+					string force = fields[2];
+					string waitTime = fields[3];
 					// A skunk faces a yaw of 240 unless its movementType is 2, which faces 100.
 					Quaternion rotation = Quaternion.Euler(0f, 240f, 0f);
-					if (int.Parse(text4) == 2)
+					if (int.Parse(movementType) == 2)
 					{
 						rotation = Quaternion.Euler(0f, 100f, 0f);
 					}
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.skunkEnemyPrefab, this.parseVector3FromString(text3), rotation);
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.skunkEnemyPrefab, this.parseVector3FromString(position), rotation);
 					SkunkEnemyDetails component = gameObject.GetComponent<SkunkEnemyDetails>();
 					if (component)
 					{
-						component.movementType = int.Parse(text4);
-						component.force = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.waitTime = float.Parse(text6, CultureInfo.InvariantCulture);
+						component.movementType = int.Parse(movementType);
+						component.force = float.Parse(force, CultureInfo.InvariantCulture);
+						component.waitTime = float.Parse(waitTime, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "BatEnemy":
 				if (this.batEnemyPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.batEnemyPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string initialDirection = fields[1];
+					string force = fields[2];
+					string triggersOnly = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.batEnemyPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 180f, 0f));
 					BatEnemyDetails component = gameObject.GetComponent<BatEnemyDetails>();
 					if (component)
 					{
-						component.initialDirection = int.Parse(text4);
-						component.force = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.triggersOnly = (int.Parse(text6) == 1);
+						component.initialDirection = int.Parse(initialDirection);
+						component.force = float.Parse(force, CultureInfo.InvariantCulture);
+						component.triggersOnly = (int.Parse(triggersOnly) == 1);
 					}
 				}
 				break;
 			case "GhostBatEnemy":
 				if (this.ghostBatEnemyPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.ghostBatEnemyPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string initialDirection = fields[1];
+					string force = fields[2];
+					string triggersOnly = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.ghostBatEnemyPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 180f, 0f));
 					BatEnemyDetails component = gameObject.GetComponent<BatEnemyDetails>();
 					if (component)
 					{
-						component.initialDirection = int.Parse(text4);
-						component.force = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.triggersOnly = (int.Parse(text6) == 1);
+						component.initialDirection = int.Parse(initialDirection);
+						component.force = float.Parse(force, CultureInfo.InvariantCulture);
+						component.triggersOnly = (int.Parse(triggersOnly) == 1);
 					}
 				}
 				break;
 			case "LavaEmitter":
 				if (this.lavaEmitterPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.lavaEmitterPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.lavaEmitterPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 				}
 				break;
 			case "exitArrowHelper":
 				if (this.exitArrowHelperPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.exitArrowHelperPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.exitArrowHelperPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 				}
 				break;
 			case "ccCamera":
 				if (this.ccCameraPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
-					string text10 = array[7];
-					string text11 = array[8];
-					string text12 = array[9];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.ccCameraPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string isStatic = fields[3];
+					string startingRotation = fields[4];
+					string rotationAngle = fields[5];
+					string rotateSpeed = fields[6];
+					string sideReachWait = fields[7];
+					string rayLength = fields[8];
+					string yOffset = fields[9];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.ccCameraPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					CcCam component = gameObject.GetComponentInChildren<CcCam>();
 					if (component)
 					{
-						component.isStatic = (int.Parse(text6) == 1);
-						component.startingRotation = float.Parse(text7, CultureInfo.InvariantCulture);
-						component.rotationAngle = float.Parse(text8, CultureInfo.InvariantCulture);
-						component.ccCamRotateSpeed = float.Parse(text9, CultureInfo.InvariantCulture);
-						component.sideReachWait = float.Parse(text10, CultureInfo.InvariantCulture);
-						component.rayLength = float.Parse(text11, CultureInfo.InvariantCulture);
-						component.yOffset = float.Parse(text12, CultureInfo.InvariantCulture);
+						component.isStatic = (int.Parse(isStatic) == 1);
+						component.startingRotation = float.Parse(startingRotation, CultureInfo.InvariantCulture);
+						component.rotationAngle = float.Parse(rotationAngle, CultureInfo.InvariantCulture);
+						component.ccCamRotateSpeed = float.Parse(rotateSpeed, CultureInfo.InvariantCulture);
+						component.sideReachWait = float.Parse(sideReachWait, CultureInfo.InvariantCulture);
+						component.rayLength = float.Parse(rayLength, CultureInfo.InvariantCulture);
+						component.yOffset = float.Parse(yOffset, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "Gauge":
 				if (this.gaugePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.gaugePrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string gaugeId = fields[2];
+					string openTrigger = fields[3];
+					string closeTrigger = fields[4];
+					string startEnergy = fields[5];
+					string targetEnergy = fields[6];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.gaugePrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					Gauge component = gameObject.GetComponent<Gauge>();
 					if (component)
 					{
-						component.gaugeId = int.Parse(text5);
-						component.openTrigger = int.Parse(text6);
-						component.closeTrigger = int.Parse(text7);
-						component.startEnergy = int.Parse(text8);
-						component.targetEnergy = int.Parse(text9);
+						component.gaugeId = int.Parse(gaugeId);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
+						component.startEnergy = int.Parse(startEnergy);
+						component.targetEnergy = int.Parse(targetEnergy);
 					}
 				}
 				break;
 			case "ChangePower":
 				if (this.changePowerPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
+					string[] fields = value.Split('|');
+					string openTrigger = fields[0];
+					string closeTrigger = fields[1];
+					string lightEnergy = fields[2];
+					string gaugeId = fields[3];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.changePowerPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					ChangePowerDetails component = gameObject.GetComponent<ChangePowerDetails>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text3);
-						component.closeTrigger = int.Parse(text4);
-						component.lightEnergy = int.Parse(text5);
-						component.gaugeId = int.Parse(text6);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
+						component.lightEnergy = int.Parse(lightEnergy);
+						component.gaugeId = int.Parse(gaugeId);
 					}
 				}
 				break;
 			case "EnergyLight":
 				if (this.energyLightPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.energyLightPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string openTrigger = fields[3];
+					string closeTrigger = fields[4];
+					string lightEnergy = fields[5];
+					string gaugeId = fields[6];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.energyLightPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					EnergyLight component = gameObject.GetComponent<EnergyLight>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text6);
-						component.closeTrigger = int.Parse(text7);
-						component.lightEnergy = int.Parse(text8);
-						component.gaugeId = int.Parse(text9);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
+						component.lightEnergy = int.Parse(lightEnergy);
+						component.gaugeId = int.Parse(gaugeId);
 					}
 				}
 				break;
 			case "MovingLaser":
 				if (this.movingLaserPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.movingLaserPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string startPosition = fields[2];
+					string endPosition = fields[3];
+					string laserEffectiveDistance = fields[4];
+					string speed = fields[5];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.movingLaserPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					MovingLaser component = gameObject.GetComponentInChildren<MovingLaser>();
 					if (component)
 					{
-						component.dummyStartPos.localPosition = this.parseVector3FromString(text5);
-						component.dummyEndPos.localPosition = this.parseVector3FromString(text6);
-						component.laserEffectiveDistance = float.Parse(text7, CultureInfo.InvariantCulture);
-						component.speed = float.Parse(text8, CultureInfo.InvariantCulture);
+						component.dummyStartPos.localPosition = this.parseVector3FromString(startPosition);
+						component.dummyEndPos.localPosition = this.parseVector3FromString(endPosition);
+						component.laserEffectiveDistance = float.Parse(laserEffectiveDistance, CultureInfo.InvariantCulture);
+						component.speed = float.Parse(speed, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "NoiseDetector":
 				if (this.noiseDetectorPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.noiseDetectorPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string detectionRate = fields[2];
+					string growSpeed = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.noiseDetectorPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
 					NoiseDetector component = gameObject.GetComponentInChildren<NoiseDetector>();
 					if (component)
 					{
-						component.detectionRate = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.growSpeed = float.Parse(text6, CultureInfo.InvariantCulture);
+						component.detectionRate = float.Parse(detectionRate, CultureInfo.InvariantCulture);
+						component.growSpeed = float.Parse(growSpeed, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "UnderwaterBubbles":
 				if (this.underwaterBubblesPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.underwaterBubblesPrefab, this.parseVector3FromString(text3), Quaternion.Euler(270f, 0f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.underwaterBubblesPrefab, this.parseVector3FromString(position), Quaternion.Euler(270f, 0f, 0f));
 				}
 				break;
 			case "LittleLight":
 				if (this.littleLightPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.littleLightPrefab, this.parseVector3FromString(text3), Quaternion.Euler(270f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.littleLightPrefab, this.parseVector3FromString(position), Quaternion.Euler(270f, 180f, 0f));
 				}
 				break;
 			case "MediumLight":
 				if (this.mediumLightPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.mediumLightPrefab, this.parseVector3FromString(text3), Quaternion.Euler(270f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.mediumLightPrefab, this.parseVector3FromString(position), Quaternion.Euler(270f, 180f, 0f));
 				}
 				break;
 			case "Mine":
 				if (this.minePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.minePrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.minePrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 180f, 0f));
 				}
 				break;
 			case "TinyMine":
 				if (this.tinyMinePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tinyMinePrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tinyMinePrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 180f, 0f));
 				}
 				break;
 			case "Barrel":
 				if (this.barrelPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.barrelPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 180f, 0f));
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.barrelPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 180f, 0f));
 				}
 				break;
 			case "MultipleTriggersTrigger":
 				if (this.multipleTriggersTriggerPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
+					string[] fields = value.Split('|');
+					string activateTriggers = fields[0];
+					string openTrigger = fields[1];
+					string closeTrigger = fields[2];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.multipleTriggersTriggerPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					MultipleTriggerTrigger component = gameObject.GetComponent<MultipleTriggerTrigger>();
 					if (component)
 					{
-						component.setActivateTriggers(text3);
-						component.openTrigger = int.Parse(text4);
-						component.closeTrigger = int.Parse(text5);
+						component.setActivateTriggers(activateTriggers);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
 					}
 				}
 				break;
 			case "TriggerTimedTriggerMultipleTriggers":
 				if (this.triggerTimedTriggerMultipleTriggersPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
+					string[] fields = value.Split('|');
+					string startTrigger = fields[0];
+					string stopTrigger = fields[1];
+					string startDelay = fields[2];
+					string interval = fields[3];
+					string openTriggers = fields[4];
+					string closeTriggers = fields[5];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.triggerTimedTriggerMultipleTriggersPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					TriggerTimedTriggerMultipleTriggers component = gameObject.GetComponent<TriggerTimedTriggerMultipleTriggers>();
 					if (component)
 					{
-						component.startTrigger = int.Parse(text3);
-						component.stopTrigger = int.Parse(text4);
-						component.startDelay = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.interval = float.Parse(text6, CultureInfo.InvariantCulture);
-						component.setOpenTriggers(text7);
-						component.setCloseTriggers(text8);
+						component.startTrigger = int.Parse(startTrigger);
+						component.stopTrigger = int.Parse(stopTrigger);
+						component.startDelay = float.Parse(startDelay, CultureInfo.InvariantCulture);
+						component.interval = float.Parse(interval, CultureInfo.InvariantCulture);
+						component.setOpenTriggers(openTriggers);
+						component.setCloseTriggers(closeTriggers);
 					}
 				}
 				break;
 			case "TimedTriggerMultipleTriggers":
 				if (this.timedTriggerMultipleTriggersPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
+					string[] fields = value.Split('|');
+					string startDelay = fields[0];
+					string interval = fields[1];
+					string openTriggers = fields[2];
+					string closeTriggers = fields[3];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.timedTriggerMultipleTriggersPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					TimedTriggerMultipleTriggers component = gameObject.GetComponent<TimedTriggerMultipleTriggers>();
 					if (component)
 					{
-						component.startDelay = float.Parse(text3, CultureInfo.InvariantCulture);
-						component.interval = float.Parse(text4, CultureInfo.InvariantCulture);
-						component.setOpenTriggers(text5);
-						component.setCloseTriggers(text6);
+						component.startDelay = float.Parse(startDelay, CultureInfo.InvariantCulture);
+						component.interval = float.Parse(interval, CultureInfo.InvariantCulture);
+						component.setOpenTriggers(openTriggers);
+						component.setCloseTriggers(closeTriggers);
 					}
 				}
 				break;
 			case "OffTriggerMultipleTriggers":
 				if (this.offTriggerMultipleTriggersPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
+					string[] fields = value.Split('|');
+					string activateTrigger = fields[0];
+					string openTriggers = fields[1];
+					string closeTriggers = fields[2];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.offTriggerMultipleTriggersPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					OffTriggerMultipleTriggers component = gameObject.GetComponent<OffTriggerMultipleTriggers>();
 					if (component)
 					{
-						component.activateTrigger = int.Parse(text3);
-						component.setOpenTriggers(text4);
-						component.setCloseTriggers(text5);
+						component.activateTrigger = int.Parse(activateTrigger);
+						component.setOpenTriggers(openTriggers);
+						component.setCloseTriggers(closeTriggers);
 					}
 				}
 				break;
 			case "TriggerMultipleTriggers":
 				if (this.triggerMultipleTriggersPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
+					string[] fields = value.Split('|');
+					string activateTrigger = fields[0];
+					string openTriggers = fields[1];
+					string closeTriggers = fields[2];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.triggerMultipleTriggersPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					TriggerMultipleTriggers component = gameObject.GetComponent<TriggerMultipleTriggers>();
 					if (component)
 					{
-						component.activateTrigger = int.Parse(text3);
-						component.setOpenTriggers(text4);
-						component.setCloseTriggers(text5);
+						component.activateTrigger = int.Parse(activateTrigger);
+						component.setOpenTriggers(openTriggers);
+						component.setCloseTriggers(closeTriggers);
 					}
 				}
 				break;
 			case "TriggerRaiseTide":
 				if (this.triggerRaiseTidePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
+					string[] fields = value.Split('|');
+					string openTrigger = fields[0];
+					string closeTrigger = fields[1];
+					string raiseAmount = fields[2];
+					string startDelay = fields[3];
+					string timeIncrement = fields[4];
+					string moveIncrement = fields[5];
+					string maxYPos = fields[6];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.triggerRaiseTidePrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					TriggerRaiseTideDetails component = gameObject.GetComponent<TriggerRaiseTideDetails>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text3);
-						component.closeTrigger = int.Parse(text4);
-						component.raiseAmount = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.startDelay = float.Parse(text6, CultureInfo.InvariantCulture);
-						component.timeIncrement = float.Parse(text7, CultureInfo.InvariantCulture);
-						component.moveIncrement = float.Parse(text8, CultureInfo.InvariantCulture);
-						component.maxYPos = float.Parse(text9, CultureInfo.InvariantCulture);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
+						component.raiseAmount = float.Parse(raiseAmount, CultureInfo.InvariantCulture);
+						component.startDelay = float.Parse(startDelay, CultureInfo.InvariantCulture);
+						component.timeIncrement = float.Parse(timeIncrement, CultureInfo.InvariantCulture);
+						component.moveIncrement = float.Parse(moveIncrement, CultureInfo.InvariantCulture);
+						component.maxYPos = float.Parse(maxYPos, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "TriggerLowerTide":
 				if (this.triggerLowerTidePrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
+					string[] fields = value.Split('|');
+					string openTrigger = fields[0];
+					string closeTrigger = fields[1];
+					string lowerAmount = fields[2];
+					string startDelay = fields[3];
+					string timeIncrement = fields[4];
+					string moveIncrement = fields[5];
+					string minYPos = fields[6];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.triggerLowerTidePrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					TriggerLowerTideDetails component = gameObject.GetComponent<TriggerLowerTideDetails>();
 					if (component)
 					{
-						component.openTrigger = int.Parse(text3);
-						component.closeTrigger = int.Parse(text4);
-						component.lowerAmount = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.startDelay = float.Parse(text6, CultureInfo.InvariantCulture);
-						component.timeIncrement = float.Parse(text7, CultureInfo.InvariantCulture);
-						component.moveIncrement = float.Parse(text8, CultureInfo.InvariantCulture);
-						component.minYPos = float.Parse(text9, CultureInfo.InvariantCulture);
+						component.openTrigger = int.Parse(openTrigger);
+						component.closeTrigger = int.Parse(closeTrigger);
+						component.lowerAmount = float.Parse(lowerAmount, CultureInfo.InvariantCulture);
+						component.startDelay = float.Parse(startDelay, CultureInfo.InvariantCulture);
+						component.timeIncrement = float.Parse(timeIncrement, CultureInfo.InvariantCulture);
+						component.moveIncrement = float.Parse(moveIncrement, CultureInfo.InvariantCulture);
+						component.minYPos = float.Parse(minYPos, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "TideControl":
 				if (this.tideControlPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
+					string[] fields = value.Split('|');
+					string rising = fields[0];
+					string startDelay = fields[1];
+					string timeIncrement = fields[2];
+					string moveIncrement = fields[3];
+					string topYPos = fields[4];
+					string bottomYPos = fields[5];
+					string switchTideDelay = fields[6];
 					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.tideControlPrefab, new Vector3(0f, 0f, 0f), Quaternion.Euler(0f, 0f, 0f));
 					TideControlDetails component = gameObject.GetComponent<TideControlDetails>();
 					if (component)
 					{
-						component.rising = (int.Parse(text3) == 1);
-						component.startDelay = float.Parse(text4, CultureInfo.InvariantCulture);
-						component.timeIncrement = float.Parse(text5, CultureInfo.InvariantCulture);
-						component.moveIncrement = float.Parse(text6, CultureInfo.InvariantCulture);
-						component.topYPos = float.Parse(text7, CultureInfo.InvariantCulture);
-						component.bottomYPos = float.Parse(text8, CultureInfo.InvariantCulture);
-						component.switchTideDelay = float.Parse(text9, CultureInfo.InvariantCulture);
+						component.rising = (int.Parse(rising) == 1);
+						component.startDelay = float.Parse(startDelay, CultureInfo.InvariantCulture);
+						component.timeIncrement = float.Parse(timeIncrement, CultureInfo.InvariantCulture);
+						component.moveIncrement = float.Parse(moveIncrement, CultureInfo.InvariantCulture);
+						component.topYPos = float.Parse(topYPos, CultureInfo.InvariantCulture);
+						component.bottomYPos = float.Parse(bottomYPos, CultureInfo.InvariantCulture);
+						component.switchTideDelay = float.Parse(switchTideDelay, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "ChangeCamera":
 				if (this.changeCameraPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.changeCameraPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 0f, 0f));
-					gameObject.transform.localScale = this.parseVector3FromString(text4);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string scale = fields[1];
+					string targetOffset = fields[2];
+					string followSpeed = fields[3];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.changeCameraPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 0f, 0f));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					ChangeCameraFollow component = gameObject.GetComponent<ChangeCameraFollow>();
 					if (component)
 					{
-						component.targetOffset = this.parseVector3FromString(text5);
-						component.followSpeed = float.Parse(text6, CultureInfo.InvariantCulture);
+						component.targetOffset = this.parseVector3FromString(targetOffset);
+						component.followSpeed = float.Parse(followSpeed, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
-			// The third field is read into the array but never applied to the spawned object.
+			// The third field is read but never applied to the spawned object.
 			case "ChangeLight":
 				if (this.changeLightPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.changeLightPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 0f, 0f));
-					gameObject.transform.localScale = this.parseVector3FromString(text4);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string scale = fields[1];
+					string unused = fields[2];
+					string state = fields[3];
+					string switchTrigger = fields[4];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.changeLightPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 0f, 0f));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					ChangeLight component = gameObject.GetComponent<ChangeLight>();
 					if (component)
 					{
-						component.state = int.Parse(text6);
-						component.switchTrigger = int.Parse(text7);
+						component.state = int.Parse(state);
+						component.switchTrigger = int.Parse(switchTrigger);
 					}
 				}
 				break;
 			case "ShowInstructions":
 				if (this.showInstructionsPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.showInstructionsPrefab, this.parseVector3FromString(text3), Quaternion.Euler(0f, 0f, 0f));
-					gameObject.transform.localScale = this.parseVector3FromString(text4);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string scale = fields[1];
+					string localId = fields[2];
+					string instructionsTitle = fields[3];
+					string instructionsText = fields[4];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.showInstructionsPrefab, this.parseVector3FromString(position), Quaternion.Euler(0f, 0f, 0f));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					ShowInstructions component = gameObject.GetComponent<ShowInstructions>();
 					if (component)
 					{
 						// The id is made unique across levels by combining the level and the local
 						// number: level 3 with local id 2 gives 302.
-						component.instructionId = GameGUI.globalLevel * 100 + int.Parse(text5);
-						component.strIntructionsTitle = text6;
+						component.instructionId = GameGUI.globalLevel * 100 + int.Parse(localId);
+						component.strIntructionsTitle = instructionsTitle;
 						// Level files store line breaks as the two characters backslash and n;
 						// they are turned into real newlines here.
-						component.strIntructionsText = text7.Replace("\\n", "\n");
+						component.strIntructionsText = instructionsText.Replace("\\n", "\n");
 					}
 				}
 				break;
 			case "RotaryLaser":
 				if (this.rotaryLaserPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.rotaryLaserPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string direction = fields[3];
+					string startingRotationY = fields[4];
+					string rotationSpeed = fields[5];
+					string laserReach = fields[6];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.rotaryLaserPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					RotaryLaser component = gameObject.GetComponentInChildren<RotaryLaser>();
 					if (component)
 					{
-						component.direction = float.Parse(text6, CultureInfo.InvariantCulture);
-						component.startingRotationY = float.Parse(text7, CultureInfo.InvariantCulture);
-						component.rotationSpeed = float.Parse(text8, CultureInfo.InvariantCulture);
-						component.laserReach = float.Parse(text9, CultureInfo.InvariantCulture);
+						component.direction = float.Parse(direction, CultureInfo.InvariantCulture);
+						component.startingRotationY = float.Parse(startingRotationY, CultureInfo.InvariantCulture);
+						component.rotationSpeed = float.Parse(rotationSpeed, CultureInfo.InvariantCulture);
+						component.laserReach = float.Parse(laserReach, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
 			case "StaticLaser":
 				if (this.staticLaserPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
-					string text10 = array[7];
-					string text11 = array[8];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.staticLaserPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string requireKeyToShutdown = fields[3];
+					string howManyKeyRequired = fields[4];
+					string laserOnTime = fields[5];
+					string laserOffTimeMin = fields[6];
+					string laserOffTimeMax = fields[7];
+					string startDelay = fields[8];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.staticLaserPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					StaticLaser component = gameObject.GetComponent<StaticLaser>();
 					if (component)
 					{
-						component.requireKeyToShutdown = (int.Parse(text6) == 1);
-						component.howManyKeyRequired = int.Parse(text7);
-						component.laserOnTime = float.Parse(text8, CultureInfo.InvariantCulture);
-						component.laserOffTimeMin = float.Parse(text9, CultureInfo.InvariantCulture);
-						component.laserOffTimeMax = float.Parse(text10, CultureInfo.InvariantCulture);
-						component.startDelay = float.Parse(text11, CultureInfo.InvariantCulture);
+						component.requireKeyToShutdown = (int.Parse(requireKeyToShutdown) == 1);
+						component.howManyKeyRequired = int.Parse(howManyKeyRequired);
+						component.laserOnTime = float.Parse(laserOnTime, CultureInfo.InvariantCulture);
+						component.laserOffTimeMin = float.Parse(laserOffTimeMin, CultureInfo.InvariantCulture);
+						component.laserOffTimeMax = float.Parse(laserOffTimeMax, CultureInfo.InvariantCulture);
+						component.startDelay = float.Parse(startDelay, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
@@ -1472,27 +1472,27 @@ public class GameGUI : MonoBehaviour
 			case "TriggerLaser":
 				if (this.triggerLaserPrefab)
 				{
-					string[] array = text2.Split('|');
-					string text3 = array[0];
-					string text4 = array[1];
-					string text5 = array[2];
-					string text6 = array[3];
-					string text7 = array[4];
-					string text8 = array[5];
-					string text9 = array[6];
-					string text10 = array[7];
-					string text11 = array[8];
-					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.triggerLaserPrefab, this.parseVector3FromString(text3), this.parseQuaternionFromEulerString(text4));
-					gameObject.transform.localScale = this.parseVector3FromString(text5);
+					string[] fields = value.Split('|');
+					string position = fields[0];
+					string rotation = fields[1];
+					string scale = fields[2];
+					string requireKeyToShutdown = fields[3];
+					string howManyKeyRequired = fields[4];
+					string laserOnTime = fields[5];
+					string laserOffTimeMin = fields[6];
+					string laserOffTimeMax = fields[7];
+					string startDelay = fields[8];
+					GameObject gameObject = (GameObject)UnityEngine.Object.Instantiate(this.triggerLaserPrefab, this.parseVector3FromString(position), this.parseQuaternionFromEulerString(rotation));
+					gameObject.transform.localScale = this.parseVector3FromString(scale);
 					StaticLaser component = gameObject.GetComponent<StaticLaser>();
 					if (component)
 					{
-						component.requireKeyToShutdown = (int.Parse(text6) == 1);
-						component.howManyKeyRequired = int.Parse(text7);
-						component.laserOnTime = float.Parse(text8, CultureInfo.InvariantCulture);
-						component.laserOffTimeMin = float.Parse(text9, CultureInfo.InvariantCulture);
-						component.laserOffTimeMax = float.Parse(text10, CultureInfo.InvariantCulture);
-						component.startDelay = float.Parse(text11, CultureInfo.InvariantCulture);
+						component.requireKeyToShutdown = (int.Parse(requireKeyToShutdown) == 1);
+						component.howManyKeyRequired = int.Parse(howManyKeyRequired);
+						component.laserOnTime = float.Parse(laserOnTime, CultureInfo.InvariantCulture);
+						component.laserOffTimeMin = float.Parse(laserOffTimeMin, CultureInfo.InvariantCulture);
+						component.laserOffTimeMax = float.Parse(laserOffTimeMax, CultureInfo.InvariantCulture);
+						component.startDelay = float.Parse(startDelay, CultureInfo.InvariantCulture);
 					}
 				}
 				break;
@@ -1500,16 +1500,16 @@ public class GameGUI : MonoBehaviour
 			// is the vertical order of the stage. Characters with no case (for example 'W' or
 			// spaces) spawn nothing here but stay in gridStrings for the rock and dirt lookups.
 			case "grid":
-				this.gridStrings.Add(text2);
+				this.gridStrings.Add(value);
 				// maxColumns tracks the widest row, because rows may differ in length;
 				// centerObject placement uses it.
-				if (text2.Length > GameGUI.maxColumns)
+				if (value.Length > GameGUI.maxColumns)
 				{
-					GameGUI.maxColumns = text2.Length;
+					GameGUI.maxColumns = value.Length;
 				}
-				for (int i = 0; i < text2.Length; i++)
+				for (int i = 0; i < value.Length; i++)
 				{
-					switch (text2.ToCharArray()[i])
+					switch (value.ToCharArray()[i])
 					{
 					case 'B':
 					{
@@ -1750,12 +1750,12 @@ public class GameGUI : MonoBehaviour
 	/// </summary>
 	public void createPuzzleFromFile()
 	{
-		string text = "World" + (GameGUI.globalChapter + 1) + "Levels/" + (GameGUI.globalLevel + 1);
+		string resourcePath = "World" + (GameGUI.globalChapter + 1) + "Levels/" + (GameGUI.globalLevel + 1);
 		if (this.introScene)
 		{
-			text = "World1Levels/Intro";
+			resourcePath = "World1Levels/Intro";
 		}
-		TextAsset textAsset = Resources.Load(text) as TextAsset;
+		TextAsset textAsset = Resources.Load(resourcePath) as TextAsset;
 		// Both sizes are reset before parsing because they are static and would otherwise carry
 		// over the previous level's width.
 		GameGUI.maxColumns = 0;
@@ -1766,11 +1766,10 @@ public class GameGUI : MonoBehaviour
 		{
 			// Splitting on '\n' leaves a trailing '\r' on Windows line endings; processPuzzleLine
 			// trims the key and value, which removes it.
-			string[] array = textAsset.text.Split('\n');
-			for (int i = 0; i < array.Length; i++)
+			string[] lines = textAsset.text.Split('\n');
+			for (int i = 0; i < lines.Length; i++)
 			{
-				string puzzleLine = array[i];
-				this.processPuzzleLine(puzzleLine);
+				this.processPuzzleLine(lines[i]);
 			}
 		}
 		// maxRows is set only here, after all lines are read, so the rock and dirt lookups are
@@ -1855,11 +1854,11 @@ public class GameGUI : MonoBehaviour
 	public void SwitchLight()
 	{
 		base.CancelInvoke("SwitchLightGradient");
-		Color color = new Color(0.75686276f, 0.75686276f, 0.75686276f);
+		Color dayAmbientColor = new Color(0.75686276f, 0.75686276f, 0.75686276f);
 		// Per-tick ambient step: 0.757 / 50 is about 0.0151 per channel.
-		this.ambientR = color.r / 50f;
-		this.ambientG = color.g / 50f;
-		this.ambientB = color.b / 50f;
+		this.ambientR = dayAmbientColor.r / 50f;
+		this.ambientG = dayAmbientColor.g / 50f;
+		this.ambientB = dayAmbientColor.b / 50f;
 		Color directionalLightColor = GameGUI.getDirectionalLightColor();
 		this.directionalR = directionalLightColor.r / 50f;
 		this.directionalG = directionalLightColor.g / 50f;
@@ -1868,7 +1867,7 @@ public class GameGUI : MonoBehaviour
 		{
 			this.directionalLight.color = GameGUI.getDirectionalLightColor();
 			this.directionalLight.gameObject.SetActive(true);
-			RenderSettings.ambientLight = color;
+			RenderSettings.ambientLight = dayAmbientColor;
 			this.switchLightCount = 0;
 		}
 		else
@@ -1962,17 +1961,17 @@ public class GameGUI : MonoBehaviour
 		if (GamePlay.otherversion == OtherVersion.Steam)
 		{
 			achievement--;
-			string text = "ACH_" + achievement.ToString("000");
-			Debug.Log("Steam: Try and Unlock Achievement: " + text);
+			string achievementId = "ACH_" + achievement.ToString("000");
+			Debug.Log("Steam: Try and Unlock Achievement: " + achievementId);
 			if (SteamManager.Initialized)
 			{
-				if (Steamworks.SteamUserStats.SetAchievement(text))
+				if (Steamworks.SteamUserStats.SetAchievement(achievementId))
 				{
-					Debug.Log("Steam: Unlocked Achievement: " + text);
+					Debug.Log("Steam: Unlocked Achievement: " + achievementId);
 				}
 				else
 				{
-					Debug.Log("Steam: Unable to Unlock Achievement: " + text);
+					Debug.Log("Steam: Unable to Unlock Achievement: " + achievementId);
 				}
 			}
 		}
@@ -1986,13 +1985,13 @@ public class GameGUI : MonoBehaviour
 	{
 		achievements.ConnectCallback(delegate(IntPtr objectName, IntPtr commandName, IntPtr commandData)
 		{
-			string objectName2 = Marshal.PtrToStringAuto(objectName);
-			string text = Marshal.PtrToStringAuto(commandName);
-			string commandData2 = Marshal.PtrToStringAuto(commandData);
-			GameObject gameObject = GameObject.Find(objectName2);
+			string targetName = Marshal.PtrToStringAuto(objectName);
+			string command = Marshal.PtrToStringAuto(commandName);
+			string data = Marshal.PtrToStringAuto(commandData);
+			GameObject gameObject = GameObject.Find(targetName);
 			if (gameObject != null)
 			{
-				gameObject.SendMessage(text);
+				gameObject.SendMessage(command);
 			}
 		});
 	}

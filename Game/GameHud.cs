@@ -251,7 +251,7 @@ public class GameHud : MonoBehaviour
 					phase = 3;
 				}
 				// The bar's scale depends on the phase: 2×bronze before bronze, 1.5×silver after
-				// it, gold after silver. With bronze 1000 and 500 points: per 0.25, x -1.215,
+				// it, gold after silver. With bronze 1000 and 500 points: fill 0.25, x -1.215,
 				// width 0.09875.
 				int sectionMax = GameGUI.bronze * 2;
 				if (phase > 0) {
@@ -261,19 +261,19 @@ public class GameHud : MonoBehaviour
 					sectionMax = GameGUI.gold;
 				}
 				
-				float per = (float)points / (float)sectionMax;
-				if (per > 1) {
-					per = 1;
+				float fill = (float)points / (float)sectionMax;
+				if (fill > 1) {
+					fill = 1;
 				}
 				// Anything under 1% is raised to 2%, so an empty bar still shows a sliver.
-				if (per < 0.01f) {
-					per = 0.02f;
+				if (fill < 0.01f) {
+					fill = 0.02f;
 				}
 				progressPlane.GetComponent<Renderer>().transform.localPosition =
-					new Vector3 (-1.68f + 1.86f * per, 0.2350f, 0.5f);
+					new Vector3 (-1.68f + 1.86f * fill, 0.2350f, 0.5f);
 				
 				progressPlane.GetComponent<Renderer>().transform.localScale =
-					new Vector3 (0.395f * per, 0.05f, 0.03f);
+					new Vector3 (0.395f * fill, 0.05f, 0.03f);
 				
 				// starTextures needs at least four entries, one per phase.
 				starPlane.GetComponent<Renderer>().material.mainTexture = starTextures [phase];

@@ -33,8 +33,8 @@ public class Gauge : MonoBehaviour
 			Vector3 pos = energyLines.GetComponent<Renderer>().transform.localPosition;
 			// Starting energy is also the capacity. The target line sits at target/capacity local
 			// y, so 3 of 4 gives 0.75.
-			float yScale = ((float)targetEnergy / (float)totalEnergy);
-			energyLines.GetComponent<Renderer>().transform.localPosition = new Vector3 (pos.x, yScale, pos.z);
+			float targetY = ((float)targetEnergy / (float)totalEnergy);
+			energyLines.GetComponent<Renderer>().transform.localPosition = new Vector3 (pos.x, targetY, pos.z);
 		}
 	}
 	

@@ -91,25 +91,23 @@ public class LevelManager : MonoBehaviour
 			PlayerPrefs.Save ();
 		} else {
 			// Cargo el número de estrellas por cada nivel...
-			string st = PlayerPrefs.GetString ("Star_Numbers");
+			string savedList = PlayerPrefs.GetString ("Star_Numbers");
 			// Si el mapa existe...
-			if (st != string.Empty) {
+			if (savedList != string.Empty) {
 				// Empty entries are skipped. int.Parse throws on any entry that is not an integer.
-				string[] sts = st.Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+				string[] entries = savedList.Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				starNumbers.Clear ();
-				for (int i = 0; i < sts.Length; i++) {
-					int lnst = int.Parse (sts [i]);
-					starNumbers.Add (lnst);
+				for (int i = 0; i < entries.Length; i++) {
+					starNumbers.Add (int.Parse (entries [i]));
 				}
 			}
-			st = PlayerPrefs.GetString ("Score_Numbers");
+			savedList = PlayerPrefs.GetString ("Score_Numbers");
 			// Si el mapa existe...
-			if (st != string.Empty) {
-				string[] sts = st.Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
+			if (savedList != string.Empty) {
+				string[] entries = savedList.Split (new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 				scoreNumbers.Clear ();
-				for (int i = 0; i < sts.Length; i++) {
-					int lnst = int.Parse (sts [i]);
-					scoreNumbers.Add (lnst);
+				for (int i = 0; i < entries.Length; i++) {
+					scoreNumbers.Add (int.Parse (entries [i]));
 				}
 			}
 		}
@@ -135,15 +133,15 @@ public class LevelManager : MonoBehaviour
 		if (showGUI) {
 			DrawSubLevelButtons ();
 			// The button label names the half not currently shown.
-			string tmpLv = "21-40";
-			float ch = Screen.height / 6f;
-			Rect switchLevelsRect = new Rect (Screen.width - ch * 1.3f, Screen.height - Screen.height / 9f, ch * 1.1f, ch / 2);
+			string otherHalfLabel = "21-40";
+			float unit = Screen.height / 6f;
+			Rect switchLevelsRect = new Rect (Screen.width - unit * 1.3f, Screen.height - Screen.height / 9f, unit * 1.1f, unit / 2);
 			if (levelsScreenOn == 1) {
-				tmpLv = "1-20";
+				otherHalfLabel = "1-20";
 			}
-			GUIStyle bts = GUI.skin.GetStyle ("textbutton");
-			bts.fontSize = (int)(Screen.height / 35.0f);
-			if (GUI.Button (switchLevelsRect, tmpLv, "textbutton")) {
+			GUIStyle textButtonStyle = GUI.skin.GetStyle ("textbutton");
+			textButtonStyle.fontSize = (int)(Screen.height / 35.0f);
+			if (GUI.Button (switchLevelsRect, otherHalfLabel, "textbutton")) {
 				if (levelsScreenOn == 0) {
 					levelsScreenOn = 1;
 				} else {
@@ -179,12 +177,12 @@ public class LevelManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Linear search using t.Equals, so t must not be null.
+	/// Linear search using item.Equals, so item must not be null.
 	/// </summary>
-	bool Contanst<T> (T[] ts, T t)
+	bool Contains<T> (T[] items, T item)
 	{		
-		foreach (T tt in ts) {
-			if (t.Equals (tt))
+		foreach (T other in items) {
+			if (item.Equals (other))
 				return true;
 		}
 		return false;
@@ -199,73 +197,71 @@ public class LevelManager : MonoBehaviour
 		// Pages lie one screen width apart from currentSubLevelLeft. Only those between -width and
 		// 2×width are drawn.
 		for (int i = 0; i < numberSubLevelPages; ++i) {
-			float nl = currentSubLevelLeft + i * Screen.width;
-			if (nl > (-Screen.width) && nl < (2 * Screen.width)) {
+			float pageLeft = currentSubLevelLeft + i * Screen.width;
+			if (pageLeft > (-Screen.width) && pageLeft < (2 * Screen.width)) {
 				for (int k = 0; k < numberRowPerPage; ++k) {
 					for (int j = 0; j < numberItemPerRow; ++j) {
 						// Flat index is page×20 + row×5 + column, so page 0, row 2, column 3 gives
 						// 13.
 						int idx = i * (numberItemPerRow * numberRowPerPage) + k * numberItemPerRow + j;
 						if (idx < numberSubLevelItems) {
-							Rect r;
-							r = new Rect ();
+							Rect cellRect = new Rect ();
 							// Screen.height / 6 is integer division: 800 gives 133, so a button is
 							// 159.6 wide.
-							r.width = (Screen.height / 6) * 1.2f;
-							r.height = (Screen.height / 6) * 1.2f;
+							cellRect.width = (Screen.height / 6) * 1.2f;
+							cellRect.height = (Screen.height / 6) * 1.2f;
 							if (j == 0) {
-								r.x = (Screen.width / 2) - (Screen.height / 6) * 2f;
+								cellRect.x = (Screen.width / 2) - (Screen.height / 6) * 2f;
 							}
 							if (j == 1) {
-								r.x = (Screen.width / 2) - (Screen.height / 6) * 0.95f;
+								cellRect.x = (Screen.width / 2) - (Screen.height / 6) * 0.95f;
 							}
 							if (j == 2) {
-								r.x = (Screen.width / 2) + (Screen.height / 6) * 0.15f;
+								cellRect.x = (Screen.width / 2) + (Screen.height / 6) * 0.15f;
 							}
 							if (j == 3) {
-								r.x = (Screen.width / 2) + (Screen.height / 6) * 1.3f;
+								cellRect.x = (Screen.width / 2) + (Screen.height / 6) * 1.3f;
 							}
 							if (j == 4) {
-								r.x = (Screen.width / 2) + (Screen.height / 6) * 2.41f;
+								cellRect.x = (Screen.width / 2) + (Screen.height / 6) * 2.41f;
 							}
 							if (k == 0) {
-								r.y = ((Screen.height / 4) * 0.8f) - (Screen.height / 7f);
+								cellRect.y = ((Screen.height / 4) * 0.8f) - (Screen.height / 7f);
 							}
 							if (k == 1) {
-								r.y = ((Screen.height / 4) * 1.6f) - (Screen.height / 7f);
+								cellRect.y = ((Screen.height / 4) * 1.6f) - (Screen.height / 7f);
 							}
 							if (k == 2) {
-								r.y = ((Screen.height / 4) * 2.45f) - (Screen.height / 7f);
+								cellRect.y = ((Screen.height / 4) * 2.45f) - (Screen.height / 7f);
 							}
 							if (k == 3) {
-								r.y = ((Screen.height / 4) * 3.3f) - (Screen.height / 7f);
+								cellRect.y = ((Screen.height / 4) * 3.3f) - (Screen.height / 7f);
 							}
-							Rect r2 = new Rect (r.x + r.width / 1.93f, r.y + r.height / 1.45f, r.width / 3, r.width / 6);
-							Rect r3 = new Rect (r2.x, r2.y - 112 * heightRatio, r2.width, r2.height + 10 * heightRatio);
-							int rnickname = GameGUI.globalChapter * 40 + idx;
-							if (rnickname < scoreNumbers.Count) {
-								r2.y -= 70 * heightRatio;
-								GUI.Label (r2, scoreNumbers[rnickname + levelsScreenOn * 20] + string.Empty, levelScoreStyle);
-								GUI.Label (r3, (idx + 1 + levelsScreenOn * 20).ToString (), levelNumberStyle);
+							Rect scoreRect = new Rect (cellRect.x + cellRect.width / 1.93f, cellRect.y + cellRect.height / 1.45f, cellRect.width / 3, cellRect.width / 6);
+							Rect numberRect = new Rect (scoreRect.x, scoreRect.y - 112 * heightRatio, scoreRect.width, scoreRect.height + 10 * heightRatio);
+							int firstHalfIndex = GameGUI.globalChapter * 40 + idx;
+							if (firstHalfIndex < scoreNumbers.Count) {
+								scoreRect.y -= 70 * heightRatio;
+								GUI.Label (scoreRect, scoreNumbers[firstHalfIndex + levelsScreenOn * 20] + string.Empty, levelScoreStyle);
+								GUI.Label (numberRect, (idx + 1 + levelsScreenOn * 20).ToString (), levelNumberStyle);
 							}
 							// The save index is chapter×40 + idx, plus 20 on the second half.
 							// Chapter 1, idx 4, second half gives 64.
-							int tmpIdxW = (GameGUI.globalChapter * 40 + idx) + (levelsScreenOn * 20);
-							Rect r4 = new Rect (r.x + r.width / 10, r.y + r.height * 0.45f, r.width / 6, r.width / 6);
-							if (tmpIdxW < starNumbers.Count) {
+							int saveIndex = (GameGUI.globalChapter * 40 + idx) + (levelsScreenOn * 20);
+							Rect starRect = new Rect (cellRect.x + cellRect.width / 10, cellRect.y + cellRect.height * 0.45f, cellRect.width / 6, cellRect.width / 6);
+							if (saveIndex < starNumbers.Count) {
 								for (int k1 = 0; k1 < 3; k1++) {
-									r4.x += r4.width * 1.5f;
+									starRect.x += starRect.width * 1.5f;
 									// The first starNumbers value slots use the filled icon and
 									// the rest use the empty one. Each slot moves 1.5 widths
 									// right.
-									Texture2D tmpStarIcon = k1 < starNumbers [tmpIdxW] ? starIcons [0] : starIcons [1];
-									GUI.DrawTexture (r4, tmpStarIcon);
+									Texture2D starIcon = k1 < starNumbers [saveIndex] ? starIcons [0] : starIcons [1];
+									GUI.DrawTexture (starRect, starIcon);
 								}
 							} else {
 								for (int k1 = 0; k1 < 3; k1++) {
-									r4.x += r4.width * 1.5f;
-									Texture2D tmpStarIcon = starIcons [1];
-									GUI.DrawTexture (r4, tmpStarIcon);
+									starRect.x += starRect.width * 1.5f;
+									GUI.DrawTexture (starRect, starIcons [1]);
 								}
 							}
 						}
@@ -281,11 +277,11 @@ public class LevelManager : MonoBehaviour
 	/// </summary>
 	void SetHeightRatioNormal ()
 	{
-		heightRatio = Screen.height / 800f;
+		heightRatio = Screen.height / (float)DEFAULT_SCREEN_HEIGHT;
 	}
 	
 	void SetHeightRatioIpad3 ()
 	{
-		heightRatio = Screen.height / 1536f;
+		heightRatio = Screen.height / (float)DEFAULT_SCREEN_HEIGHT_IPAD3;
 	}
 }

@@ -21,7 +21,7 @@ public class LightSwitch : MonoBehaviour
 	public GameObject filament;
 	public GameObject grip;
 	private bool switching;
-	private Material[] temp;
+	private Material[] bulbMaterials;
 	public AudioClip badSwitchSfx;
 	public GameObject badSwitchEffect;
 	
@@ -30,7 +30,7 @@ public class LightSwitch : MonoBehaviour
 	{
 		// The bulb's material array is kept and slots 0-2 are swapped between the on and off sets,
 		// so the bulb needs at least three materials.
-		temp = bulb.GetComponent<Renderer>().materials;
+		bulbMaterials = bulb.GetComponent<Renderer>().materials;
 		// The filament's starting material is kept as its lit look.
 		filamentInit = filament.GetComponent<Renderer>().material;
 		// Turning off here also calls AdvancePlayingLight once at start.
@@ -44,10 +44,10 @@ public class LightSwitch : MonoBehaviour
 		if(memoryGame.canActivate() && !switching) {
 			if (memoryGame.checkNextLight(lightNumber)) {
 				lightSource.enabled = true;
-				temp [2] = lightMat1ON;
-				temp [0] = lightMat2ON;
-				temp [1] = lightMat3ON;
-				bulb.GetComponent<Renderer>().materials = temp;
+				bulbMaterials [2] = lightMat1ON;
+				bulbMaterials [0] = lightMat2ON;
+				bulbMaterials [1] = lightMat3ON;
+				bulb.GetComponent<Renderer>().materials = bulbMaterials;
 				filament.GetComponent<Renderer>().material = filamentInit;
 				playSfx (switchSfx);
 				// The grip flips down now, back up at 0.4 s, and the light goes off at 0.6 s.
@@ -71,10 +71,10 @@ public class LightSwitch : MonoBehaviour
 	/// </summary>
 	public void FlashTheLight() {
 		lightSource.enabled = true;
-		temp [2] = lightMat1ON;
-		temp [0] = lightMat2ON;
-		temp [1] = lightMat3ON;
-		bulb.GetComponent<Renderer>().materials = temp;
+		bulbMaterials [2] = lightMat1ON;
+		bulbMaterials [0] = lightMat2ON;
+		bulbMaterials [1] = lightMat3ON;
+		bulb.GetComponent<Renderer>().materials = bulbMaterials;
 		filament.GetComponent<Renderer>().material = filamentInit;
 		playSfx (switchSfx);
 		Invoke ("TurnLightOff", 0.8f);		
@@ -101,10 +101,10 @@ public class LightSwitch : MonoBehaviour
 	public void TurnLightOff ()
 	{
 		lightSource.enabled = false;
-		temp [2] = lightMat1OFF;
-		temp [0] = lightMat2OFF;
-		temp [1] = lightMat3OFF;
-		bulb.GetComponent<Renderer>().materials = temp;
+		bulbMaterials [2] = lightMat1OFF;
+		bulbMaterials [0] = lightMat2OFF;
+		bulbMaterials [1] = lightMat3OFF;
+		bulb.GetComponent<Renderer>().materials = bulbMaterials;
 		filament.GetComponent<Renderer>().material = filamentOFF;
 		switching = false;
 		memoryGame.AdvancePlayingLight();

@@ -141,16 +141,16 @@ public class Localization{
 		}else{
 			files.Add(file, new System.Collections.Generic.Dictionary<string, string>());
 		}
-		string str;
+		string line;
 		string textData=data;
 		textData=deleteComents(textData);
 		
 		while(textData.IndexOf("\n")!=-1 &&  textData.IndexOf(SEPARATOR)!=-1){
 			
 			
-			str=textData.Substring(0, textData.IndexOf("\n"));
+			line=textData.Substring(0, textData.IndexOf("\n"));
 			
-			parcePair(file,str);
+			parcePair(file,line);
 			
 			int start=textData.IndexOf("\n")+1;
 			int length=textData.Length-start;

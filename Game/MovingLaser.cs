@@ -84,7 +84,7 @@ public class MovingLaser : MonoBehaviour {
 				if(objectHit.tag == "Enemy"){
 						if(batExplodeEffectPrefab){
 
-						GameObject e = (GameObject) Instantiate(batExplodeEffectPrefab,objectHit.gameObject.transform.position,Quaternion.Euler(0,0,0));
+						Instantiate(batExplodeEffectPrefab,objectHit.gameObject.transform.position,Quaternion.Euler(0,0,0));
 					}
 					Destroy(objectHit.gameObject);
 				}

@@ -74,14 +74,14 @@ public class MultipleTriggerTrigger : MonoBehaviour {
 	{
 		// Example: "3&7" gives ids {3,7}, both pending. int.Parse throws on an empty or
 		// non-numeric piece, such as a trailing "&". An id of 0 counts as already fired.
-		string[] tempStrArray = strTriggers.Split ("&" [0]);				// Splitted by &
-		activateTriggers = new int[tempStrArray.Length];					// For the triggers to be activated and it's not done yet
-		activateTriggersActivated = new int[tempStrArray.Length];			// For the triggers to be activated and it is done
+		string[] triggerIds = strTriggers.Split ("&" [0]);				// Splitted by &
+		activateTriggers = new int[triggerIds.Length];					// For the triggers to be activated and it's not done yet
+		activateTriggersActivated = new int[triggerIds.Length];			// For the triggers to be activated and it is done
 		
 		// Set them to the new array sizes
-		for(int triggerCheck=0; 	triggerCheck < tempStrArray.Length; 	triggerCheck ++){
-			activateTriggers[triggerCheck] = int.Parse(tempStrArray[triggerCheck]);
-			activateTriggersActivated[triggerCheck] = int.Parse(tempStrArray[triggerCheck]);
+		for(int triggerCheck=0; 	triggerCheck < triggerIds.Length; 	triggerCheck ++){
+			activateTriggers[triggerCheck] = int.Parse(triggerIds[triggerCheck]);
+			activateTriggersActivated[triggerCheck] = int.Parse(triggerIds[triggerCheck]);
 		}
 	}
 	

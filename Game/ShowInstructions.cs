@@ -14,16 +14,16 @@ public class ShowInstructions : MonoBehaviour
 
 	private void Start()
 	{
-		if ((bool)GameGUI.gameGui && !GameGUI.gameGui.introScene)
+		if (GameGUI.gameGui && !GameGUI.gameGui.introScene)
 		{
 			// Outside the intro scene, a sign is spawned at this x/y but at the fixed depth 20.75.
-			GameObject obj = (GameObject)Instantiate(signagePrefab, new Vector3(base.transform.position.x, base.transform.position.y, 20.75f), Quaternion.Euler(90f, 180f, 0f));
-			obj.transform.localScale = new Vector3(0.06f, 0.06f, 0.06f);
-			Signage component = obj.GetComponent<Signage>();
-			if ((bool)component)
+			GameObject signObject = (GameObject)Instantiate(signagePrefab, new Vector3(base.transform.position.x, base.transform.position.y, 20.75f), Quaternion.Euler(90f, 180f, 0f));
+			signObject.transform.localScale = new Vector3(0.06f, 0.06f, 0.06f);
+			Signage signage = signObject.GetComponent<Signage>();
+			if (signage)
 			{
 				// Index 8 into Signage.signs, so that prefab's array needs at least 9 textures.
-				component.sign = 8;
+				signage.sign = 8;
 			}
 		}
 	}
@@ -43,7 +43,7 @@ public class ShowInstructions : MonoBehaviour
 			shownInstructions = true;
 			// The hint auto-hides after 3.2 s only in the intro scene. Elsewhere it stays until
 			// other code clears it.
-			if ((bool)GameGUI.gameGui && GameGUI.gameGui.introScene)
+			if (GameGUI.gameGui && GameGUI.gameGui.introScene)
 			{
 				Invoke("HideInstructions", 3.2f);
 			}

@@ -58,11 +58,11 @@ public class SkunkEnemyDetails : MonoBehaviour
 		player = GameObject.FindGameObjectWithTag("Player");
 		if (GameGUI.isNight)
 		{
-			if ((bool)rightEye)
+			if (rightEye)
 			{
 				rightEye.SetActive(true);
 			}
-			if ((bool)leftEye)
+			if (leftEye)
 			{
 				leftEye.SetActive(true);
 			}
@@ -70,11 +70,11 @@ public class SkunkEnemyDetails : MonoBehaviour
 		}
 		else
 		{
-			if ((bool)rightEye)
+			if (rightEye)
 			{
 				rightEye.SetActive(false);
 			}
-			if ((bool)leftEye)
+			if (leftEye)
 			{
 				leftEye.SetActive(false);
 			}
@@ -90,11 +90,11 @@ public class SkunkEnemyDetails : MonoBehaviour
 		// changes, not every frame.
 		if (GameGUI.isNight && !nightSet)
 		{
-			if ((bool)rightEye)
+			if (rightEye)
 			{
 				rightEye.SetActive(true);
 			}
-			if ((bool)leftEye)
+			if (leftEye)
 			{
 				leftEye.SetActive(true);
 			}
@@ -102,11 +102,11 @@ public class SkunkEnemyDetails : MonoBehaviour
 		}
 		else if (!GameGUI.isNight && nightSet)
 		{
-			if ((bool)rightEye)
+			if (rightEye)
 			{
 				rightEye.SetActive(false);
 			}
-			if ((bool)leftEye)
+			if (leftEye)
 			{
 				leftEye.SetActive(false);
 			}
@@ -120,7 +120,7 @@ public class SkunkEnemyDetails : MonoBehaviour
 			{
 				// 2.4 s cooldown from the last toss start. The return also skips the rest of
 				// Update, including the type 3 facing update, for this frame.
-				if (lastEnemyFoundTime > 0.0 && GetCurrentTime() - lastEnemyFoundTime < 2.4000000953674316)
+				if (lastEnemyFoundTime > 0.0 && GetCurrentTime() - lastEnemyFoundTime < 2.4f)
 				{
 					return;
 				}
@@ -141,7 +141,7 @@ public class SkunkEnemyDetails : MonoBehaviour
 		{
 			if (player.transform.position.x < base.gameObject.transform.position.x + 3.5f && player.transform.position.x > base.gameObject.transform.position.x + 0.5f && player.transform.position.y > base.gameObject.transform.position.y - 3f && player.transform.position.y < base.gameObject.transform.position.y + 0.5f)
 			{
-				if (lastEnemyFoundTime > 0.0 && GetCurrentTime() - lastEnemyFoundTime < 2.4000000953674316)
+				if (lastEnemyFoundTime > 0.0 && GetCurrentTime() - lastEnemyFoundTime < 2.4f)
 				{
 					return;
 				}
@@ -177,27 +177,27 @@ public class SkunkEnemyDetails : MonoBehaviour
 
 	private void MiddleToss()
 	{
-		if ((bool)atomBallPrefab)
+		if (atomBallPrefab)
 		{
 			// Launches from the held ball's x/y at depth 20.3. Velocity is zeroed so motion left
 			// over from the previous toss does not carry.
-			Vector3 vector = atomBall.transform.position;
-			vector.z = 20.3f;
-			atomBallThrow.transform.position = vector;
+			Vector3 throwPosition = atomBall.transform.position;
+			throwPosition.z = 20.3f;
+			atomBallThrow.transform.position = throwPosition;
 			atomBallThrow.GetComponent<Rigidbody>().velocity = Vector3.zero;
 			atomBallThrow.SetActive(true);
 			if (movementType == 1 || facingLeft)
 			{
-				float num = player.transform.position.x - base.gameObject.transform.position.x;
+				float distanceX = player.transform.position.x - base.gameObject.transform.position.x;
 				// Impulse x is the horizontal distance minus 0.3; y is twice its magnitude. With
 				// the player 2 units left: (-2.3, 4, 0).
-				atomBallThrow.GetComponent<Rigidbody>().GetComponent<Rigidbody>().AddForce(num - 0.3f, Mathf.Abs(num * 2f), 0f, ForceMode.Impulse);
+				atomBallThrow.GetComponent<Rigidbody>().AddForce(distanceX - 0.3f, Mathf.Abs(distanceX * 2f), 0f, ForceMode.Impulse);
 			}
 			if (movementType == 2 || facingRight)
 			{
-				float num2 = player.transform.position.x - base.gameObject.transform.position.x;
+				float distanceX = player.transform.position.x - base.gameObject.transform.position.x;
 				// With the player 2 units right: (2.3, 4, 0).
-				atomBallThrow.GetComponent<Rigidbody>().GetComponent<Rigidbody>().AddForce(num2 + 0.3f, Mathf.Abs(num2 * 2f), 0f, ForceMode.Impulse);
+				atomBallThrow.GetComponent<Rigidbody>().AddForce(distanceX + 0.3f, Mathf.Abs(distanceX * 2f), 0f, ForceMode.Impulse);
 			}
 		}
 		atomBall.SetActive(false);
@@ -238,22 +238,22 @@ public class SkunkEnemyDetails : MonoBehaviour
 	public void ExplodeThings()
 	{
 		// Four effects at the corners: x ±0.5, y +0.9 and −0.3 from the enemy's position.
-		Vector3 vector = base.transform.position;
-		vector.y += 0.9f;
-		vector.x += 0.5f;
-		UnityEngine.Object.Instantiate(atomExplodeEffectPrefab, vector, Quaternion.Euler(0f, 0f, 0f));
-		vector = base.transform.position;
-		vector.y += 0.9f;
-		vector.x -= 0.5f;
-		UnityEngine.Object.Instantiate(atomExplodeEffectPrefab, vector, Quaternion.Euler(0f, 0f, 0f));
-		vector = base.transform.position;
-		vector.y -= 0.3f;
-		vector.x += 0.5f;
-		UnityEngine.Object.Instantiate(atomExplodeEffectPrefab, vector, Quaternion.Euler(0f, 0f, 0f));
-		vector = base.transform.position;
-		vector.y -= 0.3f;
-		vector.x -= 0.5f;
-		UnityEngine.Object.Instantiate(atomExplodeEffectPrefab, vector, Quaternion.Euler(0f, 0f, 0f));
+		Vector3 effectPosition = base.transform.position;
+		effectPosition.y += 0.9f;
+		effectPosition.x += 0.5f;
+		UnityEngine.Object.Instantiate(atomExplodeEffectPrefab, effectPosition, Quaternion.Euler(0f, 0f, 0f));
+		effectPosition = base.transform.position;
+		effectPosition.y += 0.9f;
+		effectPosition.x -= 0.5f;
+		UnityEngine.Object.Instantiate(atomExplodeEffectPrefab, effectPosition, Quaternion.Euler(0f, 0f, 0f));
+		effectPosition = base.transform.position;
+		effectPosition.y -= 0.3f;
+		effectPosition.x += 0.5f;
+		UnityEngine.Object.Instantiate(atomExplodeEffectPrefab, effectPosition, Quaternion.Euler(0f, 0f, 0f));
+		effectPosition = base.transform.position;
+		effectPosition.y -= 0.3f;
+		effectPosition.x -= 0.5f;
+		UnityEngine.Object.Instantiate(atomExplodeEffectPrefab, effectPosition, Quaternion.Euler(0f, 0f, 0f));
 		GameGUI.playerExplode = true;
 	}
 
@@ -278,7 +278,7 @@ public class SkunkEnemyDetails : MonoBehaviour
 
 	public void DieFromBoulder()
 	{
-		if ((bool)skunkExplodeEffectPrefab)
+		if (skunkExplodeEffectPrefab)
 		{
 			UnityEngine.Object.Instantiate(skunkExplodeEffectPrefab, new Vector3(base.transform.position.x, base.transform.position.y, 20.7f), Quaternion.Euler(0f, 0f, 0f));
 		}

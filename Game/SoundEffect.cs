@@ -34,16 +34,16 @@ public class SoundEffect : MonoBehaviour
 			// The object is looked up by name on every access. When it is missing, it is created
 			// from the Resources prefab "SoundEffect" and kept across scene loads. When it exists,
 			// the cached instance is returned.
-			GameObject gameObject = GameObject.Find("SoundEffect");
-			if (gameObject == null)
+			GameObject soundObject = GameObject.Find("SoundEffect");
+			if (soundObject == null)
 			{
 				// A stored SoundOn of 1 means muted. A missing key defaults to 0, so sound is on.
 				isMute = PlayerPrefs.GetInt("SoundOn", 0) == 1;
-				gameObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("SoundEffect"));
-				gameObject.name = "SoundEffect";
-				gameObject.transform.localPosition = new Vector3(0f, 0f, 0f);
-				instance = gameObject.GetComponent<SoundEffect>();
-				instance._audio = gameObject.GetComponent<AudioSource>();
+				soundObject = (GameObject)UnityEngine.Object.Instantiate(Resources.Load("SoundEffect"));
+				soundObject.name = "SoundEffect";
+				soundObject.transform.localPosition = new Vector3(0f, 0f, 0f);
+				instance = soundObject.GetComponent<SoundEffect>();
+				instance._audio = soundObject.GetComponent<AudioSource>();
 				UnityEngine.Object.DontDestroyOnLoad(instance.gameObject);
 			}
 			return instance;
