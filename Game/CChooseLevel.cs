@@ -115,8 +115,7 @@ public class CChooseLevel : MonoBehaviour
 		LevelManager.showGUI = false;
 		SoundEffect.Play(Sound.Tap);
 
-		TransitionManager instance = TransitionManager.instance;
-		instance.LoadScene("MainMenu", true);
+		TransitionManager.instance.LoadScene("MainMenu", true);
 	}
 
 	public void NextButton_Pressed()

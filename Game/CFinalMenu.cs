@@ -68,23 +68,23 @@ public class CFinalMenu : MonoBehaviour
 				if (NextButton != null && ReplayButton != null && BackButton != null)
 				{
 					NextButton.SetActive(false);
-					GameObject EventSystem = GameObject.Find("EventSystem");
-					EventSystem.GetComponent<EventSystem>().SetSelectedGameObject(null);
-					EventSystem.GetComponent<EventSystem>().SetSelectedGameObject(ReplayButton);
+					GameObject eventSystem = GameObject.Find("EventSystem");
+					eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(null);
+					eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(ReplayButton);
 
 					// Replay and Back link only to each other, so left or right never lands on the
 					// hidden Next button.
-					Navigation ReplayBtn__Navigation = new Navigation();
-					ReplayBtn__Navigation.mode = Navigation.Mode.Explicit;
-					ReplayBtn__Navigation.selectOnLeft = BackButton.GetComponent<Selectable>();
-					ReplayBtn__Navigation.selectOnRight = BackButton.GetComponent<Selectable>();
-					ReplayButton.GetComponent<UnityEngine.UI.Button>().navigation = ReplayBtn__Navigation;
+					Navigation replayNavigation = new Navigation();
+					replayNavigation.mode = Navigation.Mode.Explicit;
+					replayNavigation.selectOnLeft = BackButton.GetComponent<Selectable>();
+					replayNavigation.selectOnRight = BackButton.GetComponent<Selectable>();
+					ReplayButton.GetComponent<UnityEngine.UI.Button>().navigation = replayNavigation;
 
-					Navigation Back__Navigation = new Navigation();
-					Back__Navigation.mode = Navigation.Mode.Explicit;
-					Back__Navigation.selectOnLeft = ReplayButton.GetComponent<Selectable>();
-					Back__Navigation.selectOnRight = ReplayButton.GetComponent<Selectable>();
-					BackButton.GetComponent<UnityEngine.UI.Button>().navigation = Back__Navigation;
+					Navigation backNavigation = new Navigation();
+					backNavigation.mode = Navigation.Mode.Explicit;
+					backNavigation.selectOnLeft = ReplayButton.GetComponent<Selectable>();
+					backNavigation.selectOnRight = ReplayButton.GetComponent<Selectable>();
+					BackButton.GetComponent<UnityEngine.UI.Button>().navigation = backNavigation;
 
 					// Places the two remaining buttons side by side, 80 units apart, at the same
 					// height.
@@ -94,10 +94,10 @@ public class CFinalMenu : MonoBehaviour
 			}
 			else
 			{
-				GameObject EventSystem = GameObject.Find("EventSystem");
-				EventSystem.GetComponent<EventSystem>().SetSelectedGameObject(null);
+				GameObject eventSystem = GameObject.Find("EventSystem");
+				eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(null);
 				// Gives controller focus to Next.
-				EventSystem.GetComponent<EventSystem>().SetSelectedGameObject(NextButton);
+				eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(NextButton);
 			}
 		}
 	}

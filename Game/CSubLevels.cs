@@ -60,8 +60,7 @@ public class CSubLevels : MonoBehaviour {
 			GameGUI.globalLevel = 0;
 		}
 
-		int tempNumber = PlayerPrefs.GetInt("LastPlayedWorld" + GameGUI.globalChapter, 0);
-		lastPlayedWorld = tempNumber;
+		lastPlayedWorld = PlayerPrefs.GetInt("LastPlayedWorld" + GameGUI.globalChapter, 0);
 		
 		// Values above 19 select page two. For example, 25 becomes 5 on page two.
 		if (PlayerPrefs.GetInt("LastPlayedWorld" + GameGUI.globalChapter, 0) > 19) {
@@ -79,13 +78,13 @@ public class CSubLevels : MonoBehaviour {
 		
 		NextPageText.text = (activePage == (int)ActivePage.One) ? pageTwo : pageOne;
 		
-		string last_vs_now = PlayerPrefs.GetString("Current_Version");
-		string current_vs  = GamePlay.version + "" + GamePlay.versionNumber;
+		string savedVersion = PlayerPrefs.GetString("Current_Version");
+		string currentVersion = GamePlay.version + "" + GamePlay.versionNumber;
 		
 		// A new version string wipes the saved progress lists, so data from an older version is
 		// never parsed.
-		if(last_vs_now != current_vs) {
-			PlayerPrefs.SetString("Current_Version", current_vs);
+		if(savedVersion != currentVersion) {
+			PlayerPrefs.SetString("Current_Version", currentVersion);
 			PlayerPrefs.SetString("Sublevel_Unlocked", string.Empty);
 			PlayerPrefs.SetString("Star_Numbers", string.Empty);
 			PlayerPrefs.SetString("Score_Numbers", string.Empty);
@@ -107,8 +106,8 @@ public class CSubLevels : MonoBehaviour {
 				range_Start = (GameGUI.globalChapter * 40);
 				range_End = range_Start + 39;
 				for(int i = range_Start; i <= range_End; i++) {
-					int pointStr = int.Parse(singleIntStrings[i]);
-					starNumbers.Add(pointStr);
+					int stars = int.Parse(singleIntStrings[i]);
+					starNumbers.Add(stars);
 				}
 			}
 			
@@ -123,8 +122,8 @@ public class CSubLevels : MonoBehaviour {
 				range_Start = (GameGUI.globalChapter * 40);
 				range_End = range_Start + 39;
 				for(int i = range_Start; i <= range_End; i++) {
-					int pointStr = int.Parse(singleIntStrings[i]);
-					scoreNumbers.Add(pointStr);
+					int score = int.Parse(singleIntStrings[i]);
+					scoreNumbers.Add(score);
 				}
 			}
 		}
@@ -180,11 +179,11 @@ public class CSubLevels : MonoBehaviour {
 	void FillSubLevelButtons () {
 		NextPageText.text = (activePage == (int)ActivePage.One) ? pageTwo : pageOne;
 		
-		int nonalteredNumber = (activePage == (int)ActivePage.One) ? 1 : 21;
+		int levelNumber = (activePage == (int)ActivePage.One) ? 1 : 21;
 		foreach( Text btn in Buttons_Numbers )
 		{
-			btn.text = nonalteredNumber.ToString();
-			nonalteredNumber ++;
+			btn.text = levelNumber.ToString();
+			levelNumber ++;
 		}
 		
 		if(activePage == (int)ActivePage.One)

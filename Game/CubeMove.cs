@@ -18,11 +18,11 @@ public class CubeMove : MonoBehaviour {
 		
 	}
 	void OnMouseDrag() {
-	    Vector3 pz = Camera.main.ScreenToWorldPoint (Input.mousePosition);
+	    Vector3 mouseWorld = Camera.main.ScreenToWorldPoint (Input.mousePosition);
 		Debug.Log("Cube Position: "+transform.position);
-		Debug.Log("MouseWorld Position: "+pz);
+		Debug.Log("MouseWorld Position: "+mouseWorld);
 		Debug.Log("Mouse Position: "+Input.mousePosition);
 		
-		transform.position = pz;
+		transform.position = mouseWorld;
 	}
 }

@@ -144,9 +144,9 @@ public class DrareriaDensity : MonoBehaviour {
 				_instance = FindObjectOfType(typeof(DrareriaDensity)) as DrareriaDensity;
 				if(_instance == null) {
 					GameObject go = null;
-					DrareriaTerrain rmt = FindObjectOfType(typeof(DrareriaTerrain)) as DrareriaTerrain;
-					if(rmt != null) {
-						go = rmt.gameObject;
+					DrareriaTerrain terrain = FindObjectOfType(typeof(DrareriaTerrain)) as DrareriaTerrain;
+					if(terrain != null) {
+						go = terrain.gameObject;
 					} else {
 						go = new GameObject("[DrareriaDensity]");
 					}
@@ -268,10 +268,10 @@ public class DrareriaDensity : MonoBehaviour {
 		// Seeds the sign tracker with the density at the chunk origin. Every later sample is
 		// compared with the one before it in scan order, so a single sign change anywhere reports
 		// a crossing.
-		float thisZ = CalculateDensityForVoxel(Vector3.Scale(Vector3.zero, scale)+position)-surface;
+		float previousDensity = CalculateDensityForVoxel(Vector3.Scale(Vector3.zero, scale)+position)-surface;
 
 		//intermediate variable;
-		int dxDyDz = dimensions.y*dimensions.z;
+		int xStride = dimensions.y*dimensions.z;
 			
 		//generate the density map
 		for(int x = 0; x < dimensions.x; x++) {
@@ -282,11 +282,11 @@ public class DrareriaDensity : MonoBehaviour {
 					// A product below zero means two samples in a row lie on opposite sides of the
 					// surface. For example, 3 followed by -1 gives -3, so a mesh is needed. Zero
 					// on either side never counts.
-					foundBoundaries = foundBoundaries || ((density - surface)*thisZ < 0.0f);
-					thisZ = density - surface;
+					foundBoundaries = foundBoundaries || ((density - surface)*previousDensity < 0.0f);
+					previousDensity = density - surface;
 					// Flat layout: x is the slowest-changing axis and z the fastest. With
 					// 13x13x13, voxel (1,2,3) lands at 1*169 + 2*13 + 3 = 198.
-					densityMap[x*dxDyDz + y*dimensions.z + z] = density;
+					densityMap[x*xStride + y*dimensions.z + z] = density;
 				}
 			}
 		}
@@ -316,7 +316,7 @@ public class DrareriaDensity : MonoBehaviour {
 				InitWorkingVariables();
 				
 				//intermediate variable;
-				int dxDyDz = dimensions.y*dimensions.z;
+				int xStride = dimensions.y*dimensions.z;
 				
 				//generate the density map
 				for(int x = 0; x < dimensions.x; x++) {
@@ -324,7 +324,7 @@ public class DrareriaDensity : MonoBehaviour {
 						for(int z = 0; z < dimensions.z; z++) {
 							var samplePoint = Vector3.Scale(new Vector3(x, y, z), scale) + position; //sample point
 							var density = CalculateDensityForVoxel(samplePoint);
-							densityMap[x*dxDyDz + y*dimensions.z + z] = density;
+							densityMap[x*xStride + y*dimensions.z + z] = density;
 						}
 					}
 				}
@@ -438,27 +438,27 @@ public class DrareriaDensity : MonoBehaviour {
 		
 		// The upper neighbour is clamped at the last column or row, so edge samples blend with
 		// themselves.
-		int inX1Y1 = Mathf.FloorToInt(Mathf.Clamp(x, 0, (int)sourceDim.x-1));
-		int inX2Y2 = Math.Min(inX1Y1 + 1, (int)(sourceDim.x-1));
-		float xDiff = x - inX1Y1;
+		int x0 = Mathf.FloorToInt(Mathf.Clamp(x, 0, (int)sourceDim.x-1));
+		int x1 = Math.Min(x0 + 1, (int)(sourceDim.x-1));
+		float xDiff = x - x0;
 		
-		int inX1Y2 = Mathf.FloorToInt(Mathf.Clamp(y, 0, (int)sourceDim.y-1));
-		int inX2Y1 = Math.Min(inX1Y2 + 1, (int)(sourceDim.y-1));
-		float yDiff = y - inX1Y2;
+		int y0 = Mathf.FloorToInt(Mathf.Clamp(y, 0, (int)sourceDim.y-1));
+		int y1 = Math.Min(y0 + 1, (int)(sourceDim.y-1));
+		float yDiff = y - y0;
 		
 		// Pixels are read row by row, as a texture stores them: y*width + x.
-		Color inX1Y1Val = source[inX1Y2*(int)sourceDim.x+inX1Y1];
-		Color inX2Y2Val = source[inX1Y2*(int)sourceDim.x+inX2Y2];
-		Color inX1Y2Val = source[inX2Y1*(int)sourceDim.x+inX1Y1];
-		Color inX2Y1Val = source[inX2Y1*(int)sourceDim.x+inX2Y2];
+		Color x0y0 = source[y0*(int)sourceDim.x+x0];
+		Color x1y0 = source[y0*(int)sourceDim.x+x1];
+		Color x0y1 = source[y1*(int)sourceDim.x+x0];
+		Color x1y1 = source[y1*(int)sourceDim.x+x1];
 		
 		float xDiffComplement = 1.0f - xDiff;
 		float yDiffComplement = 1.0f - yDiff;
 		
-		Color interpX1 = inX1Y1Val * xDiffComplement + inX2Y2Val * xDiff;
-		Color interpX2 = inX1Y2Val * xDiffComplement + inX2Y1Val * xDiff;
+		Color row0 = x0y0 * xDiffComplement + x1y0 * xDiff;
+		Color row1 = x0y1 * xDiffComplement + x1y1 * xDiff;
 		
-		return interpX1 * yDiffComplement + interpX2 * yDiff;
+		return row0 * yDiffComplement + row1 * yDiff;
 	}
 
 	public static T[][][] GetSubArray<T>(T[][][] data,int inSize, int offsetX, int y, int z) {

@@ -8,31 +8,31 @@ public class IgnoreCharacterCollisions : MonoBehaviour {
 
 	void Start () {
 		player2Objects = GameObject.FindGameObjectsWithTag("Player2");
-		Collider[] playerCs = GameObject.FindGameObjectWithTag("Player").GetComponents<Collider>();
-		foreach (Collider c1 in playerCs) {
+		Collider[] colliders = GameObject.FindGameObjectWithTag("Player").GetComponents<Collider>();
+		foreach (Collider c1 in colliders) {
 			Physics.IgnoreCollision(c1, GetComponent<Collider>());
 		}
 
-		GameObject[] _p2Os = GameObject.FindGameObjectsWithTag("Player2");
-		foreach (GameObject obj in _p2Os) {
-			playerCs = obj.GetComponents<Collider>();
-			foreach (Collider c2 in playerCs) {
+		GameObject[] playerParts = GameObject.FindGameObjectsWithTag("Player2");
+		foreach (GameObject obj in playerParts) {
+			colliders = obj.GetComponents<Collider>();
+			foreach (Collider c2 in colliders) {
 				Physics.IgnoreCollision(c2, GetComponent<Collider>());
 			}
 		}
 
-		GameObject[] _Os = GameObject.FindGameObjectsWithTag("Enemy");
-		foreach (GameObject obj in _Os) {
-			playerCs = obj.GetComponents<Collider>();
-			foreach (Collider c2 in playerCs) {
+		GameObject[] enemies = GameObject.FindGameObjectsWithTag("Enemy");
+		foreach (GameObject obj in enemies) {
+			colliders = obj.GetComponents<Collider>();
+			foreach (Collider c2 in colliders) {
 				Physics.IgnoreCollision(c2, GetComponent<Collider>());
 			}
 		}
 
 		foreach (GameObject obj in player2Objects) {
 			if (obj.activeSelf && obj.activeInHierarchy) {
-				playerCs = obj.GetComponents<Collider>();
-				foreach (Collider c2 in playerCs) {
+				colliders = obj.GetComponents<Collider>();
+				foreach (Collider c2 in colliders) {
 					Physics.IgnoreCollision(c2, GetComponent<Collider>());
 				}
 			}

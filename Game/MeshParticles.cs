@@ -45,18 +45,12 @@ public class MeshParticles : PlaygroundParticlesC {
 		return playgroundParticles;
 	}
 
-	/*
-	 * add 1
-	 */
 	public static void Add(PlaygroundParticlesC meshParticles, Mesh mesh, float scale, Vector3 offset, string stateName, Transform stateTransform) {
 		// The state is appended first and then built in place at the last index.
 		meshParticles.states.Add(new ParticleStateC());
 		meshParticles.states[meshParticles.states.Count-1].ConstructParticles(mesh, scale, offset, stateName, stateTransform);
 	}
 
-	/*
-	 * add 2
-	 */
 	public static void Add(PlaygroundParticlesC meshParticles, Mesh mesh, Texture2D texture, float scale, Vector3 offset, string stateName, Transform stateTransform) {
 		meshParticles.states.Add(new ParticleStateC());
 		meshParticles.states[meshParticles.states.Count-1].ConstructParticles(mesh, texture, scale, offset, stateName, stateTransform);

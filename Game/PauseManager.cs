@@ -238,16 +238,16 @@ public class PauseManager : MonoBehaviour
 			    bEpicScore = true;			
 			}
             scoreNumbers[iLevelValue] = GameGUI.finalPoints;          
-            string starScores = string.Empty;
+            string scoreString = string.Empty;
             // The whole list is rewritten as one comma-separated string, e.g. scores 0, 5200 and 0
             // become "0,5200,0,..." with 240 entries.
             for (int i = 0; i < scoreNumbers.Count; i++)
             {
                 if (i != 0)
-                    starScores += ',';
-                starScores += scoreNumbers[i];
+                    scoreString += ',';
+                scoreString += scoreNumbers[i];
             }
-            PlayerPrefs.SetString("Score_Numbers", starScores);
+            PlayerPrefs.SetString("Score_Numbers", scoreString);
         }
         return bEpicScore;
     }
@@ -541,12 +541,12 @@ public class PauseManager : MonoBehaviour
         {
 
             var moveHorizontal = Input.GetAxisRaw("Horizontal");
-            var moveStrafe = Input.GetAxisRaw("Vertical");
+            var moveVertical = Input.GetAxisRaw("Vertical");
 
             // The smaller axis is zeroed so a diagonal stick counts as one direction only.
-            if (Mathf.Abs(moveHorizontal) > Mathf.Abs(moveStrafe))
-                moveStrafe = 0;
-            else if (Mathf.Abs(moveStrafe) > Mathf.Abs(moveHorizontal))
+            if (Mathf.Abs(moveHorizontal) > Mathf.Abs(moveVertical))
+                moveVertical = 0;
+            else if (Mathf.Abs(moveVertical) > Mathf.Abs(moveHorizontal))
                 moveHorizontal = 0;
 
             // Selection changes when the stick is released, not when it is pushed, so one push
@@ -577,7 +577,7 @@ public class PauseManager : MonoBehaviour
                 }
             }
 
-            if (moveStrafe < -0.01f)
+            if (moveVertical < -0.01f)
             {
                 bDownOn = true;
             }
@@ -590,7 +590,7 @@ public class PauseManager : MonoBehaviour
                 }
             }
 
-            if (moveStrafe > 0.01f)
+            if (moveVertical > 0.01f)
             {
                 bUpOn = true;
             }

@@ -47,8 +47,8 @@ public class PlanetCell : MonoBehaviour
 		}
 		// These values are read here, outside the lambda, so the lambda only uses copies and never
 		// reads the transform itself.
-		float centerValue = Radius;
-		Matrix4x4 mt = Matrix4x4.Scale(transform.lossyScale);
+		float radius = Radius;
+		Matrix4x4 scale = Matrix4x4.Scale(transform.lossyScale);
 		Vector3 pos = transform.localPosition;
 		StartCoroutine(Loom.RunAsyncCoroutine(() =>
 		{
@@ -64,7 +64,7 @@ public class PlanetCell : MonoBehaviour
 						// Each sample is laid out as x*CellSize*CellSize + y*CellSize + z. The
 						// value is positive inside the sphere of Radius and negative outside. With
 						// Radius 32, a point at scaled distance 30 gets 2.
-						densityMap[x * CellSize * CellSize + y * CellSize + z] = centerValue - mt.MultiplyPoint((new Vector3(x, y, z)) + pos).magnitude;
+						densityMap[x * CellSize * CellSize + y * CellSize + z] = radius - scale.MultiplyPoint((new Vector3(x, y, z)) + pos).magnitude;
 					}
 				}
 			}
@@ -223,10 +223,10 @@ public class PlanetCell : MonoBehaviour
 						totalPowerApplied += Mathf.Abs(power);
 						//only do the update once
 						int index = x * CellSize * CellSize + y * CellSize + z;
-						float t = densityMap[index] - power;
+						float density = densityMap[index] - power;
 						//smoothness can affect how far you can cut, so extend the limits appropriately
-						t = Mathf.Clamp(t, Mathf.Lerp(-0.00001f, -2, sp.smoothness), 2);
-						densityMap[index] = t;
+						density = Mathf.Clamp(density, Mathf.Lerp(-0.00001f, -2, sp.smoothness), 2);
+						densityMap[index] = density;
 					}
 				}
 			}

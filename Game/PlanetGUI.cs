@@ -24,10 +24,10 @@ public class PlanetGUI : MonoBehaviour
 		GUILayout.Label("Planet Size in Voxels");
 		// The field shows the current Size every frame. Input that is not a number, or is empty,
 		// throws and is ignored, so Size stays as it was.
-		string EditBox = GUILayout.TextField(myPlanet.Size.ToString());
+		string sizeText = GUILayout.TextField(myPlanet.Size.ToString());
 		try
 		{
-			myPlanet.Size = int.Parse(EditBox);
+			myPlanet.Size = int.Parse(sizeText);
 		} catch { }
 		if (GUILayout.Button("Rebuild the planet!"))
 		{

@@ -91,7 +91,7 @@ public class Planetoid : MonoBehaviour
 			{
 				for (int k = 0; k < cellCount; k++)
 				{
-					PlanetCell go = cells[i, j, k];
+					PlanetCell cell = cells[i, j, k];
 					// Each cell is added to up to 26 other cells in its 3x3x3 block (AddNeighbor
 					// skips the cell itself), clipped at the grid edges.
 					for (int x = Mathf.Max(0, i - 1); x < Mathf.Min(i + 2, cellCount); x++)
@@ -100,7 +100,7 @@ public class Planetoid : MonoBehaviour
 						{
 							for (int z = Mathf.Max(0, k - 1); z < Mathf.Min(k + 2, cellCount); z++)
 							{
-								cells[x,y,z].AddNeighbor(go);
+								cells[x,y,z].AddNeighbor(cell);
 							}
 						}
 					}

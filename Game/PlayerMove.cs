@@ -446,10 +446,10 @@ public class PlayerMove : MonoBehaviour {
 		if (moleExplodeEffectPrefab) {
 			Instantiate(moleExplodeEffectPrefab, new Vector3(transform.position.x, transform.position.y, 20.3f), Quaternion.Euler(0,0,0));
 		}
-		GameObject[] coinGameObjects = GameObject.FindGameObjectsWithTag("Player2");
-		foreach (GameObject coinGameObject in coinGameObjects) {
-			if (coinGameObject.activeSelf && coinGameObject.activeInHierarchy) {
-				Collider [] colliders = coinGameObject.GetComponents<Collider> ();
+		GameObject[] playerParts = GameObject.FindGameObjectsWithTag("Player2");
+		foreach (GameObject playerPart in playerParts) {
+			if (playerPart.activeSelf && playerPart.activeInHierarchy) {
+				Collider [] colliders = playerPart.GetComponents<Collider> ();
 				foreach (Collider collider in colliders) {
 					collider.enabled = false;
 				}
@@ -464,10 +464,10 @@ public class PlayerMove : MonoBehaviour {
 		if (laserExplodeEffectPrefab) {
 			Instantiate(laserExplodeEffectPrefab, new Vector3(transform.position.x, transform.position.y - 0.3f, 20.7f), Quaternion.Euler(0,0,0));
 		}
-		GameObject[] coinGameObjects = GameObject.FindGameObjectsWithTag("Player2");
-		foreach (GameObject coinGameObject in coinGameObjects) {
-			if (coinGameObject.activeSelf && coinGameObject.activeInHierarchy) {
-				Collider [] colliders = coinGameObject.GetComponents<Collider> ();
+		GameObject[] playerParts = GameObject.FindGameObjectsWithTag("Player2");
+		foreach (GameObject playerPart in playerParts) {
+			if (playerPart.activeSelf && playerPart.activeInHierarchy) {
+				Collider [] colliders = playerPart.GetComponents<Collider> ();
 				foreach (Collider collider in colliders) {
 					collider.enabled = false;
 				}
@@ -585,11 +585,11 @@ public class PlayerMove : MonoBehaviour {
         }
 
 		if (target != null) {
-			Vector3 vect = transform.position;
+			Vector3 position = transform.position;
 			if (GameGUI.walking) {
-				vect.y += 0.3f;
+				position.y += 0.3f;
 			}
-			target.transform.position = new Vector3(vect.x, vect.y, 19.9f);
+			target.transform.position = new Vector3(position.x, position.y, 19.9f);
 		}
         
         grounded = IsGrounded();
@@ -757,11 +757,11 @@ public class PlayerMove : MonoBehaviour {
 
 			else {
 				if (grounded) {
-					Vector3 tempVect = GetComponent<Rigidbody>().velocity;
+					Vector3 velocity = GetComponent<Rigidbody>().velocity;
 					// The mole goes back to walking only when it is on rock, has almost no
 					// vertical velocity, and there is no input. Holding any direction keeps it
 					// flying even on the ground.
-					if (tempVect.y > -0.01f) {
+					if (velocity.y > -0.01f) {
 						if ((GetComponent<Rigidbody>().velocity.y < 0.01f && lastV == 0 && lastH == 0)){
 							landed = false;
 							walking = true;
@@ -938,9 +938,9 @@ public class PlayerMove : MonoBehaviour {
 						// to the portal's destination, on a fixed depth plane.
 						if (portal.direction == 0 && lastH < 0 || portal.direction == 1 && lastH > 0 ||
 						    portal.direction == 2 && lastV < 0 || portal.direction == 3 && lastV > 0) {
-							Vector3 vect = portal.transportPosition;
-						    vect.z = 20.306f;
-							transform.position = vect;
+							Vector3 destination = portal.transportPosition;
+						    destination.z = 20.306f;
+							transform.position = destination;
 							playSfx(portalSfx);
 						}
 					}
@@ -1261,21 +1261,21 @@ public class PlayerMove : MonoBehaviour {
 				}
 			}
 			if (collider.gameObject.tag.IndexOf("Lever") == 0) {
-				LightSwitch s = collider.gameObject.GetComponent<LightSwitch>();
-				if (s) {
-					s.TurnLightOn();
+				LightSwitch lightSwitch = collider.gameObject.GetComponent<LightSwitch>();
+				if (lightSwitch) {
+					lightSwitch.TurnLightOn();
 				}
-				MemoryGame m = collider.gameObject.GetComponent<MemoryGame>();
-				if (m) {
-					m.SwitchOn();
+				MemoryGame memoryGame = collider.gameObject.GetComponent<MemoryGame>();
+				if (memoryGame) {
+					memoryGame.SwitchOn();
 				}
-				TriggerWallLever1 t1 = collider.gameObject.GetComponent<TriggerWallLever1>();
-				if (t1) {
-					t1.Switch();
+				TriggerWallLever1 wallLever1 = collider.gameObject.GetComponent<TriggerWallLever1>();
+				if (wallLever1) {
+					wallLever1.Switch();
 				}
-				TriggerWallLever2 t2 = collider.gameObject.GetComponent<TriggerWallLever2>();
-				if (t2) {
-					t2.Switch();
+				TriggerWallLever2 wallLever2 = collider.gameObject.GetComponent<TriggerWallLever2>();
+				if (wallLever2) {
+					wallLever2.Switch();
 				}
 			}
 		}

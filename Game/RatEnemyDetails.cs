@@ -111,12 +111,12 @@ public class RatEnemyDetails : MonoBehaviour
             return;
         if (other.tag.IndexOf("EnemyCollider") == 0) {
             lastEnemyColliderTime = GetCurrentCollideTime();
-            EnemyCollider ec = other.gameObject.GetComponent<EnemyCollider>();
-            if (ec) {
-                if (ec.direction == 0) {
+            EnemyCollider enemyCollider = other.gameObject.GetComponent<EnemyCollider>();
+            if (enemyCollider) {
+                if (enemyCollider.direction == 0) {
                     GoLeft();
                 }
-                else if (ec.direction == 1) {
+                else if (enemyCollider.direction == 1) {
                     GoRight();
                 }
 

@@ -41,28 +41,28 @@ public class SnorkelingFinDetails : MonoBehaviour
 
         // The fin's own collider must not block the player, enemies or carried objects. It acts
         // only as a trigger.
-        Collider[] myColliders = GameObject.FindGameObjectWithTag("Player").GetComponents<Collider>();
-        foreach (Collider c in myColliders) {
+        Collider[] colliders = GameObject.FindGameObjectWithTag("Player").GetComponents<Collider>();
+        foreach (Collider c in colliders) {
             Physics.IgnoreCollision(c, GetComponent<Collider>());
         }
-        GameObject[] enemyObjects =  GameObject.FindGameObjectsWithTag("Enemy");
-        foreach (GameObject goE in enemyObjects) {
-            myColliders = goE.GetComponents<Collider>();
-            foreach (Collider c in myColliders) {
+        GameObject[] taggedObjects =  GameObject.FindGameObjectsWithTag("Enemy");
+        foreach (GameObject other in taggedObjects) {
+            colliders = other.GetComponents<Collider>();
+            foreach (Collider c in colliders) {
                 Physics.IgnoreCollision(c, GetComponent<Collider>());
             }
         }
-        enemyObjects =  GameObject.FindGameObjectsWithTag("Carry");
-        foreach (GameObject goE in enemyObjects) {
-            myColliders = goE.GetComponents<Collider>();
-            foreach (Collider c in myColliders) {
+        taggedObjects =  GameObject.FindGameObjectsWithTag("Carry");
+        foreach (GameObject other in taggedObjects) {
+            colliders = other.GetComponents<Collider>();
+            foreach (Collider c in colliders) {
                 Physics.IgnoreCollision(c, GetComponent<Collider>());
             }
         }
-        foreach (GameObject goE in player2Objects) {
-            if (goE.activeSelf && goE.activeInHierarchy) {
-                myColliders = goE.GetComponents<Collider>();
-                foreach (Collider c in myColliders) {
+        foreach (GameObject other in player2Objects) {
+            if (other.activeSelf && other.activeInHierarchy) {
+                colliders = other.GetComponents<Collider>();
+                foreach (Collider c in colliders) {
                     Physics.IgnoreCollision(c, GetComponent<Collider>());
                 }
             }

@@ -32,13 +32,13 @@ public class StartMusic : MonoBehaviour
             Debug.Log("lang.txt not found or not readable");
         }
         else {
-            string text;
-            while ((text = reader.ReadLine()) != null) { 
-                Debug.Log(text);
+            string line;
+            while ((line = reader.ReadLine()) != null) { 
+                Debug.Log(line);
                 // The last line longer than one character, after trimming, sets the language. The
                 // stored value is the untrimmed line.
-                if (text.Trim().Length > 1) {
-                    GamePlay.hardLanguage = text;
+                if (line.Trim().Length > 1) {
+                    GamePlay.hardLanguage = line;
                 }
             }
             reader.Close();

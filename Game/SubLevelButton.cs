@@ -32,7 +32,7 @@ public class SubLevelButton : MonoBehaviour
             return;
 		wasPressed = true;
 		LevelManager.showGUI = false;
-		SoundEffect.Play(default(Sound));
+		SoundEffect.Play(Sound.Click);
 		// Each page holds 20 levels, and pages count from 1. For example, level 3 on page 2 is
 		// global level 23.
 		GameGUI.globalLevel = level + (CSubLevels.activePage-1)*20;
@@ -57,11 +57,11 @@ public class SubLevelButton : MonoBehaviour
     }
 
     public void PointerEnter() {
-        GameObject go = GameObject.Find("EventSystem");
+        GameObject eventSystem = GameObject.Find("EventSystem");
         // Clearing the selection first makes the EventSystem run the select handlers again, even
         // when this button was already selected.
-        go.GetComponent<EventSystem>().SetSelectedGameObject(null);
-        go.GetComponent<EventSystem>().SetSelectedGameObject(btn.gameObject);
+        eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(null);
+        eventSystem.GetComponent<EventSystem>().SetSelectedGameObject(btn.gameObject);
     }
 
 	public void PointerExit() {

@@ -170,7 +170,7 @@ public class TerrainDensityGenerator : MonoBehaviour
             Vector3 pos = new Vector3(x,y,z);
             for(int i = 0; i < noiseStrengths.Length; i++)
             {
-              density += (float)TrilinearSample.Sample(noise, pos*noiseFrequencies[i]) * noiseStrengths[i];
+              density += TrilinearSample.Sample(noise, pos*noiseFrequencies[i]) * noiseStrengths[i];
             }
             
             densityMap[x][y][z] = density;

@@ -182,8 +182,7 @@ public class ToolManager : MonoBehaviour {
 		
 		// Sticky Stick Fix :
 		if(explodingActivated && Input.GetButtonDown("Grab")){
-			Vector3 tr = new Vector3( chAxeX , chAxeY );
-			HandleTouch(10, tr, TouchPhase.Began);
+			HandleTouch(10, new Vector3( chAxeX , chAxeY ), TouchPhase.Began);
 		}
 		
 		// With no bomb out, BlowStuffUp toggles aiming; while a bomb is out, it cancels instead.
@@ -391,17 +390,17 @@ public class ToolManager : MonoBehaviour {
 			
 			//drowning time : sticky stick fix
 			if(GameGUI.drowningTime > 0.1f){
-				GUIStyle dStyle = GUI.skin.GetStyle("drowning");
-				dStyle.fontSize = (int)(Screen.height / 12.0f);
+				GUIStyle drowningStyle = GUI.skin.GetStyle("drowning");
+				drowningStyle.fontSize = (int)(Screen.height / 12.0f);
 				Rect drowningRect = new Rect(Screen.width - buttonSize * 1.8f, Screen.height - buttonSize * 1.0f, buttonSize * 1.6f, buttonSize * 1.0f);
 				
-				float drT = 7 - GameGUI.drowningTime;
+				float timeLeft = 7 - GameGUI.drowningTime;
 				
-				if(drT < 0f){
-					drT = 0f;
+				if(timeLeft < 0f){
+					timeLeft = 0f;
 				}
 				
-				GUI.Label (drowningRect, drT.ToString("F2"), dStyle);
+				GUI.Label (drowningRect, timeLeft.ToString("F2"), drowningStyle);
 			}	
 		}
 		// The menu is hidden when paused or not playing; the later check overrides the show
@@ -423,7 +422,7 @@ public class ToolManager : MonoBehaviour {
 			GUI.DrawTexture(new Rect((chAxeX-chSize_Half), (-chAxeY + Screen.height - chSize_Half), crossHairSize, crossHairSize), CrossHairTexture);
 		}
 	}
-	private void processLight(Rect rect, Rect rect2){
+	private void processLight(Rect buttonRect, Rect mapRect){
 
 	}
 
@@ -437,7 +436,7 @@ public class ToolManager : MonoBehaviour {
 			playerMove.LightOn();
 		}
 	}
-	private void processEagleEye(Rect rect, Rect rect2){
+	private void processEagleEye(Rect buttonRect, Rect mapRect){
 	}
 	/// <summary>
 	/// The first press saves the follow offset and speed and frames the whole level; the second
@@ -450,18 +449,18 @@ public class ToolManager : MonoBehaviour {
 			cameraFollow.followSpeed = saveFollowSpeed;
 			eagleEyeActivated = false;
 		}else{
-			float calcAspectRatio = (float)Screen.width / (float)Screen.height;
+			float aspectRatio = (float)Screen.width / (float)Screen.height;
 			saveTargetOffset = cameraFollow.targetOffset;
 			saveFollowSpeed = cameraFollow.followSpeed;
 			cameraFollow.target = centerObject.transform;
 			// Pull-back grows with the larger grid extent and shrinks with a wider aspect. At 16:9
 			// with 10 columns and 8 rows: max(10,14)=14, and z is about -(2.15/1.778)*7, or -8.46.
-			cameraFollow.targetOffset = new Vector3(0, -1, -((2.15f / calcAspectRatio)*(Mathf.Max(GameGUI.maxColumns, (int)((float)GameGUI.maxRows * 1.8f)) / 2f)));
+			cameraFollow.targetOffset = new Vector3(0, -1, -((2.15f / aspectRatio)*(Mathf.Max(GameGUI.maxColumns, (int)((float)GameGUI.maxRows * 1.8f)) / 2f)));
 			cameraFollow.followSpeed = 2.0f;
 			eagleEyeActivated = true;
 		}
 	}
-	private void processGrabbing(Rect rect, Rect rect2){
+	private void processGrabbing(Rect buttonRect, Rect mapRect){
 	}
 	public void processGrabbingButton(){
 		if(grabbingActivated){
@@ -472,7 +471,7 @@ public class ToolManager : MonoBehaviour {
 			grabbingActivated = true;
 		}
 	}
-	private void processExplode(Rect rect, Rect rect2){
+	private void processExplode(Rect buttonRect, Rect mapRect){
 	}
 	/// <summary>
 	/// Ignored without dynamite or while a bomb is out. Activation saves the offset, moves the

@@ -492,8 +492,8 @@ public class VoxelBlock : MonoBehaviour
         if (LOD2Build < meshLODs.Length && myData != null && myData.oneDMap != null)
         {
             int gutSplitter = (GutterSize * 2 + 2);
-            float[] DENSITYMAP = myData.oneDMap;
-            Triplet TRIPLET_DIMENSIONS = new Triplet(myData.dimensions);
+            float[] densityMap = myData.oneDMap;
+            Triplet lodDimensions = new Triplet(myData.dimensions);
 
             if (LOD2Build > 0)
             {
@@ -502,8 +502,8 @@ public class VoxelBlock : MonoBehaviour
                 // and LOD 2 gives (1 - 2/3)^2 ≈ 0.11.
                 float scale = Mathf.Pow((1.0f - (float)LOD2Build / (float)System.Math.Max(LODLevels - 1f, 1f)), 2); // I'll explain the pow... its because as our camera gets further away, the details aren't important, so I can
                 //lower it faster than as it gets near, which is important. :)
-                TRIPLET_DIMENSIONS = new Triplet((myData.dimensions - Vector3.one * gutSplitter) * scale + Vector3.one * gutSplitter);
-                DENSITYMAP = MarchingCubes.Resample3DArrayWithGutter<float>(myData.oneDMap, new Triplet(myData.dimensions), TRIPLET_DIMENSIONS, GutterSize);
+                lodDimensions = new Triplet((myData.dimensions - Vector3.one * gutSplitter) * scale + Vector3.one * gutSplitter);
+                densityMap = MarchingCubes.Resample3DArrayWithGutter<float>(myData.oneDMap, new Triplet(myData.dimensions), lodDimensions, GutterSize);
             }
 
             Mesh outputMesh;
@@ -516,22 +516,22 @@ public class VoxelBlock : MonoBehaviour
             // callback, so these fields carry them to BuildMeshCallback. A second build started
             // before the first finishes overwrites them.
             _lod2build = LOD2Build;
-            _lodDim = TRIPLET_DIMENSIONS;
+            _lodDim = lodDimensions;
             _buildMeshCallback = GC;
 
             if (Application.isPlaying && !UseDualContour && UseMultiThread)
             {
                 if (!UseDualContour)
-                { MarchingCubes.MarchThreaded(DENSITYMAP, TRIPLET_DIMENSIONS, outputMesh, mcCallback, GutterSize, AmbientOcc); }
+                { MarchingCubes.MarchThreaded(densityMap, lodDimensions, outputMesh, mcCallback, GutterSize, AmbientOcc); }
                 else
-                { DualContour.MarchThreaded(DENSITYMAP, TRIPLET_DIMENSIONS, outputMesh, mcCallback, GutterSize, AmbientOcc); }
+                { DualContour.MarchThreaded(densityMap, lodDimensions, outputMesh, mcCallback, GutterSize, AmbientOcc); }
             }
             else
             {
                 if (!UseDualContour)
-                { MarchingCubes.March(DENSITYMAP, TRIPLET_DIMENSIONS, ref outputMesh, GutterSize, AmbientOcc); }
+                { MarchingCubes.March(densityMap, lodDimensions, ref outputMesh, GutterSize, AmbientOcc); }
                 else
-                { DualContour.March(DENSITYMAP, TRIPLET_DIMENSIONS, ref outputMesh, GutterSize, AmbientOcc); }
+                { DualContour.March(densityMap, lodDimensions, ref outputMesh, GutterSize, AmbientOcc); }
                 BuildMeshCallback(ref outputMesh);
             }
         }
@@ -767,8 +767,7 @@ public class VoxelBlock : MonoBehaviour
             transform.parent.SendMessage("CreateNeighborsFor", SavableTerrain.GetVector3(name));
             return false;
         }
-        bool value = true;
-        return value;
+        return true;
     }
 
     bool SculptHasImpact (SculptParameters sp)
@@ -921,12 +920,12 @@ public class VoxelBlock : MonoBehaviour
         Vector3 closestPoint = sculptLine.origin + sculptLine.direction * Vector3.Dot(sculptLine.direction, transform.TransformPoint(test) - sculptLine.origin);
         Vector3 rayToPoint = Vector3.Cross(sculptLine.direction, transform.TransformPoint(test) - sculptLine.origin);
 
-        float i = Vector3.Dot(right, rayToPoint);
-        Vector3 rightToPointv = right * i;
+        float rightOffset = Vector3.Dot(right, rayToPoint);
+        Vector3 rightToPointv = right * rightOffset;
         float rightToPoint = CubeRadius - rightToPointv.magnitude;
 
-        float n = Vector3.Dot(up, rayToPoint);
-        Vector3 upToPointv = up * n;
+        float upOffset = Vector3.Dot(up, rayToPoint);
+        Vector3 upToPointv = up * upOffset;
         float upToPoint = CubeRadius - upToPointv.magnitude;
 
         Vector3 fromBrushToPoint = sp.point - closestPoint;

@@ -9,11 +9,11 @@ public class populateAchievements : MonoBehaviour {
 	public Sprite achievementLocked;
 	
 	/// <summary>
-	/// Entry c holds the achievementsID index that the c-th loaded achievement matches, or -1;
+	/// Entry n holds the achievementsID index that the n-th loaded achievement matches, or -1;
 	/// there is room for 15.
 	/// </summary>
 	int[] coincidence = new int[15];
-	string s = "";
+	string unlockLog = "";
 	
 	void Start () {
 		
@@ -29,22 +29,22 @@ public class populateAchievements : MonoBehaviour {
 				acText[i].text = GameGUI.achievementsTitles[i];
 			}
 		
-		int c = 0, ya = 0;
+		int loaded = 0, id = 0;
 		// Both loops are bounded by achievementsLogo.Length, so loadedAchievements and
 		// achievementsID need at least that many entries. If one loaded ID matches several
 		// entries, the last match wins.
-		for(c = 0; c < GameGUI.achievementsLogo.Length; c++)
+		for(loaded = 0; loaded < GameGUI.achievementsLogo.Length; loaded++)
 		{
-			for(ya = 0; ya < GameGUI.achievementsLogo.Length; ya++)
+			for(id = 0; id < GameGUI.achievementsLogo.Length; id++)
 			{
-				if(string.Equals(GameGUI.loadedAchievements[c], GameGUI.achievementsID[ya]))
+				if(string.Equals(GameGUI.loadedAchievements[loaded], GameGUI.achievementsID[id]))
 				{
-					s = s + "unlocked: " + GameGUI.achievementsID[ya] + "\n";
-					coincidence[c] = ya;
+					unlockLog = unlockLog + "unlocked: " + GameGUI.achievementsID[id] + "\n";
+					coincidence[loaded] = id;
 				}//if si son iguales
-				else if(coincidence[c] == -1)
+				else if(coincidence[loaded] == -1)
 				{
-					coincidence[c] = -1;
+					coincidence[loaded] = -1;
 				}
 			}//for total de logros
 		}//for logros desbloqueados
@@ -58,15 +58,15 @@ public class populateAchievements : MonoBehaviour {
 
 		for(int i=0; i<coincidence.Length; i++)
 		{
-			s = s + coincidence[i];
+			unlockLog = unlockLog + coincidence[i];
 			if(coincidence[i] > -1)
 			{
-				s = s + "\tunlocked\n";
+				unlockLog = unlockLog + "\tunlocked\n";
 				acImg[coincidence[i]].sprite = Sprite.Create(GameGUI.achievementsLogo[coincidence[i]], new Rect(0, 0, GameGUI.achievementsLogo[coincidence[i]].width, GameGUI.achievementsLogo[coincidence[i]].height), Vector2.one * 0.5f);
 			}
 			else
 			{
-				s = s + "\n";
+				unlockLog = unlockLog + "\n";
 			}
 		}//check if this achievement was already unlocked
 	}

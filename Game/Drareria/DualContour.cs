@@ -375,7 +375,7 @@ namespace Drareria
                         // add a new vertex to the mesh at the averaged position
                         massPoint = Vector3.zero;
                         averageNormal = Vector3.zero;
-                        int k = 0;
+                        int edgeCount = 0;
 
                         for (int i = 0; i < 12; i++)
                         {
@@ -392,24 +392,24 @@ namespace Drareria
                             int verticeIDForEdge = GetVertIDForEdge(mcd.vertIDs, x, y, z, i);
 
                             Vector3 v = vertices[verticeIDForEdge];
-                            mcd.vertex[k] = v;
+                            mcd.vertex[edgeCount] = v;
                             Vector3 n = normals[verticeIDForEdge];
                             massPoint += v;
 
                             averageNormal += n;
 
-                            mcd.matrix[k][0] = n.x;
-                            mcd.matrix[k][1] = n.y;
-                            mcd.matrix[k][2] = n.z;
+                            mcd.matrix[edgeCount][0] = n.x;
+                            mcd.matrix[edgeCount][1] = n.y;
+                            mcd.matrix[edgeCount][2] = n.z;
 
-                            ++k;
+                            ++edgeCount;
                         }
 
-                        // k is at least 1 here because edgeInt is non-zero, so the division is
+                        // edgeCount is at least 1 here because edgeInt is non-zero, so the division is
                         // defined.
-                        massPoint /= k;
+                        massPoint /= edgeCount;
 
-                        for (int i = 0; i < k; ++i)
+                        for (int i = 0; i < edgeCount; ++i)
                         {
                             // Solving relative to the mass point keeps the values small. The
                             // solution is shifted back by adding massPoint below.
@@ -430,7 +430,7 @@ namespace Drareria
                         // cell corner (x,y,z), giving blocky output.
                         if (MarchingCubes.Smoothness > 0)
                         {
-                            qefPoint = QEF.evaluate(mcd.matrix, mcd.vector, k);
+                            qefPoint = QEF.evaluate(mcd.matrix, mcd.vector, edgeCount);
                         }
                         qefPoint += massPoint;
 
@@ -438,7 +438,7 @@ namespace Drareria
                         // (4,2,7), solved point (4.5,2.5,7.2), Smoothness 0.5 gives
                         // (4.25,2.25,7.1).
                         mcd.QEFPoints.Add(Vector3.Lerp(new Vector3(x, y, z), qefPoint, MarchingCubes.Smoothness));
-                        mcd.QEFNormals.Add(averageNormal / k);
+                        mcd.QEFNormals.Add(averageNormal / edgeCount);
 
                         // Ids are handed out in loop order, matching the order in which points are
                         // added to QEFPoints, so the id is the index into the new vertex list.

@@ -26,10 +26,10 @@ namespace StickyStickStuckPackage
             if (line != null)
             {
                 int count = 0;
-                foreach (GameObject child in points)
+                foreach (GameObject point in points)
                 {
                     // Vertex i follows points[i], so the array order sets the rope's path.
-                    line.SetPosition(count, child.transform.position);
+                    line.SetPosition(count, point.transform.position);
                     count++;
                 }
             }

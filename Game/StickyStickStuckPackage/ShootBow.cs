@@ -33,11 +33,11 @@ namespace StickyStickStuckPackage
                 {
                     anim.Play();
                     GameObject arrowClone = Instantiate(arrow, transform.position, transform.rotation) as GameObject;
-                    Rigidbody[] child = arrowClone.GetComponentsInChildren<Rigidbody>();
+                    Rigidbody[] bodies = arrowClone.GetComponentsInChildren<Rigidbody>();
                     // Each rigidbody in the clone gets the same push along the bow's forward axis.
-                    foreach (Rigidbody rigi in child)
+                    foreach (Rigidbody body in bodies)
                     {
-                        rigi.GetComponent<Rigidbody>().AddForce(transform.forward * bulletPower);
+                        body.GetComponent<Rigidbody>().AddForce(transform.forward * bulletPower);
                     }
                     // The clone is removed after arrowLife seconds, 30 by default.
                     Destroy(arrowClone, arrowLife);
